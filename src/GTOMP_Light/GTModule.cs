@@ -126,9 +126,9 @@ namespace JaltaNex {
                 case "Color16HSDither":
                     return imageFormat.Color16HSDither;
                 case "Color6bitPackedDither":
-                    return imageFormat.Color6bitPacked;
+                    return imageFormat.Color6bitPackedDither;
                 case "Color12bitPackedDither":
-                    return imageFormat.Color12bitPacked;
+                    return imageFormat.Color12bitPackedDither;
                 default:
                     return imageFormat.UseDefalt;
             }
@@ -420,6 +420,7 @@ namespace JaltaNex {
 
         internal enum imageFormat {
             UseDefalt=0,
+            None=0,
             NativeFormat=1,
 
             Monochrome=0x81,
@@ -445,7 +446,9 @@ namespace JaltaNex {
             Color16HSDither=0x291,
 
             Color6bitPackedDither=0x386,
-            Color12bitPackedDither=0x38c
+            Color12bitPackedDither=0x38c,
+
+            Dither=0x200
         }
 
         internal enum fontSize{
