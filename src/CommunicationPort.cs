@@ -5,6 +5,7 @@ using System.Text.RegularExpressions;
 namespace QuaretiaUSBCOM {
     internal class CommunicationPort : IDisposable {
         readonly SerialPort port;
+        readonly string name;
         internal bool disposing = false;
         internal bool disposed = false;
 
@@ -14,10 +15,7 @@ namespace QuaretiaUSBCOM {
             port.Parity = parity;
             port.DataBits = 8;
             port.StopBits = StopBits.One;
-            try {
-                port.PortName = comPortNumber(portName);
-            } catch {
-            }
+            name = comPortNumber(portName);
         }
 
         //"USB Serial Device (COM7)" -> "COM7", "/dev/ttyUSB7" -> "/dev/ttyUSB7"
@@ -32,7 +30,7 @@ namespace QuaretiaUSBCOM {
             return SerialPort.GetPortNames() ?? new string[0];
         }
 
-        internal string PortName { get { return port.PortName; } }
+        internal string PortName { get { return name; } }
         internal bool IsOpen { get { return !disposed && port.IsOpen; } }
         internal int ReadTimeout {
             get { return port.ReadTimeout; }
@@ -40,6 +38,7 @@ namespace QuaretiaUSBCOM {
         }
 
         internal void Open() {
+            port.PortName = name;
             port.Open();
         }
 

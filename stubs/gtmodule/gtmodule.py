@@ -59,7 +59,8 @@ COMMANDS = [
     cmd([0x1F, 0x50, 0x20], "TouchPanelDataTransmitOnOff", 4, lambda h: "on=%d" % h[3]),
     cmd([0x1F, 0x50, 0x21], "TouchPanelChannelSelect", 4, lambda h: "channel=%d" % h[3]),
     cmd([0x1F, 0x50, 0x22], "touchPanelDataTransmitEnable4HIDofGTVP", 4, lambda h: "mode=%d" % h[3]),
-    cmd([0x1F, 0x50, 0x10], "TouchPanelMode",
+    cmd([0x1F, 0x50, 0x10], lambda h: ["TouchPanelCoordinateMode", "TouchPanelSwitchMatrixMode"][h[4]]
+        if h[4] < 2 else "TouchPanelCustomSwitch",
         lambda h: None if len(h) < 5 else
         {0: 5, 1: 9}.get(h[4], 6 + 8 * h[5] if len(h) >= 6 else None),
         lambda h: "channel=%d mode=%d" % (h[3], h[4])),
@@ -158,6 +159,8 @@ class Module:
                 self.buf = self.buf[n:]
                 self.skip = datalen(h)
                 self.flush_unknown()
+                if callable(name):
+                    name = name(h)
                 self.write_log(" ".join(t for t in (name, params(h), "data=%d" % self.skip) if t))
                 reply += self.answer(name, h)
                 found = True
