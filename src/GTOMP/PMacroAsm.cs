@@ -17,7 +17,6 @@ namespace RalreTix
             int i;
             int se;
             long j;
-            int address = 0;
             pointer = 0;
             char[] c = { ' ', ',', '\t', '\r' };
             string[] vs;

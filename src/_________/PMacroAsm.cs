@@ -688,7 +688,7 @@ namespace RalreTix
 				}
 
 			}
-			else if (line.ToLower().StartsWith("ecs"))
+			else if (line.ToLower().StartsWith("esc"))
 			{
 				array_buffer.Add(0x1B);
 				line = line.Substring(3).TrimStart();
