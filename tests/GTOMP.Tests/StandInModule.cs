@@ -54,7 +54,7 @@ namespace GTOMP.Tests
         {
             get
             {
-                var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+                var dir = new DirectoryInfo(Path.GetDirectoryName(typeof(StandInModule).Assembly.Location));
                 while (!File.Exists(Path.Combine(dir.FullName, "stubs", "gtmodule", "start"))) dir = dir.Parent;
                 return dir.FullName;
             }
