@@ -1730,7 +1730,7 @@ namespace GTOMP
                         }
                         if (ptr >= 0)
                         {
-                            message.Append(Labels[ptr].ToString("X4")).Append(" Lable_").Append(ptr).Append(":\r\n");
+                            message.Append(Labels[ptr].ToString("X4")).Append(" Label_").Append(ptr).Append(":\r\n");
                         }
                     }
                     message.Append (l + "\n");
@@ -1738,7 +1738,8 @@ namespace GTOMP
                 ptr = 0;
                 while (ptr < Labels.Count)
                 {
-                    message.Append(Labels[ptr].ToString("X4")).Append(" Lable_").Append(ptr).Append(":\r\n");
+                    if (!message.ToString().Contains(" Label_" + ptr + ":"))
+                        message.Append(Labels[ptr].ToString("X4")).Append(" Label_").Append(ptr).Append(":\r\n");
                     ptr++;
                 }
                 azukiControl2.Text=message.ToString ();
@@ -2337,7 +2338,7 @@ namespace GTOMP
                 }
                 if (ptr >=0)
                 {
-                    message.Append(Labels[ptr].ToString("X4")).Append(" Lable_").Append(ptr).Append(":\r\n");
+                    message.Append(Labels[ptr].ToString("X4")).Append(" Label_").Append(ptr).Append(":\r\n");
                 }
                 message.Append (l + "\n");
             }
@@ -2417,6 +2418,7 @@ namespace GTOMP
                             {
                                 pmacroCode = new byte[codeOffset];
                                 Array.Copy(byteArray, i, pmacroCode, 0, codeOffset); 
+                                objectSize = codeOffset;
                                 break;
                             }
                             else
@@ -2564,7 +2566,7 @@ namespace GTOMP
                 progressBar1.Value = 0;
                 Cursor.Current = Cursors.WaitCursor;
                 
-                string com = Form1.comPortNumber (comboBox2.Text);
+                string com = new CommunicationPort(comboBox2.Text, 38400, Parity.None).comPortNumber (comboBox2.Text);
                 if (com == "")
                 {
                     MessageBox.Show (LNG.words.pleaseSelectCommPort);
@@ -2772,8 +2774,8 @@ namespace GTOMP
             azukiControl1.ColorScheme.SetMarkingDecoration(2, bg);
 
             string s = Application.ExecutablePath;
-            s = s.Substring(0, s.LastIndexOf("\\"));
-            string f = s + "\\source.txt";
+            s = System.IO.Path.GetDirectoryName(s);
+            string f = System.IO.Path.Combine(s, "source.txt");
             if (System.IO.File.Exists(f))
             {
                 System.IO.File.Delete(f);
@@ -2893,7 +2895,7 @@ namespace GTOMP
                         blocknum = 4;
                 }
                     
-                string com = Form1.comPortNumber (comboBox2.Text);
+                string com = new CommunicationPort(comboBox2.Text, 38400, Parity.None).comPortNumber (comboBox2.Text);
                 if (com == "")
                 {
                     MessageBox.Show (LNG.words.pleaseSelectCommPort);

@@ -1,0 +1,65 @@
+using System;
+using System.Text;
+using System.Windows.Forms;
+using System.IO.Ports;
+using QuaretiaUSBCOM;
+
+namespace GTOMP
+{
+    public partial class Terminal : Form
+    {
+        private CommunicationPort cp;
+
+        internal Terminal(string comName)
+        {
+            InitializeComponent();
+            this.Text = "Terminal " + comName;
+            cp = new CommunicationPort(comName, 38400, Parity.None);
+        }
+
+        // opened each time the dialog is shown, closed when it is hidden (CodeViewer shows it again)
+        private void Terminal_VisibleChanged(object sender, EventArgs e)
+        {
+            if (!Visible)
+            {
+                timerRead.Stop();
+                cp.Close();
+                return;
+            }
+            try
+            {
+                cp.Open();
+                cp.ReadTimeout = 1;
+                timerRead.Start();
+            }
+            catch
+            {
+                textBoxRead.AppendText("Fail to open " + cp.PortName + "\r\n");
+            }
+        }
+
+        private void buttonSend_Click(object sender, EventArgs e)
+        {
+            byte[] data = Encoding.Default.GetBytes(txtCMD.Text);
+            cp.Write(data, 0, data.Length);
+        }
+
+        private void timerRead_Tick(object sender, EventArgs e)
+        {
+            StringBuilder sb = new StringBuilder();
+            try
+            {
+                while (true)
+                {
+                    sb.Append((char)cp.ReadByte());
+                }
+            }
+            catch
+            {
+                ;
+            }
+            if (sb.Length > 0)
+                textBoxRead.AppendText(sb.ToString());
+        }
+    }
+}
