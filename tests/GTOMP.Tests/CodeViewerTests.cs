@@ -1,0 +1,92 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+namespace GTOMP.Tests
+{
+    public class CodeViewerTests
+    {
+        const string Sample = "start:\r\n    print# { clr, \"Hello\", cr, lf }\r\n    wait\r\n    jump start\r\n";
+        static readonly byte[] SampleCode = { 0x50, 0x23, 0x08, 0x00, 0x0C, 0x48, 0x65, 0x6C, 0x6C, 0x6F, 0x0D, 0x0A, 0x57, 0x54, 0x4A, 0x50, 0xEE, 0xFF };
+
+        static CodeViewer Open()
+        {
+            var cv = new CodeViewer { LNG = new LanguageTranslate(), GT = new JaltaNex.GTModule("GT800X480A-C903PA", 0), CurrentLanguage = "English" };
+            cv.Show();
+            return cv;
+        }
+
+        // runs a button's handler as a click does, closing every message box and dialog it opens
+        static void Click(CodeViewer cv, string handler)
+        {
+            var t = new Timer { Interval = 50 };
+            t.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != cv && f.Modal).ToArray()) f.Close(); };
+            t.Start();
+            try { typeof(CodeViewer).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(cv, new object[] { null, EventArgs.Empty }); }
+            finally { t.Stop(); t.Dispose(); }
+        }
+
+        static byte[] Code(CodeViewer cv) => cv.pmacroCode.Take(cv.objectSize).ToArray();
+
+        [Fact]
+        public void AsmAssemblesTheEditorText()
+        {
+            using (var cv = Open())
+            {
+                cv.azukiControl2.Text = Sample;
+                Click(cv, "buttonASM_Click");
+                Assert.Equal(18, cv.objectSize);
+                Assert.Equal(SampleCode, Code(cv));
+                Assert.StartsWith("50 23 08 00 0C 48", cv.azukiControl1.Text);
+            }
+        }
+
+        [Fact]
+        public void AsmErrorIsListedWithItsLine()
+        {
+            using (var cv = Open())
+            {
+                cv.azukiControl2.Text = "start:\r\n    jmp start\r\n";
+                Click(cv, "buttonASM_Click");
+                var error = (TextBox)cv.Controls.Find("textBoxError", true)[0];
+                Assert.Contains("Line 2: Unknown Code.", error.Text);
+            }
+        }
+
+        [Fact]
+        public void DisassembledListingAssemblesToTheSameBytes()
+        {
+            byte[] known = { 0x4C, 0x23, 0x41, 0x3D, 0x10, 0x00, 0x43, 0x23, 0x41, 0x28, 0x20, 0x00, 0x04, 0x00, 0x4A, 0x50, 0xEE, 0xFF, 0x52, 0x54 };
+            using (var cv = Open())
+            {
+                cv.azukiControl1.Text = string.Join(" ", known.Select(b => b.ToString("X2")));
+                Click(cv, "buttonViewMnemonic_Click");
+                string listing = cv.azukiControl2.Text;
+                Assert.Single(listing.Split('\n'), l => l.Contains("Label_0:"));
+                Click(cv, "buttonASM_Click");
+                Assert.Equal(known, Code(cv));
+            }
+        }
+
+        [Fact]
+        public void WritePMacroDefinesItInTheModule()
+        {
+            using (var module = new StandInModule())
+            using (var cv = Open())
+            {
+                cv.azukiControl2.Text = Sample;
+                Click(cv, "buttonASM_Click");
+                cv.comboBox2.Text = module.PortName;
+                Click(cv, "buttonWritePMacro_Click");
+                Assert.True(module.WaitForLog("userSetupModeOut"));
+                string[] log = module.Log;
+                int define = Array.FindIndex(log, l => l.StartsWith("FromMacroDifineHeader"));
+                Assert.Equal("FromMacroDifineHeader macro=1 t1=0 t2=0 data=18", log[define]);
+                Assert.StartsWith("memorySwSetting sw=19 val=0", log[define - 1]);
+                Assert.StartsWith("userSetupModeOut", log[define + 1]);
+            }
+        }
+    }
+}
