@@ -14,6 +14,7 @@ namespace Sgry.Azuki.WinForms
     {
         Document document;
         ColorScheme colorScheme = new ColorScheme();
+        bool decorating;
 
         public event EventHandler CaretMoved;
 
@@ -22,7 +23,7 @@ namespace Sgry.Azuki.WinForms
             document = new Document(this);
             WordWrap = false;
             DetectUrls = false;
-            SelectionChanged += (s, e) => { if (CaretMoved != null) CaretMoved(this, e); };
+            SelectionChanged += (s, e) => { if (CaretMoved != null && !decorating) CaretMoved(this, e); };
         }
 
         public new string Text
@@ -40,7 +41,7 @@ namespace Sgry.Azuki.WinForms
         public Point ScrollPos { get; set; }
         public int ViewWidth { get; set; }
 
-        public int CaretIndex { get { return ToAzuki(SelectionStart + SelectionLength); } }
+        public int CaretIndex { get { return Math.Min(ToAzuki(SelectionStart + SelectionLength), Text.Length); } }
 
         public void GetSelection(out int begin, out int end)
         {
@@ -77,11 +78,13 @@ namespace Sgry.Azuki.WinForms
         {
             int s = SelectionStart, l = SelectionLength;
             int b = ToBox(begin);
+            decorating = true;
             Select(b, ToBox(end) - b);
             SelectionBackColor = back;
             SelectionColor = fore;
             SelectionFont = new Font(Font, style);
             Select(s, l);
+            decorating = false;
         }
 
         // RichTextBox index <-> Azuki index (a "\n" alone counts one in the box, two in Azuki)
