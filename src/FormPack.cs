@@ -9,73 +9,12 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using JaltaNex;
 using QuaretiaUSBCOM;
-using GTOMP.Picture;
 using System.Data;
 
 namespace GTOMP
 {
     partial class FormPack : Form
     {
-        private bool updating = false;
-        private static bool isPicBoxPreviewUpToDate = false;
-        private int previewTicketNumber = 0;
-        private string previewText = "";
-
-        private static QuaretiaUSBCOM.CommunicationPort previewCom;
-
-        byte[] memoryImage;
-        int memoryAddress;
-        internal JaltaNex.GTModule GT;
-        int previewW; int previewH; bool previewBreakRequest = false;
-        Size imageSize;
-
-        private TreeView treeView1;
-        private RadioButton radioButton24b;
-        private RadioButton radioButton16bf;
-        private RadioButton radioButton16b;
-        private RadioButton radioButton12b;
-        private RadioButton radioButton6b;
-        private RadioButton radioButton24pkg;
-        private RadioButton radioButton12pkg;
-        private RadioButton radioButton6pk;
-        private RadioButton radioButton1b;
-        private RadioButton radioButtonBmp;
-        private PictureBox pictureBoxPreview;
-        private TextBox textBoxPreview;
-        private RadioButton radioButton1Package;
-        private TextBox textBoxPitchY;
-        private TextBox textBoxPitchX;
-        private Label ColorNativeFormat;
-        private RadioButton radioButtonFormatNative;
-        private TextBox textBoxImageInfo;
-        private CheckBox checkBoxOnModule;
-        private ComboBox comboBoxCompensate;
-        private Label labelStartAdd;
-        private TextBox textBoxFolderStartAdd;
-        private ComboBox comboBoxBPS;
-        private TextBox textBoxDebug;
-        private Button buttonClearScreen;
-        private Button buttonMoveCursor;
-        private Button btnCmdSend;
-        private GroupBox groupBoxReadOut;
-        private Timer timerReadout;
-        private Button button1;
-        private Splitter splitter4;
-        private Button buttonAbort;
-        private TextBox textBoxResolution;
-        private Label LabelImageResolution;
-        private ToolStripMenuItem japaneseToolStripMenuItem;
-        protected internal ComboBox comboBox1;
-        private CheckBox checkBoxDither;
-        private string saveFileName;
-        private Dictionary<GTModule.imageFormat, RadioButton> imageFormatDic;
-
-
-        /// <summary>
-        /// Thread 用のロックオブジェクト
-        /// </summary>
-        private object thisLock = new object();
-
         private bool isNewTPSetting(byte[] bb, out string nameRev)
         {
             nameRev = "";

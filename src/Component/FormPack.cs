@@ -2,10 +2,6 @@ using System.Windows.Forms;
 using System.IO.Ports;
 using System.Management;
 
-using Azukid.Serial;
-using Azukid.WPF.Forms;
-using Azukid;
-using MISC;
 using GTOMP.Properties;
 
 

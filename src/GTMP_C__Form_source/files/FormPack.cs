@@ -11,7 +11,6 @@ namespace GTOMP
     using System.Runtime.InteropServices;
     using System.Text.RegularExpressions;
     using System.Windows.Forms;
-    using Azuki.Highlighting;
 
     internal partial class FormPack : Form
     {

@@ -8,9 +8,7 @@ using System.Text;
 using System.Windows.Forms;
 using QuaretiaUSBCOM;
 using JaltaNex;
-using JaltaNex.DtMakerLib;
-using JaltaNex.GraphicFunctions;
-using JaltaNex.GTModule;   
+using static JaltaNex.GTModule;   
 namespace GTOMP {
     partial class FormPack : Form {
 

@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
-using JaltaNex.GTModule;
+using static JaltaNex.GTModule;
 
 namespace GTOMP
 {
