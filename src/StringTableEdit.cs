@@ -43,9 +43,9 @@ namespace GTOMP
 
 		public DataGridView dataGridViewList;
 
-		public Label labelTableName;
+		public System.Windows.Forms.Label labelTableName;
 
-		public Label labelLanguage;
+		public System.Windows.Forms.Label labelLanguage;
 
 		public String addLangText = "Add Language";
 
@@ -441,7 +441,7 @@ namespace GTOMP
 			// dataGridViewList
 			// 
 			dataGridViewList.AllowUserToOrderColumns = true;
-			dataGridViewList.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.DisplayedCells;
+			dataGridViewList.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.None; //DisplayedCells throws under Mono when a column is added (the new row lacks its cell)
 			dataGridViewList.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
 			dataGridViewList.Dock = System.Windows.Forms.DockStyle.Fill;
 			dataGridViewList.Location = new System.Drawing.Point(0, 42);

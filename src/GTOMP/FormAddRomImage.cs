@@ -17,9 +17,9 @@ namespace GTOMP
 
 		private PictureBox pictureBox1;
 
-		private Label labelResolution;
+		private System.Windows.Forms.Label labelResolution;
 
-		private Label labelPackaged;
+		private System.Windows.Forms.Label labelPackaged;
 
 		private int imgW;
 
@@ -95,8 +95,8 @@ namespace GTOMP
 			this.buttonCancel = new Button();
 			this.comboBox1 = new ComboBox();
 			this.pictureBox1 = new PictureBox();
-			this.labelResolution = new Label();
-			this.labelPackaged = new Label();
+			this.labelResolution = new System.Windows.Forms.Label();
+			this.labelPackaged = new System.Windows.Forms.Label();
 			((ISupportInitialize)this.pictureBox1).BeginInit();
 			base.SuspendLayout();
 			this.buttonOK.Location = new Point(155, 128);
