@@ -19,6 +19,8 @@ namespace GTOMP
                 Application.Run(cv);
                 return;
             }
+            string model = args.Length > 0 ? args[0] : "GT800X480A-C903PA";
+            Application.Run(new FormPack("English", model, 0));
         }
     }
 }
