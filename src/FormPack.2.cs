@@ -536,9 +536,9 @@ namespace GTOMP {
       #region 設定ファイル読み込み
 
       var assemblyfolder = Assembly.GetExecutingAssembly().Location;
-      assemblyfolder = assemblyfolder.Substring(0, assemblyfolder.LastIndexOf("\\") + 1); //アセンブリファイルのあるフォルダ名
+      assemblyfolder = assemblyfolder.Substring(0, assemblyfolder.LastIndexOf(Path.DirectorySeparatorChar) + 1); //アセンブリファイルのあるフォルダ名
       saveFileName = assemblyfolder + "tree.nor";
-      var configPath = assemblyfolder + "configTemp.txt";
+      var configPath = assemblyfolder + "config.txt";
       var cmd = "";
 
       if (File.Exists(configPath)) {

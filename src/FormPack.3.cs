@@ -451,7 +451,7 @@ namespace GTOMP
         {
             String strAssemblyEXEPath = System.Reflection.Assembly.GetExecutingAssembly().Location;
             treeView1.SuspendLayout();
-            strAssemblyEXEPath = strAssemblyEXEPath.Substring(0, strAssemblyEXEPath.LastIndexOf("\\") + 1);
+            strAssemblyEXEPath = strAssemblyEXEPath.Substring(0, strAssemblyEXEPath.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1);
             String tempFilePath = strAssemblyEXEPath + "configTemp.txt";
 
             System.IO.StreamWriter sw = new System.IO.StreamWriter(tempFilePath, false, System.Text.Encoding.UTF8);

@@ -40,12 +40,12 @@ namespace GTOMP
                 return false;
             }
 
-            String packFileName = System.IO.Directory.GetCurrentDirectory() + "\\temp.bin";
+            String packFileName = System.IO.Directory.GetCurrentDirectory() + System.IO.Path.DirectorySeparatorChar + "temp.bin";
             System.IO.FileStream packStream;
             if (save2tempFile)
             {
                 //packiing to temporary file.
-                TempSaveFileName = System.IO.Directory.GetCurrentDirectory() + "\\temp.bin";
+                TempSaveFileName = System.IO.Directory.GetCurrentDirectory() + System.IO.Path.DirectorySeparatorChar + "temp.bin";
             }
             else
             {
