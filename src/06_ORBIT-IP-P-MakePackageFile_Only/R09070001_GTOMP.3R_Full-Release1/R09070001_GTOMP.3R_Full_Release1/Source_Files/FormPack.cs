@@ -261,7 +261,7 @@ namespace GTOMP
             imageFormatDic.Add(JaltaNex.GTModule.imageFormat.Color16Dither, radioButton16b);
             imageFormatDic.Add(JaltaNex.GTModule.imageFormat.Color16HSDither, radioButton16bf);
 
-            GT = new JaltaNex.GTModule("GT800X480A-C903PA", 0u);
+            GT = new JaltaNex.GTModule(_model, _firmwareVersion);
             Map = new System.Text.StringBuilder();
             treeView1.ImageList = imageList1;
             newTree();
