@@ -498,7 +498,7 @@ namespace GTOMP {
             string comPort = com.comPortNumber(comboBox1.Text);
             int bps; bool old = false;
             if (Int32.TryParse(comboBoxBPS.Text, out bps) == false) bps = 38400;
-            if (previewCom == null || previewCom.disposed || comPort != com.PortName) {
+            if (previewCom == null || previewCom.disposed || comPort != previewCom.PortName) {
                 old = true;
                 previewCom = new CommunicationPort(comPort, bps, System.IO.Ports.Parity.None);
             }
