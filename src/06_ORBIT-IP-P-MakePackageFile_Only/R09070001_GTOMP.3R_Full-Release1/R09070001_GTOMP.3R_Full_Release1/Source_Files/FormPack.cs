@@ -402,7 +402,7 @@ namespace GTOMP
                         //元になったノードを削除（ドラッグアンドドロップで移動させたい時）
                         if ((e.Effect & DragDropEffects.Move) == DragDropEffects.Move)
                         {
-                            tv.Nodes.Remove(dragNode);
+                            dragNode.Remove();
                             treeChanged = true;
                         }
                     }
