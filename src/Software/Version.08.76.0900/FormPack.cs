@@ -488,6 +488,13 @@ namespace GTOMP {
             Close();
         }
 
+        private void toolStripMenuItem5_Click(object sender, EventArgs e) {
+            JaltaNex.thresholdRecommend tr = new JaltaNex.thresholdRecommend();
+            tr.comboBoxModel.Text = comboBoxModel.Text;
+            tr.ShowDialog(this);
+            tr.Dispose();
+        }
+
         private void comboBox1_SelectedIndexChanged(object sender, EventArgs e) {
             checkCommport(true);
             addContextMenu2txtCmd();
