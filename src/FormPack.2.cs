@@ -230,20 +230,20 @@ namespace GTOMP {
       for (var i = 0; i < 256; i++)
         for (var j = 0; j < 256; j++)
           bmp.SetPixel(i, j, Color.FromArgb(255, i, j, 0));
-      bmp.Save(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory) + "\\" + "testRG.bmp", ImageFormat.Bmp);
+      bmp.Save(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory) + Path.DirectorySeparatorChar + "testRG.bmp", ImageFormat.Bmp);
       for (var i = 0; i < 256; i++)
         for (var j = 0; j < 256; j++)
           bmp.SetPixel(i, j, Color.FromArgb(255, 0, i, j));
-      bmp.Save(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory) + "\\" + "testGB.bmp", ImageFormat.Bmp);
+      bmp.Save(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory) + Path.DirectorySeparatorChar + "testGB.bmp", ImageFormat.Bmp);
       for (var i = 0; i < 256; i++)
         for (var j = 0; j < 256; j++)
           bmp.SetPixel(i, j, Color.FromArgb(255, i, 0, j));
-      bmp.Save(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory) + "\\" + "testRB.bmp", ImageFormat.Bmp);
+      bmp.Save(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory) + Path.DirectorySeparatorChar + "testRB.bmp", ImageFormat.Bmp);
 
       for (var i = 0; i < 256; i++)
         for (var j = 0; j < 256; j++)
           bmp.SetPixel(i, j, Color.FromArgb(255, Math.Min(255, Math.Min(i, j) * 2), Math.Max(0, j * 2 - 256), Math.Max(i * 2 - 256, 0)));
-      bmp.Save(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory) + "\\" + "testRGB.bmp", ImageFormat.Bmp);
+      bmp.Save(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory) + Path.DirectorySeparatorChar + "testRGB.bmp", ImageFormat.Bmp);
       bmp.Dispose();
       if (englishToolStripMenuItem.Checked)
         MessageBox.Show("Sample image files are ready for you on your desktop.", toolCaption, MessageBoxButtons.OK);/*デスクトップにテスト画像を保存しました。*/
@@ -506,10 +506,10 @@ namespace GTOMP {
     private void saveToolStripMenuItem_Click(object sender, EventArgs e) {
       var sfd = new SaveFileDialog();
       if (File.Exists(saveFileName))
-        sfd.FileName = saveFileName.Substring(saveFileName.LastIndexOf("\\") + 1);
+        sfd.FileName = saveFileName.Substring(saveFileName.LastIndexOf(Path.DirectorySeparatorChar) + 1);
       else
         sfd.FileName = "*.nor";
-      sfd.InitialDirectory = saveFileName.Substring(0, saveFileName.LastIndexOf("\\") + 1);
+      sfd.InitialDirectory = saveFileName.Substring(0, saveFileName.LastIndexOf(Path.DirectorySeparatorChar) + 1);
       sfd.Filter = "GT Packer file(*.nor)|*.nor|All file(*.*)|*.*";
       sfd.FilterIndex = 1;
       if (sfd.ShowDialog() == DialogResult.OK) {

@@ -143,7 +143,7 @@ namespace GTOMP
                             {
                                 StreamReader sr;
                                 string file;
-                                if (!treeView1.SelectedNode.Name.StartsWith(@"\\") && treeView1.SelectedNode.Name.StartsWith(@"\")) { file = Path.GetDirectoryName(saveFileName) + treeView1.SelectedNode.Name; }
+                                if (!treeView1.SelectedNode.Name.StartsWith(@"\\") && treeView1.SelectedNode.Name.StartsWith(@"\")) { file = Path.GetDirectoryName(saveFileName) + treeView1.SelectedNode.Name.Replace('\\', Path.DirectorySeparatorChar); }
                                 else { file = treeView1.SelectedNode.Name; }
                                 if (File.Exists(file))
                                 {
@@ -155,7 +155,7 @@ namespace GTOMP
                             else if (treeView1.SelectedNode.Name.Trim().ToLower().EndsWith("bin"))
                             {
                                 string file;
-                                if (!treeView1.SelectedNode.Name.StartsWith(@"\\") && treeView1.SelectedNode.Name.StartsWith(@"\")) { file = Path.GetDirectoryName(saveFileName) + treeView1.SelectedNode.Name; }
+                                if (!treeView1.SelectedNode.Name.StartsWith(@"\\") && treeView1.SelectedNode.Name.StartsWith(@"\")) { file = Path.GetDirectoryName(saveFileName) + treeView1.SelectedNode.Name.Replace('\\', Path.DirectorySeparatorChar); }
                                 else { file = treeView1.SelectedNode.Name; }
                                 if (File.Exists(file))
                                 {
@@ -286,7 +286,7 @@ namespace GTOMP
             {
                 if (!treeView1.SelectedNode.Name.StartsWith(@"\\") && treeView1.SelectedNode.Name.StartsWith(@"\"))
                 {
-                    string srcFileName = Path.GetDirectoryName(saveFileName) + treeView1.SelectedNode.Name;
+                    string srcFileName = Path.GetDirectoryName(saveFileName) + treeView1.SelectedNode.Name.Replace('\\', Path.DirectorySeparatorChar);
                     bmp = new Bitmap(srcFileName);
                 }
                 else { bmp = new Bitmap(treeView1.SelectedNode.Name); }

@@ -563,7 +563,7 @@ namespace GTOMP
                             // fill path--------------------------------------
                             if (!fileName.StartsWith("\\\\") && fileName.StartsWith("\\"))
                             {
-                                fileName = System.IO.Path.GetDirectoryName(packFileName) + fileName;
+                                fileName = System.IO.Path.GetDirectoryName(packFileName) + fileName.Replace('\\', System.IO.Path.DirectorySeparatorChar);
                             }
                             if (!System.IO.File.Exists(fileName) & showSummary)
                             {
@@ -581,7 +581,7 @@ namespace GTOMP
                                 {
                                     if (fileName.Substring(fileName.LastIndexOf(".") + 1).ToLower() == "dat")
                                     {
-                                        Map.Append("// MACRO Data    ").Append(fileName.Substring(fileName.LastIndexOf("\\") + 1));
+                                        Map.Append("// MACRO Data    ").Append(fileName.Substring(fileName.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1));
                                         if (!System.IO.File.Exists(fileName))
                                         {
                                             Map.Append("\r\n** File not found. **\r\n");
@@ -650,11 +650,11 @@ namespace GTOMP
 
                                                 packStream.Write(datArray, 0, datArray.Length);
                                                 totalsize += datArray.Length;
-                                                Map.Append("// Touch Package ").Append( tpnumber.ToString()).Append(":").Append(fileName.Substring(fileName.LastIndexOf("\\") + 1)).Append("[").Append(msg).Append("]");
+                                                Map.Append("// Touch Package ").Append( tpnumber.ToString()).Append(":").Append(fileName.Substring(fileName.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1)).Append("[").Append(msg).Append("]");
                                             }
                                             else
                                             {
-                                                Map.Append("// Touch Package ").Append(" Invalid number").Append(fileName.Substring(fileName.LastIndexOf("\\") + 1)).Append("[").Append(msg).Append("]");
+                                                Map.Append("// Touch Package ").Append(" Invalid number").Append(fileName.Substring(fileName.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1)).Append("[").Append(msg).Append("]");
                                             }
                                         }
                                         else if (datArray.Length == 1024 && isTPSetting(checkArray,out msg))
@@ -669,11 +669,11 @@ namespace GTOMP
 
                                                 packStream.Write(datArray, 0, datArray.Length);
                                                 totalsize += datArray.Length;
-                                                Map.Append("// Touch Package ").Append(tpnumber.ToString()).Append(":").Append(fileName.Substring(fileName.LastIndexOf("\\") + 1)).Append("[").Append(msg).Append("]");
+                                                Map.Append("// Touch Package ").Append(tpnumber.ToString()).Append(":").Append(fileName.Substring(fileName.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1)).Append("[").Append(msg).Append("]");
                                             }
                                             else
                                             {
-                                                Map.Append("// Touch Package ").Append(" Invalid number").Append(fileName.Substring(fileName.LastIndexOf("\\") + 1)).Append("[").Append(msg).Append("]");
+                                                Map.Append("// Touch Package ").Append(" Invalid number").Append(fileName.Substring(fileName.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1)).Append("[").Append(msg).Append("]");
                                             }
                                         }
                                         else
@@ -681,12 +681,12 @@ namespace GTOMP
                                             packStream = System.IO.File.Open(packFileName, System.IO.FileMode.Append);
                                             packStream.Write(datArray, 0, datArray.Length);
                                             totalsize += datArray.Length;
-                                            Map.Append("// Binary Data   ").Append(fileName.Substring(fileName.LastIndexOf("\\") + 1));
+                                            Map.Append("// Binary Data   ").Append(fileName.Substring(fileName.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1));
                                         }
                                     }
                                     else if (fileName.Substring(fileName.LastIndexOf(".") + 1).ToLower() == "hex")
                                     {
-                                        Map.Append("// Hex Data      ").Append(fileName.Substring(fileName.LastIndexOf("\\") + 1));
+                                        Map.Append("// Hex Data      ").Append(fileName.Substring(fileName.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1));
                                         byte data;
                                         int checkSum;
                                         bool hasError = false;
@@ -738,7 +738,7 @@ namespace GTOMP
                                     else if (fileName.Substring(fileName.LastIndexOf(".") + 1).ToLower() == "c"
                                     || fileName.Substring(fileName.LastIndexOf(".") + 1).ToLower() == "cpp")
                                     {
-                                        Map.Append("// 0x00 Data     ").Append(fileName.Substring(fileName.LastIndexOf("\\") + 1));
+                                        Map.Append("// 0x00 Data     ").Append(fileName.Substring(fileName.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1));
                                         byte data;
                                         bool hasError = false;
 
@@ -790,7 +790,7 @@ namespace GTOMP
                                         {
                                             MessageBox.Show("\"" + fileName.Substring(fileName.LastIndexOf(".") + 1).ToLower() + "\" format is not supported.");
                                         }
-                                        Map.Append("// Data          ").Append(fileName.Substring(fileName.LastIndexOf("\\") + 1));
+                                        Map.Append("// Data          ").Append(fileName.Substring(fileName.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1));
                                         Map.Append("//    No support");
                                     }
                                 }

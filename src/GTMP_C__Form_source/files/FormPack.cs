@@ -492,7 +492,7 @@ namespace GTOMP
             {
                 if (path.StartsWith(@"\"))
                 {
-                    path = Path.GetDirectoryName(this.saveFileName) + path;
+                    path = Path.GetDirectoryName(this.saveFileName) + path.Replace('\\', Path.DirectorySeparatorChar);
                 }
             }
             if (!File.Exists(path))

@@ -398,9 +398,9 @@ namespace GTOMP {
                 string targetSaveFilePathName;
                 if (File.Exists(saveFileName)) {
                     targetSaveFilePathName = folderbrowserdialog.SelectedPath +
-                                             saveFileName.Substring(saveFileName.LastIndexOf('\\'));
+                                             saveFileName.Substring(saveFileName.LastIndexOf(Path.DirectorySeparatorChar));
                 } else {
-                    targetSaveFilePathName = folderbrowserdialog.SelectedPath + "\\tree.nor";
+                    targetSaveFilePathName = folderbrowserdialog.SelectedPath + Path.DirectorySeparatorChar + "tree.nor";
                 }
 
 
@@ -418,10 +418,10 @@ namespace GTOMP {
         /// <param name="tn">tree node</param>
         /// <param name="targetFolder">path to workfolder</param>
         private void copyFileTool(TreeNode tn, string targetFolder) {
-            String fullPath = tn.FullPath;
+            String fullPath = tn.FullPath.Replace('\\', Path.DirectorySeparatorChar);
             if (tn.ImageIndex == 1 || tn.ImageIndex == 5 || tn.ImageIndex == 6) {   // 親フォルダ
-                if (!Directory.Exists(targetFolder + "\\" + fullPath))
-                    Directory.CreateDirectory(targetFolder + "\\" + fullPath);
+                if (!Directory.Exists(targetFolder + Path.DirectorySeparatorChar + fullPath))
+                    Directory.CreateDirectory(targetFolder + Path.DirectorySeparatorChar + fullPath);
                 foreach (TreeNode t in tn.Nodes) copyFileTool(t, targetFolder);
             } else {
                 String ext = "";
@@ -432,25 +432,25 @@ namespace GTOMP {
                     if (File.Exists(tn.Name)) {
                         try {
                             String sourceFile = tn.Name;
-                            tn.Name = "\\" + fullPath + ext;
+                            tn.Name = "\\" + tn.FullPath + ext;
                             if (File.Exists(sourceFile)) {
-                                if (sourceFile != targetFolder + "\\" + fullPath + ext) {
-                                    if (File.Exists(targetFolder + "\\" + fullPath + ext))  // targetファイルがすでに存在する場合は削除する
-                                        File.Delete(targetFolder + "\\" + fullPath + ext);
-                                    File.Copy(sourceFile, targetFolder + "\\" + fullPath + ext);
+                                if (sourceFile != targetFolder + Path.DirectorySeparatorChar + fullPath + ext) {
+                                    if (File.Exists(targetFolder + Path.DirectorySeparatorChar + fullPath + ext))  // targetファイルがすでに存在する場合は削除する
+                                        File.Delete(targetFolder + Path.DirectorySeparatorChar + fullPath + ext);
+                                    File.Copy(sourceFile, targetFolder + Path.DirectorySeparatorChar + fullPath + ext);
                                 }
                             } else MessageBox.Show("Missing file: \r\n" + sourceFile);
                         } catch { }
                     }
                 } else { // \folder1\aaa.GIF という風にパスだけのものが保存されている
-                    String sourceFile = saveFileName.Substring(0, saveFileName.LastIndexOf('\\')) + tn.Name;
+                    String sourceFile = saveFileName.Substring(0, saveFileName.LastIndexOf(Path.DirectorySeparatorChar)) + tn.Name.Replace('\\', Path.DirectorySeparatorChar);
                     if (File.Exists(sourceFile)) {
-                        tn.Name = "\\" + fullPath + ext;
+                        tn.Name = "\\" + tn.FullPath + ext;
                         if (File.Exists(sourceFile)) {
-                            if (sourceFile != targetFolder + "\\" + fullPath + ext) {
-                                if (File.Exists(targetFolder + "\\" + fullPath + ext))  // targetファイルがすでに存在する場合は削除する
-                                    File.Delete(targetFolder + "\\" + fullPath + ext);
-                                File.Copy(sourceFile, targetFolder + "\\" + fullPath + ext);
+                            if (sourceFile != targetFolder + Path.DirectorySeparatorChar + fullPath + ext) {
+                                if (File.Exists(targetFolder + Path.DirectorySeparatorChar + fullPath + ext))  // targetファイルがすでに存在する場合は削除する
+                                    File.Delete(targetFolder + Path.DirectorySeparatorChar + fullPath + ext);
+                                File.Copy(sourceFile, targetFolder + Path.DirectorySeparatorChar + fullPath + ext);
                             }
                         } else MessageBox.Show("Missing file: \r\n" + sourceFile);
                     }

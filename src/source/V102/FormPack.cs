@@ -26,7 +26,7 @@ namespace GTOMP
             // 相対パスを絶対パスに変換する
             if( !path.StartsWith( "\\\\" ) && path.StartsWith( "\\" ) )
             {
-                path = Path.GetDirectoryName( saveFileName ) + path;
+                path = Path.GetDirectoryName( saveFileName ) + path.Replace( '\\' , Path.DirectorySeparatorChar );
             }
             if( !File.Exists( path ) )
             {
@@ -100,7 +100,7 @@ namespace GTOMP
             // 相対パスを絶対パスに変換する           
             if( !path.StartsWith( "\\\\" ) && path.StartsWith( "\\" ) )
             {
-                path = Path.GetDirectoryName( saveFileName ) + path;
+                path = Path.GetDirectoryName( saveFileName ) + path.Replace( '\\' , Path.DirectorySeparatorChar );
             }
             // get file size
             try
