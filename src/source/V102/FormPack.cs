@@ -413,7 +413,7 @@ namespace GTOMP
             string nestCode = new string( ' ' ,  nest * 4 );
 
             GTModule.imageFormat format = ((Folder)treenode.Tag).imageFormat; //global imageFormat
-            if( format == GTModule.imageFormat.NativeFormat )
+            if( format == GTModule.imageFormat.NativeFormat || format == GTModule.imageFormat.None )
             {
                 format = GT.NativeColorFormat;
             }
