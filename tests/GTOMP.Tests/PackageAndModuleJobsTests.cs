@@ -1,0 +1,448 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using JaltaNex;
+using Xunit;
+
+namespace GTOMP.Tests
+{
+    // The main window's package and module jobs (issue 11): Export File, Write Display, File >> Disp,
+    // MultiWrite, the map, Slideshow, Commander, Create Test Images, touch packages, Memory Switches,
+    // ROM Erase - each run through its handler on FormPack as Program.Main opens it, against the stand-in.
+    [Collection("Forms")] // one window thread at a time: under Mono, dialogs shown on parallel test threads hang the run
+    public class PackageAndModuleJobsTests : IClassFixture<StandInModule>
+    {
+        readonly StandInModule module;
+
+        public PackageAndModuleJobsTests(StandInModule module)
+        {
+            this.module = module;
+        }
+
+        static T Get<T>(FormPack f, string name)
+        {
+            return (T)typeof(FormPack).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
+        }
+
+        static object Call(FormPack f, string name, params object[] args)
+        {
+            return typeof(FormPack).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(f, args);
+        }
+
+        static void Click(FormPack f, string handler)
+        {
+            Call(f, handler, null, EventArgs.Empty);
+        }
+
+        static FormPack Open()
+        {
+            var f = new FormPack("English", "GT800X480A-C903PA", 0);
+            f.Show();
+            Application.DoEvents();
+            return f;
+        }
+
+        // the window connected to the stand-in, as choosing its port does
+        FormPack Connected()
+        {
+            var f = Open();
+            Get<ComboBox>(f, "comboBox1").Text = module.PortName;
+            Call(f, "checkCommport", false);
+            return f;
+        }
+
+        // runs job while a timer answers what it shows: file dialogs get path (then Save/Open),
+        // other forms go to other (true: handled), message boxes are pressed with their first
+        // button (OK) and their texts returned
+        static List<string> Answering(Action job, string path = null, Func<Form, bool> other = null)
+        {
+            var shown = new List<string>();
+            using (var timer = new Timer { Interval = 100 })
+            {
+                var handled = new HashSet<Form>();
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+                    {
+                        if (handled.Contains(form) || !form.Visible) continue;
+                        FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+                        if (text != null)
+                        {
+                            handled.Add(form);
+                            shown.Add((string)text.GetValue(form));
+                            form.Controls.OfType<Button>().OrderBy(b => b.Left).First().PerformClick();
+                        }
+                        else if (form.Text == "Save As" || form.Text == "Open")
+                        {
+                            handled.Add(form);
+                            form.Controls.OfType<ComboBox>().First(c => c.DropDownStyle != ComboBoxStyle.DropDownList).Text = path;
+                            form.Controls.OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
+                        }
+                        else if (other != null && other(form))
+                        {
+                            handled.Add(form);
+                        }
+                    }
+                };
+                timer.Start();
+                job();
+            }
+            return shown;
+        }
+
+        static string TempDir()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        static string Png(string dir, string name, int w, int h)
+        {
+            string path = Path.Combine(dir, name);
+            using (var bmp = new Bitmap(w, h)) bmp.Save(path, ImageFormat.Png);
+            return path;
+        }
+
+        // a folder added under a memory root, its format radio checked (none: left as added), with files
+        static TreeNode AddFolder(FormPack f, string root, string radio, params string[] files)
+        {
+            var tree = Get<TreeView>(f, "treeView1");
+            tree.SelectedNode = tree.Nodes.Find(root, false)[0];
+            Click(f, "addFolderToolStripMenuItem_Click");
+            TreeNode folder = tree.SelectedNode.Nodes[tree.SelectedNode.Nodes.Count - 1];
+            tree.SelectedNode = folder;
+            if (radio != null) Get<RadioButton>(f, radio).Checked = true;
+            Call(f, "addNode", folder, files, false);
+            return folder;
+        }
+
+        string[] LogSince(int before)
+        {
+            return module.Log.Skip(before).ToArray();
+        }
+
+        [Fact]
+        public void ExportFileWritesThePackageAndItsMapWhereTheUserSaysWithTheNativeFormatForAFolderLeftAsAdded()
+        {
+            string dir = TempDir();
+            string dat = Path.Combine(dir, "m.dat");
+            File.WriteAllText(dat, "prt 1fh 24h 0x10 00h 20h 00h\r\n");
+            try
+            {
+                using (var f = Open())
+                {
+                    AddFolder(f, "tnImageRAM", null, Png(dir, "a.png", 4, 2), Png(dir, "b.png", 3, 2));
+                    Call(f, "addNode", Get<TreeView>(f, "treeView1").Nodes.Find("tnMACRO", false)[0], new[] { dat }, false);
+                    Click(f, "buttonAspectAdj_Click");   // Call Default
+
+                    string pack = Path.Combine(dir, "out.bin");
+                    var shown = Answering(() => Click(f, "buttonMap_Click"), pack);
+
+                    // the model's native format, 16 bit HS: 4*2*2 + 3*2*2 = 28 bytes of Image RAM, then the MACRO's 6 bytes
+                    byte[] bytes = File.ReadAllBytes(pack);
+                    Assert.Equal(new byte[] { 0x1F, 0x28, 0x66, 0x01, 0, 0, 0, 28, 0, 0 }, bytes.Take(10).ToArray());
+                    Assert.Equal(new byte[] { 0x1F, 0x24, 0x10, 0, 0x20, 0 }, bytes.Skip(10 + 28).ToArray());
+                    string map = File.ReadAllText(Path.Combine(dir, "out.txt"));
+                    Assert.Contains("00000010h        Image:    b.png X=3 Y=2 format=Color16HS(91h)", map);
+                    Assert.Contains("// MACRO Data    m.dat\r\n//   6bytes loaded.", map);
+                    Assert.StartsWith("Data Area (Image RAM) : \r\n  from 0h to 1Bh    28bytes\r\n", shown.Single());
+                }
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public void WriteDisplaySendsTheCompiledPackageInBlocksTheModuleReadsRecordByRecord()
+        {
+            string dir = TempDir();
+            try
+            {
+                using (var f = Connected())
+                {
+                    // 400*300*2 bytes of FROM2: two 128 KiB page records, sent as three 100 KiB blocks
+                    AddFolder(f, "tnFROM2", "radioButton16bf", Png(dir, "big.png", 400, 300), Png(dir, "c.png", 2, 2));
+                    Click(f, "buttonAspectAdj_Click");
+                    int before = module.Log.Length;
+
+                    var shown = Answering(() => Click(f, "buttonWriteDisplay_Click"));
+
+                    Assert.Equal("Finished.", shown.Last());
+                    Assert.True(module.WaitForLog("address=20000 data=" + (400 * 300 * 2 + 8 - 131072)));
+                    Assert.Equal(new[] { "GPMemStoreHeader mem=10 address=0 data=131072", "GPMemStoreHeader mem=10 address=20000 data=108936" },
+                        LogSince(before));
+                }
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public void FileToDisplaySendsThePackageFileChosenAndShowsItsMap()
+        {
+            var gt = new GTModule("GT800X480A-C903PA", 0);
+            string pack = Path.GetTempFileName();
+            File.WriteAllBytes(pack, gt.cursorSet(7, 8, out int n).Concat(new byte[] { 0x0C }).ToArray());
+            string map = pack.Substring(0, pack.LastIndexOf(".") + 1) + "txt";
+            File.WriteAllText(map, "// the map\r\n");
+            try
+            {
+                using (var f = Connected())
+                {
+                    int before = module.Log.Length;
+                    var shown = Answering(() => Click(f, "buttonFile2Disp_Click"), pack);
+
+                    Assert.Equal(new[] { "Completed." }, shown);
+                    Assert.True(module.WaitForLog("ClearScreen"));
+                    Assert.Equal(new[] { "cursorSet x=7 y=8 data=0", "ClearScreen data=0" }, LogSince(before));
+                    Assert.Equal("// the map\r\n", Get<TextBox>(f, "textBoxDebug").Text);
+                }
+            }
+            finally
+            {
+                File.Delete(pack);
+                File.Delete(map);
+            }
+        }
+
+        [Fact]
+        public void QuaretiaDisplayAsThePortWritesThroughMultiWriteToTheTickedPorts()
+        {
+            string dir = TempDir();
+            try
+            {
+                using (var f = Connected())
+                {
+                    AddFolder(f, "tnGPRAM", "radioButton16b", Png(dir, "e.png", 8, 4), Png(dir, "f.png", 6, 4));
+                    Click(f, "buttonAspectAdj_Click");
+                    Get<ComboBox>(f, "comboBox1").Text = "Quaretia Display";
+                    int before = module.Log.Length;
+                    string result = null;
+
+                    Answering(() => Click(f, "buttonWriteDisplay_Click"), null, form =>
+                    {
+                        var mw = form as MultiWrite;
+                        if (mw == null) return false;
+                        mw.checkedListBox1.SetItemChecked(mw.checkedListBox1.Items.IndexOf(module.PortName), true);
+                        ((Button)mw.Controls.Find("buttonWrite", true)[0]).PerformClick();
+                        result = mw.Controls.Find("textBoxResult", true)[0].Text;
+                        mw.Close();
+                        return true;
+                    });
+
+                    Assert.Equal(module.PortName + " : OK\r\n", result);
+                    Assert.True(module.WaitForLog("GPMemStoreHeader mem=30 address=0 data=112"));
+                    Assert.Single(LogSince(before));
+                }
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public void MapFileLineSentByEnterAsTheCommandInItsBrackets()
+        {
+            string map = Path.GetTempFileName();
+            File.WriteAllText(map, "//ImageRAM\r\n00000000h    Image:    a.png\r\n         [1Fh 24h 03h 00h 04h 00h ]\r\n// END\r\n");
+            try
+            {
+                using (var f = Connected())
+                {
+                    Answering(() => Click(f, "buttonOpenMapFile_Click"), map);
+                    var box = Get<TextBox>(f, "textBoxDebug");
+                    box.SelectionStart = box.Text.IndexOf("[1Fh") + 3;
+                    int before = module.Log.Length;
+
+                    Call(f, "textBoxDebug_KeyDown", box, new KeyEventArgs(Keys.Return));
+
+                    Assert.True(module.WaitForLog("cursorSet x=3 y=4"));
+                    Assert.Equal(new[] { "cursorSet x=3 y=4 data=0" }, LogSince(before));
+                    Assert.Equal("[1Fh 24h 03h 00h 04h 00h ]", box.SelectedText);
+                }
+            }
+            finally
+            {
+                File.Delete(map);
+            }
+        }
+
+        [Fact]
+        public void SlideshowSendsTheMapsCommandsUntilAbortClosesIt()
+        {
+            using (var f = Connected())
+            {
+                Get<TextBox>(f, "textBoxDebug").Text = "a\r\n   [0Ch ]\r\nb\r\n   [1Fh 24h 01h 00h 02h 00h ]\r\n";
+                int before = module.Log.Length;
+
+                Answering(() => Click(f, "slidshowByMapToolStripMenuItem_Click"), null, form =>
+                {
+                    if (!(form is Slidshow) || !module.Log.Skip(before).Any(l => l.StartsWith("ClearScreen"))) return false;
+                    ((Slidshow)form).button1.PerformClick();
+                    return true;
+                });
+
+                Assert.False(Get<Timer>(f, "timerSlidshow").Enabled);
+                Assert.Equal(new[] { "cursorSet x=0 y=0 data=0", "ClearScreen data=0" }, LogSince(before));
+            }
+        }
+
+        [Fact]
+        public void CommanderSendsHexTextAndTemplateLinesAndReadsOutTheAnswer()
+        {
+            using (var f = Connected())
+            {
+                var cmd = Get<TextBoxEx>(f, "txtCmd");
+                cmd.Text = "[1fh 24h 05h 00h 06h 00h] \"Hi\"\r\n";
+                cmd.SelectionStart = cmd.Text.Length;
+                // context menu: Display Status Send > Product type
+                cmd.ContextMenu.MenuItems.Cast<MenuItem>().First(m => m.Text == "Display Status Send")
+                    .MenuItems.Cast<MenuItem>().First(m => m.Text == "Product type").PerformClick();
+                int before = module.Log.Length;
+
+                Click(f, "btnCmdSend_Click");
+                Assert.True(module.WaitForLog("DisplayStatusSend channel=30"));
+                var readOut = Get<TextBox>(f, "textBoxReadOut");
+                for (int i = 0; i < 100 && !readOut.Text.Contains("TEXT: 03"); i++)
+                {
+                    System.Threading.Thread.Sleep(20);
+                    Application.DoEvents();
+                }
+
+                Assert.Equal(new[] { "cursorSet x=5 y=6 data=0", "unknown 2: 48 69", "DisplayStatusSend channel=30 data=0" },
+                    LogSince(before));
+                Assert.Contains("HEX: 28 65 40 47 54 38 30 30 58 34 38 30 41 2D 43 39 \r\nTEXT: (e@GT800X480A-C9", readOut.Text);
+                Click(f, "btnCmdClear_Click");
+                Click(f, "button1_Click");
+                Assert.Equal("", cmd.Text);
+                Assert.Equal("", readOut.Text);
+            }
+        }
+
+        [Fact]
+        public void CreateTestImagesSavesFourGradientsOnTheDesktop()
+        {
+            string desktop = TempDir();
+            string old = Environment.GetEnvironmentVariable("XDG_DESKTOP_DIR");
+            Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", desktop);
+            try
+            {
+                using (var f = Open())
+                {
+                    var shown = Answering(() => Click(f, "createTestPatternToolStripMenuItem_Click"));
+
+                    Assert.Equal(new[] { "Sample image files are ready for you on your desktop." }, shown);
+                    Assert.Equal(new[] { "testGB.bmp", "testRB.bmp", "testRG.bmp", "testRGB.bmp" },
+                        Directory.GetFiles(desktop).Select(Path.GetFileName).OrderBy(s => s, StringComparer.Ordinal));
+                    using (var rg = new Bitmap(Path.Combine(desktop, "testRG.bmp")))
+                    {
+                        Assert.Equal(new Size(256, 256), rg.Size);
+                        Assert.Equal(Color.FromArgb(255, 200, 100, 0), rg.GetPixel(200, 100));
+                    }
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", old);
+                Directory.Delete(desktop, true);
+            }
+        }
+
+        [Fact]
+        public void SelectTouchPackageSendsItsNumber()
+        {
+            using (var f = Connected())
+            {
+                int before = module.Log.Length;
+                Click(f, "no3ToolStripMenuItem1_Click");
+                Assert.True(module.WaitForLog("TouchSettingPackageSelection package=3"));
+                Assert.Equal("TouchSettingPackageSelection package=3 data=0", LogSince(before).Last());
+            }
+        }
+
+        [Fact]
+        public void ChangeMemorySwitchPackageSetsSwitch63InUserSetupMode()
+        {
+            using (var f = Connected())
+            {
+                int before = module.Log.Length;
+                Click(f, "package2ToolStripMenuItem_Click");
+                Assert.True(module.WaitForLog("userSetupModeOut"));
+                Assert.Equal(new[] { "userSetupModeIn data=0", "memorySwSetting sw=63 val=2 data=0", "userSetupModeOut data=0" },
+                    LogSince(before).Skip(6));
+            }
+        }
+
+        [Fact]
+        public void StoreTouchPackageStopsAtTheWithheldKeyCheck()
+        {
+            string bin = Path.Combine(TempDir(), "tp.bin");
+            File.WriteAllBytes(bin, new byte[1024]);
+            try
+            {
+                using (var f = Connected())
+                {
+                    int before = module.Log.Length;
+                    var shown = Answering(() => Click(f, "toolStripMenuItem10_Click"), bin);
+                    Assert.Equal(new[] { "File Open Error;" }, shown);
+                    Assert.DoesNotContain(LogSince(before), l => l.StartsWith("TouchSettingPackageDataStoreHeader"));
+                }
+            }
+            finally
+            {
+                Directory.Delete(Path.GetDirectoryName(bin), true);
+            }
+        }
+
+        [Fact]
+        public void MemorySwitchesMenuOpensTheDialogOnTheWindowsPort()
+        {
+            using (var f = Connected())
+            {
+                Form1.memorySwitchDialog = null;
+                int before = module.Log.Length;
+                string sw0 = null;
+                Answering(() => Click(f, "memorySwitchesToolStripMenuItem_Click"), null, form =>
+                {
+                    if (!(form is memSw) || !module.Log.Skip(before).Any(l => l.StartsWith("memorySwDataSend sw=63"))) return false;
+                    sw0 = (string)((DataGridView)form.Controls.Find("dataGridViewSw", true)[0]).Rows[0].Cells[1].Value;
+                    form.Close();
+                    return true;
+                });
+                Form1.memorySwitchDialog = null;
+
+                Assert.Equal("00h", sw0);
+                Assert.Equal(Enumerable.Range(0, 64).Select(i => "memorySwDataSend sw=" + i + " data=0"), LogSince(before));
+            }
+        }
+
+        [Fact]
+        public void RomEraseAsksThenWritesOneByteToEveryFrom2AndGpfromPage()
+        {
+            var gt = new GTModule("GT800X480A-C903PA", 0);
+            using (var f = Connected())
+            {
+                int before = module.Log.Length;
+                var shown = Answering(() => Click(f, "romEraseToolStripMenuItem_Click"));
+
+                Assert.Equal(new[] { "Erasing FROM2 & GPROM. Are you sure?", "FROM2 and GPROM are Erased." }, shown);
+                Assert.True(module.WaitForLog("mem=31 address=" + ((gt.GPFROM_NumberOfPageForNormalUse - 1) * gt.GPFROM_PageSize).ToString("X") + " data=1"));
+                string[] log = LogSince(before);
+                Assert.Equal(gt.FROM2_NumberOfPageForNormalUse + gt.GPFROM_NumberOfPageForNormalUse, log.Length);
+                Assert.All(log, l => Assert.StartsWith("GPMemStoreHeader", l));
+                Assert.Equal("GPMemStoreHeader mem=10 address=20000 data=1", log[1]);
+            }
+        }
+    }
+}
