@@ -161,6 +161,19 @@ namespace GTOMP.Tests
         }
 
         [Fact]
+        public void ExportFileWithABadPixelPitchSaysSoAndAsksForNoFile()
+        {
+            using (var f = Open())
+            {
+                Get<TextBox>(f, "textBoxPitchX").Text = "0,19x";
+                Get<TextBox>(f, "textBoxPitchY").Text = "0.19";
+                var shown = Answering(() => Click(f, "buttonMap_Click"), "/nonexistent/never.bin");
+                Assert.Equal(new[] { "Display setting, X pitch ERROR!" }, shown);
+                Assert.True(Get<Button>(f, "buttonMap").Enabled);
+            }
+        }
+
+        [Fact]
         public void WriteDisplaySendsTheCompiledPackageInBlocksTheModuleReadsRecordByRecord()
         {
             string dir = TempDir();
