@@ -604,7 +604,7 @@ namespace GTOMP
                                                             {
                                                                 datList.Add((byte)Convert.ToInt16(ch.Substring(0, ch.Length - 1), 16));
                                                             }
-                                                            else if (ch.Substring(0, 2) == "0x" || ch.Substring(0, 2) == "&h")
+                                                            else if (ch.StartsWith("0x") || ch.StartsWith("&h"))
                                                             {
                                                                 datList.Add((byte)Convert.ToInt16(ch.Substring(2), 16));
                                                             }

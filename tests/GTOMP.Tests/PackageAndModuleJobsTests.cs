@@ -132,7 +132,7 @@ namespace GTOMP.Tests
         {
             string dir = TempDir();
             string dat = Path.Combine(dir, "m.dat");
-            File.WriteAllText(dat, "prt 1fh 24h 0x10 00h 20h 00h\r\n");
+            File.WriteAllText(dat, "prt 1fh 24h 0x10 0 32 00h\r\n");
             try
             {
                 using (var f = Open())
