@@ -355,7 +355,7 @@ namespace GTOMP
 			if (dataGridViewList.SelectedCells[0].Value == null)
 				dataGridViewList.SelectedCells[0].Value = "";
 
-			textBox1.Text = dataGridViewList.SelectedCells[0].Value.ToString();
+			textBox1.Text = Convert.ToString(dataGridViewList.SelectedCells[0].Value); //under Mono the new row's cell reads null whatever is set
 		}
 
 		private void textBox1_TextChanged(object sender, EventArgs e)

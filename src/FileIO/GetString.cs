@@ -26,6 +26,7 @@ namespace GTOMP
 				top.Text = _name;
 				cms.Items.Add(top);
 				textBox1.ContextMenuStrip = cms;
+				textBox1.ContextMenu = null; //Mono shows the TextBox's own menu before a ContextMenuStrip
 
 				foreach (var i in _items)
 				{
