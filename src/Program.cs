@@ -23,12 +23,12 @@ namespace GTOMP
                 Application.Run(cv);
                 return;
             }
-            if (args.Length > 1 && args[0] == "StringTableEdit")
+            if (args.Length > 0 && args[0] == "StringTableEdit")
             {
                 EditStringTable(args[1]);
                 return;
             }
-            if (args.Length > 1 && args[0] == "GetString")
+            if (args.Length > 0 && args[0] == "GetString")
             {
                 Console.WriteLine(EnterString(args[1], args.Skip(2).ToArray()));
                 return;
