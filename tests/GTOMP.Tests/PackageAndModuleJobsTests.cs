@@ -161,6 +161,37 @@ namespace GTOMP.Tests
         }
 
         [Fact]
+        public void ExportFilePacksAStringTableWithEveryLanguageButTheLastFollowedByACommaInTheMap()
+        {
+            string dir = TempDir();
+            string table = Path.Combine(dir, "t.txt");
+            File.WriteAllText(table, "//String Table\r\nTableName = colors\r\nred = \r\n    \"Red\", \r\n    \"Aka\", \r\n    \"Rouge\"\r\n"
+                + "\r\n#ENUM  = \r\n      English, Japanese, French\r\n\r\n");
+            try
+            {
+                using (var f = Open())
+                {
+                    Call(f, "addNode", Get<TreeView>(f, "treeView1").Nodes.Find("tnGPFROM", false)[0], new[] { table }, false);
+                    Click(f, "buttonAspectAdj_Click");   // Call Default
+                    string pack = Path.Combine(dir, "out.bin");
+                    Answering(() => Click(f, "buttonMap_Click"), pack);
+
+                    // three string pointers, then the strings
+                    byte[] bytes = File.ReadAllBytes(pack);
+                    Assert.Equal("Red\0Aka\0Rouge\0", System.Text.Encoding.ASCII.GetString(bytes, bytes.Length - 14, 14));
+                    string map = File.ReadAllText(Path.Combine(dir, "out.txt"));
+                    Assert.Contains("    English,\r\n", map);
+                    Assert.Contains("    Japanese,\r\n", map);
+                    Assert.Contains("    French\r\n", map);
+                }
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
         public void ExportFileWithABadPixelPitchSaysSoAndAsksForNoFile()
         {
             using (var f = Open())

@@ -711,7 +711,7 @@ namespace GTOMP
                                 for (int i = 1; i <= cols; i++)
                                 {
                                     Map.Append("         ").Append("    ").Append(nestCode).Append(stEd.dataGridViewList.Columns[i].HeaderText);
-                                    if (i != cols-1)
+                                    if (i == cols)
                                     {
                                         Map.Append("\r\n");
                                     }
