@@ -633,7 +633,7 @@ namespace GTOMP
                 gs.Dispose();
             }
             Bitmap bmp2 = new Bitmap(Math.Max(bmp.Width, GT.X), Math.Max(bmp.Height, GT.Y));
-            bmp2.SetResolution(bmp.HorizontalResolution, bmp.VerticalResolution);
+            if (bmp.HorizontalResolution > 0 && bmp.VerticalResolution > 0) bmp2.SetResolution(bmp.HorizontalResolution, bmp.VerticalResolution);
             Graphics gs2 = Graphics.FromImage(bmp2);
             gs2.FillRectangle(Brushes.Black, 0, 0, bmp2.Width - 1, bmp2.Height - 1);
             gs2.DrawImage(bmp, 0, 0);
