@@ -1,0 +1,158 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+namespace GTOMP.Tests
+{
+    // The jobs of the main window (FormPack) as Program.Main opens it, each run through its handlers;
+    // the dialogs they open are answered as a user would.
+    public class MainWindowJobsTests : IDisposable
+    {
+        readonly string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        readonly string cwd = Directory.GetCurrentDirectory();
+
+        public MainWindowJobsTests()
+        {
+            Directory.CreateDirectory(dir);
+        }
+
+        public void Dispose()
+        {
+            Directory.SetCurrentDirectory(cwd);   // Open and Save move it to the tree's folder
+            Directory.Delete(dir, true);
+        }
+
+        [Fact]
+        public void PortListShowsTheModuleWhichConnectsAndASilentPortDoesNot()
+        {
+            string silent = Enumerable.Range(50, 50).Select(n => "/dev/ttyACM" + n).First(p => !File.Exists(p));
+            using (var module = new StandInModule("GT480X272C-C900"))
+            using (var socat = Process.Start(new ProcessStartInfo("socat", $"pty,link={silent},raw,echo=0 pty,raw,echo=0") { UseShellExecute = false }))
+            using (var f = Open())
+            {
+                try
+                {
+                    while (!File.Exists(silent)) System.Threading.Thread.Sleep(20);
+                    var port = Get<ComboBox>(f, "comboBox1");
+                    var status = Get<ToolStripStatusLabel>(f, "toolStripStatusLabelDisplayStatus");
+                    Call(f, "comboBox1_DropDown", null, EventArgs.Empty);
+                    Assert.Contains(module.PortName, port.Items.Cast<string>());
+                    Assert.Contains(silent, port.Items.Cast<string>());
+
+                    Assert.Empty(Answer(() => port.SelectedItem = module.PortName));
+                    Assert.Equal("Display Status: B1.00 F2.00 Type=GT480X272C-C900 Resolution=480 x 272  Connected", status.Text);
+
+                    Assert.Equal(new[] { "GT module is not responding.\r\nPlease try again." }, Answer(() => port.SelectedItem = silent, "OK"));
+                    Assert.Equal("Display connection fail.", status.Text);
+                }
+                finally { socat.Kill(); }
+            }
+        }
+
+        static FormPack Open()
+        {
+            var f = new FormPack("English", "GT800X480A-C903PA", 0);
+            f.Show();
+            Application.DoEvents();
+            return f;
+        }
+
+        static T Get<T>(FormPack f, string name)
+        {
+            return (T)typeof(FormPack).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
+        }
+
+        static object Call(FormPack f, string name, params object[] args)
+        {
+            return typeof(FormPack).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(f, args);
+        }
+
+        static void Click(FormPack f, string handler)
+        {
+            Call(f, handler, null, EventArgs.Empty);
+        }
+
+        static IEnumerable<Control> All(Control c)
+        {
+            foreach (Control x in c.Controls)
+            {
+                yield return x;
+                foreach (Control y in All(x)) yield return y;
+            }
+        }
+
+        // Runs act and answers each dialog it opens in turn: with a button's text ("OK", "Cancel"), or
+        // with "path|button" for a file or folder dialog. Returns the texts of the message boxes shown.
+        static List<string> Answer(Action act, params string[] answers)
+        {
+            var shown = new List<string>();
+            var done = new HashSet<Form>();
+            int next = 0;
+            var t = new Timer { Interval = 50 };
+            t.Tick += (s, e) =>
+            {
+                foreach (Form d in Application.OpenForms.Cast<Form>().Where(x => x.Modal && x.Visible && !done.Contains(x)).ToArray())
+                {
+                    done.Add(d);
+                    var text = d.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+                    shown.Add(text != null ? (string)text.GetValue(d) : d.Text);
+                    string[] a = (next < answers.Length ? answers[next++] : "Cancel").Split('|');
+                    if (a.Length > 1)
+                    {
+                        var owner = d.GetType().GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(d);
+                        if (owner is FileDialog)
+                            ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner)).Text = a[0];
+                        else
+                        {
+                            Control tree = All(d).First(c => c.GetType().Name == "FolderBrowserTreeView");
+                            tree.GetType().GetProperty("SelectedPath").SetValue(tree, a[0]);
+                        }
+                    }
+                    All(d).OfType<Button>().First(b => b.Text.Replace("&", "") == a[a.Length - 1]).PerformClick();
+                }
+            };
+            t.Start();
+            try { act(); }
+            finally { t.Stop(); t.Dispose(); }
+            return shown;
+        }
+
+        static void Pump(int ms)
+        {
+            var sw = Stopwatch.StartNew();
+            while (sw.ElapsedMilliseconds < ms) { Application.DoEvents(); System.Threading.Thread.Sleep(10); }
+        }
+
+        string Image(string name, int w, int h)
+        {
+            string path = Path.Combine(dir, name);
+            using (var bmp = new Bitmap(w, h))
+            {
+                for (int x = 0; x < w; x++)
+                    for (int y = 0; y < h; y++) bmp.SetPixel(x, y, Color.FromArgb(255 * x / w, 80, 255 * y / h));
+                bmp.Save(path, ImageFormat.Png);
+            }
+            return path;
+        }
+
+        // an Image RAM folder holding the images, selected
+        static TreeNode Folder(FormPack f, params string[] files)
+        {
+            var tree = Get<TreeView>(f, "treeView1");
+            tree.SelectedNode = tree.Nodes.Find("tnImageRAM", false)[0];
+            Click(f, "addFolderToolStripMenuItem_Click");
+            TreeNode folder = tree.SelectedNode.Nodes[tree.SelectedNode.Nodes.Count - 1];
+            tree.SelectedNode = folder;
+            Call(f, "updatePreview");
+            if (files.Length > 0) Call(f, "addNode", folder, files, false);
+            return folder;
+        }
+    }
+}
