@@ -56,6 +56,53 @@ namespace GTOMP.Tests
             }
         }
 
+        [Fact]
+        public void TreeTakesFoldersAndFilesDeletesAndRenames()
+        {
+            string a = Image("a.png", 4, 2), b = Image("b.png", 3, 2);
+            string doc = Path.Combine(dir, "doc.txt"), font = Path.Combine(dir, "font.ttf"), macro = Path.Combine(dir, "macro.bin");
+            File.WriteAllText(doc, "Hello\r\n");
+            File.WriteAllBytes(font, new byte[16]);
+            File.WriteAllBytes(macro, new byte[] { 0x1F, 0x28, 0x70, 0x01, 0x00 });
+            using (var f = Open())
+            {
+                var tree = Get<TreeView>(f, "treeView1");
+                TreeNode folder = Folder(f);
+                Assert.Equal(new object[] { "Folder", 1 }, new object[] { folder.Text, folder.ImageIndex });
+
+                Assert.Empty(Answer(() => Click(f, "addFilesToolStripMenuItem_Click"), a + "|Open"));
+                tree.SelectedNode = folder.Nodes[0];   // adds to the folder of a selected file
+                Assert.Empty(Answer(() => Click(f, "addFilesToolStripMenuItem_Click"), doc + "|Open"));
+                Call(f, "addNode", folder, new[] { b }, false);
+                TreeNode from2 = tree.Nodes.Find("tnFROM2", false)[0], macros = tree.Nodes.Find("tnMACRO", false)[0];
+                Call(f, "addNode", from2, new[] { font }, false);
+                Call(f, "addNode", macros, new[] { macro }, false);
+                Assert.Equal(new[] { "a.png:2", "doc.txt:3", "b.png:2" }, folder.Nodes.Cast<TreeNode>().Select(n => n.Text + ":" + n.ImageIndex));
+                Assert.Equal(new[] { a, doc, b }, folder.Nodes.Cast<TreeNode>().Select(n => n.Name));
+                Assert.Equal("font.ttf:4", from2.LastNode.Text + ":" + from2.LastNode.ImageIndex);
+                Assert.Equal("macro.bin:3", macros.LastNode.Text + ":" + macros.LastNode.ImageIndex);
+
+                // a font outside FROM2 is refused
+                Assert.Equal(new[] { "Font file can be added to FROM2 only:" + font }, Answer(() => Call(f, "addNode", folder, new[] { font }, false), "OK"));
+                Assert.Equal(3, folder.Nodes.Count);
+
+                tree.SelectedNode = folder.Nodes[1];
+                Assert.Equal(new[] { "Deleting doc.txt. Are you sure?" }, Answer(() => Click(f, "deleteNodeToolStripMenuItem_Click"), "OK"));
+                Assert.Equal(new[] { "a.png", "b.png" }, folder.Nodes.Cast<TreeNode>().Select(n => n.Text));
+
+                tree.SelectedNode = folder;
+                Call(f, "updatePreview");
+                Assert.Empty(Rename(tree, folder, "Screen1"));
+                Assert.Equal("Screen1", folder.Text);
+                foreach (string bad in new[] { "Screen,1", "Screen[1", "Screen]1" })
+                {
+                    Assert.Equal(new[] { "Invalid tree node label.\nThe invalid characters are: ','[', ']'" }, Rename(tree, folder, bad, "OK"));
+                    folder.EndEdit(true);
+                    Assert.Equal("Screen1", folder.Text);
+                }
+            }
+        }
+
         static FormPack Open()
         {
             var f = new FormPack("English", "GT800X480A-C903PA", 0);
@@ -102,7 +149,7 @@ namespace GTOMP.Tests
                 {
                     done.Add(d);
                     var text = d.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
-                    shown.Add(text != null ? (string)text.GetValue(d) : d.Text);
+                    if (text != null) shown.Add((string)text.GetValue(d));
                     string[] a = (next < answers.Length ? answers[next++] : "Cancel").Split('|');
                     if (a.Length > 1)
                     {
@@ -122,6 +169,17 @@ namespace GTOMP.Tests
             try { act(); }
             finally { t.Stop(); t.Dispose(); }
             return shown;
+        }
+
+        // a label edit as the user types it: the tree's edit box gets the label, then Enter
+        static List<string> Rename(TreeView tree, TreeNode node, string label, params string[] answers)
+        {
+            return Answer(() =>
+            {
+                node.BeginEdit();
+                ((TextBox)typeof(TreeView).GetField("edit_text_box", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(tree)).Text = label;
+                node.EndEdit(false);
+            }, answers);
         }
 
         static void Pump(int ms)
