@@ -103,6 +103,39 @@ namespace GTOMP.Tests
             }
         }
 
+        [Fact]
+        public void TreeSavedAsNorFileComesBackTheSameAfterNewAndOpen()
+        {
+            string a = Image("a.png", 4, 2), b = Image("b.png", 3, 2), doc = Path.Combine(dir, "doc.txt");
+            File.WriteAllText(doc, "Hello\r\n");
+            string nor = Path.Combine(dir, "work.nor");
+            using (var f = Open())
+            {
+                var tree = Get<TreeView>(f, "treeView1");
+                TreeNode folder = Folder(f, a, b);
+                ((Folder)folder.Tag).startAddress = 0x100;
+                Get<RadioButton>(f, "radioButton12b").Checked = true;
+                Call(f, "addNode", tree.Nodes.Find("tnFROM2", false)[0], new[] { doc }, false);
+                string[] before = Describe(tree);
+
+                Answer(() => Click(f, "saveToolStripMenuItem_Click"), nor + "|Save");
+                string[] lines = File.ReadAllLines(nor);
+                Assert.Equal("Ver0876", lines[0]);
+                Assert.Contains("1,1,Color12Bit,256,Folder,Folder,0,0,", lines);
+                Assert.Contains("2,2,UseDefalt,-1,a.png," + a + ",0,0,", lines);
+
+                Assert.Equal(new[] { "Renewing your tree. Are you sure?" }, Answer(() => Click(f, "newToolStripMenuItem_Click"), "OK"));
+                Assert.Empty(tree.Nodes.Find("tnImageRAM", false)[0].Nodes);
+
+                Answer(() => Click(f, "openToolStripMenuItem_Click"), nor + "|Open");
+                Assert.Equal(before, Describe(tree));
+
+                File.WriteAllText(nor, "");
+                Click(f, "saveTreeToolStripMenuItem_Click");   // Save: to the file opened
+                Assert.Equal(lines, File.ReadAllLines(nor));
+            }
+        }
+
         static FormPack Open()
         {
             var f = new FormPack("English", "GT800X480A-C903PA", 0);
@@ -180,6 +213,24 @@ namespace GTOMP.Tests
                 ((TextBox)typeof(TreeView).GetField("edit_text_box", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(tree)).Text = label;
                 node.EndEdit(false);
             }, answers);
+        }
+
+        // every node: level, icon, format, start address, text, file, size
+        static string[] Describe(TreeView tree)
+        {
+            var all = new List<string>();
+            Action<TreeNodeCollection> walk = null;
+            walk = nodes =>
+            {
+                foreach (TreeNode n in nodes)
+                {
+                    var d = (Folder)n.Tag;
+                    all.Add($"{n.Level},{n.ImageIndex},{d.imageFormat},{d.startAddress},{n.Text},{n.Name},{d.width},{d.height}");
+                    walk(n.Nodes);
+                }
+            };
+            walk(tree.Nodes);
+            return all.ToArray();
         }
 
         static void Pump(int ms)
