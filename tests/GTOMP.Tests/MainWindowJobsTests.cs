@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using JaltaNex;
 using Xunit;
 
 namespace GTOMP.Tests
@@ -136,6 +137,102 @@ namespace GTOMP.Tests
             }
         }
 
+        [Fact]
+        public void TreeNodeMovesByDragAndDrop()
+        {
+            using (var f = Open())
+            {
+                var tree = Get<TreeView>(f, "treeView1");
+                TreeNode one = Folder(f, Image("a.png", 4, 2), Image("b.png", 3, 2)), two = Folder(f);
+                tree.ExpandAll();
+                TreeNode a = one.Nodes[0];
+                Rectangle r = two.Bounds;
+                Point at = tree.PointToScreen(new Point(r.X + r.Width / 2, r.Y + r.Height / 2));
+                Call(f, "treeView1_DragDrop", tree, new DragEventArgs(new DataObject(a), 0, at.X, at.Y, DragDropEffects.All, DragDropEffects.Move));
+                Assert.Equal(new[] { "b.png" }, one.Nodes.Cast<TreeNode>().Select(n => n.Text));
+                Assert.Equal(new[] { "a.png" }, two.Nodes.Cast<TreeNode>().Select(n => n.Text));
+                Assert.Equal(a.Name, two.Nodes[0].Name);
+            }
+        }
+
+        [Fact]
+        public void CollectFilesCopiesTheTreeIntoAWorkFolderWherePreviewFindsThem()
+        {
+            string source = Path.Combine(dir, "source"), work = Path.Combine(dir, "work");
+            Directory.CreateDirectory(source);
+            Directory.CreateDirectory(work);
+            string a = Image(Path.Combine("source", "a.png"), 4, 2), b = Image(Path.Combine("source", "b.png"), 6, 2);
+            using (var f = Open())
+            {
+                var tree = Get<TreeView>(f, "treeView1");
+                TreeNode folder = Folder(f, a, b);
+                Click(f, "buttonAspectAdj_Click");
+                Answer(() => Click(f, "copyFilesToWorkFolderToolStripMenuItem_Click"), work + "|OK");
+                Directory.Delete(source, true);
+
+                Assert.Equal(Path.Combine(work, "tree.nor"), Get<string>(f, "saveFileName"));
+                Assert.True(File.Exists(Path.Combine(work, "Image RAM", "Folder", "a.png")));
+                Assert.True(File.Exists(Path.Combine(work, "Image RAM", "Folder", "b.png")));
+                Assert.Contains("2,2,UseDefalt,-1,b.png,\\Image RAM\\Folder\\b.png,0,0,", File.ReadAllLines(Path.Combine(work, "tree.nor")));
+
+                tree.SelectedNode = folder.Nodes[1];
+                Call(f, "updatePreview");
+                Pump(300);
+                Assert.StartsWith("Original Image Size\r\n6 x 2\r\n", Get<TextBox>(f, "textBoxImageInfo").Text);
+            }
+        }
+
+        [Fact]
+        public void FolderSettingsSetFormatSizeAndStartAddressesRefusingABadOne()
+        {
+            using (var f = Open())
+            {
+                var tree = Get<TreeView>(f, "treeView1");
+                TreeNode folder = Folder(f, Image("a.png", 4, 2));
+                var format = (Folder)folder.Tag;
+                Get<RadioButton>(f, "radioButton12b").Checked = true;
+                Assert.Equal(GTModule.imageFormat.Color12Bit, format.imageFormat);
+                Get<CheckBox>(f, "checkBoxDither").Checked = true;
+                Assert.Equal(GTModule.imageFormat.Color12BitDither, format.imageFormat);
+                Get<RadioButton>(f, "radioButton16bf").Checked = true;
+                Assert.Equal(GTModule.imageFormat.Color16HSDither, format.imageFormat);
+                Assert.True(Get<Panel>(f, "panelOrientation").Enabled);   // R0 .. R270 with 16 bit HS only
+                Get<RadioButton>(f, "radioButton24b").Checked = true;
+                Assert.Equal(GTModule.imageFormat.Color24, format.imageFormat);
+                Assert.False(Get<Panel>(f, "panelOrientation").Enabled);
+                Assert.False(Get<CheckBox>(f, "checkBoxDither").Enabled);
+
+                var size = Get<TextBox>(f, "textBoxResolution");
+                size.Text = "32x16";
+                Call(f, "textBoxResolution_Leave", null, EventArgs.Empty);
+                Assert.Equal(new[] { 32, 16 }, new[] { format.width, format.height });
+                Assert.Equal("32 x 16", size.Text);
+
+                var start = Get<TextBox>(f, "textBoxFolderStartAdd");
+                start.Text = "0x200";
+                Call(f, "textBoxFolderStartAdd_Leave", null, EventArgs.Empty);
+                Assert.Equal(0x200, format.startAddress);
+                start.Text = "20G";
+                Call(f, "textBoxFolderStartAdd_Leave", null, EventArgs.Empty);
+                Assert.Equal(0x200, format.startAddress);
+
+                var roots = new[] { "ImageRam:tnImageRAM", "FROM2:tnFROM2", "GPRAM:tnGPRAM", "GPROM:tnGPFROM" };
+                foreach (string root in roots)
+                {
+                    var box = Get<TextBox>(f, "textBoxAddress" + root.Split(':')[0]);
+                    var rootFolder = (Folder)tree.Nodes.Find(root.Split(':')[1], false)[0].Tag;
+                    box.Text = "1000h";
+                    Assert.Equal(0x1000, rootFolder.startAddress);
+                    box.Text = "10x0";
+                    Assert.Equal(0x1000, rootFolder.startAddress);
+                }
+
+                var compensate = Get<ComboBox>(f, "comboBoxCompensate");
+                compensate.SelectedIndex = 0;
+                Assert.Equal(0, Get<int>(f, "oldComboBoxCompensateSelectedIndex"));
+            }
+        }
+
         static FormPack Open()
         {
             var f = new FormPack("English", "GT800X480A-C903PA", 0);
@@ -190,10 +287,7 @@ namespace GTOMP.Tests
                         if (owner is FileDialog)
                             ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner)).Text = a[0];
                         else
-                        {
-                            Control tree = All(d).First(c => c.GetType().Name == "FolderBrowserTreeView");
-                            tree.GetType().GetProperty("SelectedPath").SetValue(tree, a[0]);
-                        }
+                            ((FolderBrowserDialog)owner).SelectedPath = a[0];
                     }
                     All(d).OfType<Button>().First(b => b.Text.Replace("&", "") == a[a.Length - 1]).PerformClick();
                 }
