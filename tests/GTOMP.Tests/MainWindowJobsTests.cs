@@ -233,6 +233,111 @@ namespace GTOMP.Tests
             }
         }
 
+        [Fact]
+        public void PreviewConvertsToTheFolderFormatAndSendsStripsToTheModuleUntilAbort()
+        {
+            using (var module = new StandInModule())
+            using (var f = Open())
+            {
+                var tree = Get<TreeView>(f, "treeView1");
+                TreeNode folder = Folder(f, Image("a.png", 20, 10), Image("big.png", 800, 480));
+                Get<RadioButton>(f, "radioButton1b").Checked = true;
+                Get<CheckBox>(f, "checkBoxDither").Checked = true;
+                Click(f, "buttonAspectAdj_Click");
+
+                // on the PC: black and white only, framed to the module's 800 x 480
+                tree.SelectedNode = folder.Nodes[0];
+                Call(f, "updatePreview");
+                Pump(300);
+                var shown = (Bitmap)Get<PictureBox>(f, "pictureBoxPreview").Image;
+                Assert.Equal(new Size(800, 480), shown.Size);
+                var colours = Enumerable.Range(0, 20).SelectMany(x => Enumerable.Range(0, 10).Select(y => shown.GetPixel(x, y).ToArgb())).Distinct().ToArray();
+                Assert.Subset(new HashSet<int> { Color.Black.ToArgb(), Color.White.ToArgb() }, new HashSet<int>(colours));
+                Assert.Contains("Compensated Size\r\n20 x 10", Get<TextBox>(f, "textBoxImageInfo").Text);
+
+                // on GT: 8-pixel strips of 16-bit pixels, then the cursor home
+                Get<ComboBox>(f, "comboBox1").Text = module.PortName;
+                Get<CheckBox>(f, "checkBoxOnModule").Checked = true;
+                Call(f, "updatePreview");
+                Assert.True(Until(() => module.Log.Any(l => l.StartsWith("RealtimeBitImageDsiplay w=4"))));
+                Pump(200);
+                Assert.Equal(new[] { "ClearScreen data=0", "cursorSet x=0 y=0 data=0", "RealtimeBitImageDsiplay w=8 h=10 fmt=90 data=160",
+                                     "cursorSet x=8 y=0 data=0", "RealtimeBitImageDsiplay w=8 h=10 fmt=90 data=160",
+                                     "cursorSet x=16 y=0 data=0", "RealtimeBitImageDsiplay w=4 h=10 fmt=90 data=80", "cursorSet x=0 y=0 data=0" },
+                             module.Log.SkipWhile(l => !l.StartsWith("ClearScreen")));
+
+                // Abort while the big image goes out: the strips stop short of its 100
+                tree.SelectedNode = folder.Nodes[1];
+                Call(f, "updatePreview");
+                Until(() => module.Log.Count(l => l.Contains("w=8 h=480")) >= 3);
+                Assert.True(Get<Button>(f, "buttonAbort").Visible);
+                Click(f, "buttonAbort_Click");
+                Assert.True(Until(() => !Get<Button>(f, "buttonAbort").Visible && module.Log.Last().StartsWith("cursorSet")));
+                Assert.InRange(module.Log.Count(l => l.Contains("w=8 h=480 fmt=90 data=7680")), 3, 99);
+                Assert.Equal("cursorSet x=0 y=0 data=0", module.Log.Last());
+            }
+        }
+
+        [Fact]
+        public void ClearScreenAndMoveCursorReachTheModuleAndAnXBeyondTheScreenIsRefused()
+        {
+            using (var module = new StandInModule())
+            using (var f = Open())
+            {
+                Get<ComboBox>(f, "comboBox1").Text = module.PortName;
+                Click(f, "buttonClearScreen_Click");
+                Assert.True(module.WaitForLog("ClearScreen"));
+
+                Get<TextBox>(f, "textBoxCursorX").Text = "0x10";
+                Get<TextBox>(f, "textBoxCursorY").Text = "20";
+                Assert.Empty(Answer(() => Click(f, "buttonMoveCursor_Click")));
+                Assert.True(module.WaitForLog("cursorSet x=16 y=20"));
+
+                Get<TextBox>(f, "textBoxCursorX").Text = "900";
+                Assert.Equal(new[] { "X is too large." }, Answer(() => Click(f, "buttonMoveCursor_Click"), "OK"));
+                Pump(200);
+                Assert.Equal("cursorSet x=16 y=20 data=0", module.Log.Last());
+            }
+        }
+
+        [Fact]
+        public void LanguageMenuSwitchesTheTextsBothWays()
+        {
+            using (var f = Open())
+            {
+                var japanese = Get<ToolStripMenuItem>(f, "japaneseToolStripMenuItem");
+                var english = Get<ToolStripMenuItem>(f, "englishToolStripMenuItem");
+                japanese.PerformClick();
+                Assert.False(english.Checked);
+                Assert.Equal("ファイル(&F)", Get<ToolStripMenuItem>(f, "fileToolStripMenuItem").Text);
+                Assert.Equal("メモリツールを終了", Get<ToolStripMenuItem>(f, "toolStripMenuItem2").Text);
+                Assert.Equal("Tool が見つかりません。", Get<string>(f, "ToolCannotBeFound"));
+
+                english.PerformClick();
+                Assert.False(japanese.Checked);
+                Assert.Equal("&File", Get<ToolStripMenuItem>(f, "fileToolStripMenuItem").Text);
+                Assert.Equal("E&xit Memory Tool", Get<ToolStripMenuItem>(f, "toolStripMenuItem2").Text);
+                Assert.Equal("Tool not found.", Get<string>(f, "ToolCannotBeFound"));
+            }
+        }
+
+        [Fact]
+        public void AboutShowsTheVersion()
+        {
+            using (var f = Open())
+            {
+                string version = FileVersionInfo.GetVersionInfo(typeof(FormPack).Assembly.Location).FileVersion;
+                Assert.Equal(new[] { "Version:" + version + "\r\n\r\n   QUARETIA GALRIVAN CORP." }, Answer(() => Click(f, "aboutToolStripMenuItem_Click"), "OK"));
+            }
+        }
+
+        [Fact]
+        public void ResetVcomUsbMappingEndsInItsToolNotFoundMessage()
+        {
+            using (var f = Open())
+                Assert.Equal(new[] { "Tool not found." }, Answer(() => Click(f, "resetVCOMUSBMappingToolStripMenuItem_Click"), "OK"));
+        }
+
         static FormPack Open()
         {
             var f = new FormPack("English", "GT800X480A-C903PA", 0);
@@ -331,6 +436,18 @@ namespace GTOMP.Tests
         {
             var sw = Stopwatch.StartNew();
             while (sw.ElapsedMilliseconds < ms) { Application.DoEvents(); System.Threading.Thread.Sleep(10); }
+        }
+
+        // pumps the window's events until cond holds (at most 5 s)
+        static bool Until(Func<bool> cond)
+        {
+            var sw = Stopwatch.StartNew();
+            while (!cond())
+            {
+                if (sw.ElapsedMilliseconds > 5000) return false;
+                Pump(5);
+            }
+            return true;
         }
 
         string Image(string name, int w, int h)
