@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
+using static GTOMP.Tests.FormPackDriver;
 
 namespace GTOMP.Tests
 {
@@ -14,21 +15,6 @@ namespace GTOMP.Tests
     // window is started with, Collect Files and the relative node paths it writes.
     public class FormPackJoinsTests
     {
-        static T Get<T>(FormPack f, string name)
-        {
-            return (T)typeof(FormPack).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
-        }
-
-        static void Set(FormPack f, string name, object value)
-        {
-            typeof(FormPack).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(f, value);
-        }
-
-        static object Call(FormPack f, string name, params object[] args)
-        {
-            return typeof(FormPack).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(f, args);
-        }
-
         // runs job while a timer answers any message box it shows; returns the message boxes' captions
         static List<string> AnsweringMessageBoxes(Action job)
         {

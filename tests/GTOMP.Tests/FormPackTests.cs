@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
+using static GTOMP.Tests.FormPackDriver;
 
 namespace GTOMP.Tests
 {
@@ -13,24 +14,6 @@ namespace GTOMP.Tests
     // config.txt and tree.bin beside the program.
     public class FormPackTests
     {
-        static FormPack Open()
-        {
-            var f = new FormPack("English", "GT800X480A-C903PA", 0);
-            f.Show();
-            Application.DoEvents();
-            return f;
-        }
-
-        static T Get<T>(FormPack f, string name)
-        {
-            return (T)typeof(FormPack).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
-        }
-
-        static object Call(FormPack f, string name, params object[] args)
-        {
-            return typeof(FormPack).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(f, args);
-        }
-
         [Fact]
         public void MainWindowHoldsTheFiveMemoryRoots()
         {

@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using JaltaNex;
 using Xunit;
+using static GTOMP.Tests.FormPackDriver;
 
 namespace GTOMP.Tests
 {
@@ -22,29 +23,6 @@ namespace GTOMP.Tests
         public PackageAndModuleJobsTests(StandInModule module)
         {
             this.module = module;
-        }
-
-        static T Get<T>(FormPack f, string name)
-        {
-            return (T)typeof(FormPack).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
-        }
-
-        static object Call(FormPack f, string name, params object[] args)
-        {
-            return typeof(FormPack).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(f, args);
-        }
-
-        static void Click(FormPack f, string handler)
-        {
-            Call(f, handler, null, EventArgs.Empty);
-        }
-
-        static FormPack Open()
-        {
-            var f = new FormPack("English", "GT800X480A-C903PA", 0);
-            f.Show();
-            Application.DoEvents();
-            return f;
         }
 
         // the window connected to the stand-in, as choosing its port does
