@@ -167,6 +167,10 @@ namespace GTOMP.Tests
             {
                 var tree = Get<TreeView>(f, "treeView1");
                 TreeNode folder = Folder(f, a, b);
+                string dat = Path.Combine(source, "m.dat");
+                File.WriteAllText(dat, "prt 41h 0x42\r\n");
+                TreeNode macro = tree.Nodes.Find("tnMACRO", false)[0];
+                Call(f, "addNode", macro, new[] { dat }, false);
                 Click(f, "buttonAspectAdj_Click");
                 Answer(() => Click(f, "copyFilesToWorkFolderToolStripMenuItem_Click"), work + "|OK");
                 Directory.Delete(source, true);
@@ -180,6 +184,15 @@ namespace GTOMP.Tests
                 Call(f, "updatePreview");
                 Pump(300);
                 Assert.StartsWith("Original Image Size\r\n6 x 2\r\n", Get<TextBox>(f, "textBoxImageInfo").Text);
+
+                // and compile finds them through their relative node paths
+                Assert.Equal("\\MACRO\\m.dat", macro.Nodes[0].Name);
+                bool compiled = false;
+                Assert.Empty(Answer(() => compiled = (bool)Call(f, "compile", true, false, false)));
+                Assert.True(compiled);
+                string map = Get<TextBox>(f, "textBoxDebug").Text;
+                Assert.Contains("Image:    b.png X=6 Y=2", map);
+                Assert.Contains("// MACRO Data    m.dat\r\n//   2bytes loaded.", map);
             }
         }
 
@@ -337,48 +350,6 @@ namespace GTOMP.Tests
         {
             using (var f = Open())
                 Assert.Equal(new[] { "Tool not found." }, Answer(() => Click(f, "resetVCOMUSBMappingToolStripMenuItem_Click"), "OK"));
-        }
-
-        static IEnumerable<Control> All(Control c)
-        {
-            foreach (Control x in c.Controls)
-            {
-                yield return x;
-                foreach (Control y in All(x)) yield return y;
-            }
-        }
-
-        // Runs act and answers each dialog it opens in turn: with a button's text ("OK", "Cancel"), or
-        // with "path|button" for a file or folder dialog. Returns the texts of the message boxes shown.
-        static List<string> Answer(Action act, params string[] answers)
-        {
-            var shown = new List<string>();
-            var done = new HashSet<Form>();
-            int next = 0;
-            var t = new Timer { Interval = 50 };
-            t.Tick += (s, e) =>
-            {
-                foreach (Form d in Application.OpenForms.Cast<Form>().Where(x => x.Modal && x.Visible && !done.Contains(x)).ToArray())
-                {
-                    done.Add(d);
-                    var text = d.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
-                    if (text != null) shown.Add((string)text.GetValue(d));
-                    string[] a = (next < answers.Length ? answers[next++] : "Cancel").Split('|');
-                    if (a.Length > 1)
-                    {
-                        var owner = d.GetType().GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(d);
-                        if (owner is FileDialog)
-                            ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner)).Text = a[0];
-                        else
-                            ((FolderBrowserDialog)owner).SelectedPath = a[0];
-                    }
-                    All(d).OfType<Button>().First(b => b.Text.Replace("&", "") == a[a.Length - 1]).PerformClick();
-                }
-            };
-            t.Start();
-            try { act(); }
-            finally { t.Stop(); t.Dispose(); }
-            return shown;
         }
 
         // a label edit as the user types it: the tree's edit box gets the label, then Enter

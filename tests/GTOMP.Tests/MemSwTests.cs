@@ -9,7 +9,6 @@ using Xunit;
 
 namespace GTOMP.Tests
 {
-    [Collection("Forms")] // one window thread at a time: under Mono, dialogs shown on parallel test threads hang the run
     public class MemSwTests : IClassFixture<StandInModule>
     {
         readonly StandInModule module;
@@ -34,25 +33,6 @@ namespace GTOMP.Tests
                 com.Write(data, 0, data.Length);
             }
             Assert.True(module.WaitForLog("memorySwSetting sw=" + sw + " val=" + val));
-        }
-
-        [Fact]
-        public void ReadsTheSwitchesFromTheModuleWhenShown()
-        {
-            setOnModule(5, 0x3A);
-            var dlg = new memSw(false, "GT800X480A-C903PA", module.PortName, 38400, true, 0);
-            string sw5 = null, sw6 = null;
-            dlg.Shown += (s, e) =>
-            {
-                var grid = Find<DataGridView>(dlg, "dataGridViewSw");
-                sw5 = (string)grid.Rows[5].Cells[1].Value;
-                sw6 = (string)grid.Rows[6].Cells[1].Value;
-                dlg.Close();
-            };
-            Assert.Equal(DialogResult.Cancel, dlg.ShowDialog(false));
-            Assert.Equal("3Ah", sw5);
-            Assert.Equal("00h", sw6);
-            Assert.True(module.WaitForLog("memorySwDataSend sw=63"));
         }
 
         [Fact]

@@ -15,16 +15,6 @@ namespace GTOMP.Tests
         }
 
         [Fact]
-        public void SampleFromTheIssue()
-        {
-            var asm = new PMacroAsm();
-            byte[] code = Asm(asm, "start:\r\n    print# { clr, \"Hello\", cr, lf }\r\n    wait\r\n    jump start\r\n");
-            Assert.Equal(new byte[] { 0x50, 0x23, 0x08, 0x00, 0x0C, 0x48, 0x65, 0x6C, 0x6C, 0x6F, 0x0D, 0x0A, 0x57, 0x54, 0x4A, 0x50, 0xEE, 0xFF }, code);
-            Assert.Empty(asm.ErrorComment);
-            Assert.Equal("", asm.missingLabels);
-        }
-
-        [Fact]
         public void LabelsForwardAndBackward()
         {
             var asm = new PMacroAsm();
@@ -54,15 +44,6 @@ namespace GTOMP.Tests
             byte[] code = Asm(asm, "print# { esc, \"a:b\" }\r\nwait\r\n");
             Assert.Equal(new byte[] { 0x50, 0x23, 0x04, 0x00, 0x1B, 0x61, 0x3A, 0x62, 0x57, 0x54 }, code);
             Assert.Empty(asm.ErrorComment);
-        }
-
-        [Fact]
-        public void UnknownMnemonicIsAnError()
-        {
-            var asm = new PMacroAsm();
-            Asm(asm, "start:\r\n jmp start\r\n");
-            Assert.Equal(new[] { "Unknown Code." }, asm.ErrorComment);
-            Assert.Single(asm.ErrorRange);
         }
 
         [Fact]

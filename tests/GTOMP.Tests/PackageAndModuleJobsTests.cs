@@ -3,10 +3,12 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.IO.Ports;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using JaltaNex;
+using QuaretiaUSBCOM;
 using Xunit;
 using static GTOMP.Tests.FormPackDriver;
 
@@ -15,7 +17,6 @@ namespace GTOMP.Tests
     // The main window's package and module jobs (issue 11): Export File, Write Display, File >> Disp,
     // MultiWrite, the map, Slideshow, Commander, Create Test Images, touch packages, Memory Switches,
     // ROM Erase - each run through its handler on FormPack as Program.Main opens it, against the stand-in.
-    [Collection("Forms")] // one window thread at a time: under Mono, dialogs shown on parallel test threads hang the run
     public class PackageAndModuleJobsTests : IClassFixture<StandInModule>
     {
         readonly StandInModule module;
@@ -256,13 +257,14 @@ namespace GTOMP.Tests
                         var mw = form as MultiWrite;
                         if (mw == null) return false;
                         mw.checkedListBox1.SetItemChecked(mw.checkedListBox1.Items.IndexOf(module.PortName), true);
+                        mw.checkedListBox1.Items.Add("/dev/ttyUSB_none", true);
                         ((Button)mw.Controls.Find("buttonWrite", true)[0]).PerformClick();
                         result = mw.Controls.Find("textBoxResult", true)[0].Text;
                         mw.Close();
                         return true;
                     });
 
-                    Assert.Equal(module.PortName + " : OK\r\n", result);
+                    Assert.Equal(module.PortName + " : OK\r\n/dev/ttyUSB_none : Fail to open comport.\r\n", result);
                     Assert.True(module.WaitForLog("GPMemStoreHeader mem=30 address=0 data=112"));
                     Assert.Single(LogSince(before));
                 }
@@ -432,19 +434,31 @@ namespace GTOMP.Tests
         {
             using (var f = Connected())
             {
+                // switch 5 set on the module beforehand: the dialog must read it back
+                var gt = new GTModule("GT800X480A-C903PA", 0);
+                using (var com = new CommunicationPort(module.PortName, 38400, Parity.None))
+                {
+                    com.Open();
+                    var data = gt.userSetupModeIn(out int n).Concat(gt.memorySwSetting(5, 0x3A, out n)).Concat(gt.userSetupModeOut(out n)).ToArray();
+                    com.Write(data, 0, data.Length);
+                }
+                Assert.True(module.WaitForLog("memorySwSetting sw=5 val=58"));
                 Form1.memorySwitchDialog = null;
                 int before = module.Log.Length;
-                string sw0 = null;
+                string sw0 = null, sw5 = null;
                 Answering(() => Click(f, "memorySwitchesToolStripMenuItem_Click"), null, form =>
                 {
                     if (!(form is memSw) || !module.Log.Skip(before).Any(l => l.StartsWith("memorySwDataSend sw=63"))) return false;
-                    sw0 = (string)((DataGridView)form.Controls.Find("dataGridViewSw", true)[0]).Rows[0].Cells[1].Value;
+                    var grid = (DataGridView)form.Controls.Find("dataGridViewSw", true)[0];
+                    sw0 = (string)grid.Rows[0].Cells[1].Value;
+                    sw5 = (string)grid.Rows[5].Cells[1].Value;
                     form.Close();
                     return true;
                 });
                 Form1.memorySwitchDialog = null;
 
                 Assert.Equal("00h", sw0);
+                Assert.Equal("3Ah", sw5);
                 Assert.Equal(Enumerable.Range(0, 64).Select(i => "memorySwDataSend sw=" + i + " data=0"), LogSince(before));
             }
         }

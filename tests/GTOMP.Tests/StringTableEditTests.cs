@@ -2,7 +2,6 @@ using Xunit;
 
 namespace GTOMP.Tests
 {
-    [Collection("Forms")] // one window thread at a time: under Mono, dialogs shown on parallel test threads hang the run
     public class StringTableEditTests
     {
         const string table =
