@@ -694,6 +694,8 @@ namespace GTOMP {
         LNG.Language = "Japanese";
       else
         LNG.Language = "English";
+      StartLanguage = LNG.Language;
+      from2StartAddress = textBoxAddressFROM2.Text;
 
     }
   }

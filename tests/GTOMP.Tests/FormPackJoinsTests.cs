@@ -35,8 +35,8 @@ namespace GTOMP.Tests
                 Get<ToolStripMenuItem>(f, "japaneseToolStripMenuItem").Checked = true;
                 Get<ToolStripMenuItem>(f, "englishToolStripMenuItem").Checked = false;
                 Get<TextBoxEx>(f, "txtCmd").Text = "[1fh 28h 65h 01h]";
+                Get<TextBox>(f, "textBoxAddressFROM2").Text = "100h";
                 Set(f, "saveFileName", work);
-                Call(f, "buttonAspectAdj_Click", null, EventArgs.Empty);   // the pitch the package made on close needs
                 Assert.Empty(Answer(() => f.Close(), "OK"));
                 pack = Get<string>(f, "TempSaveFileName");
                 Assert.True(File.Exists(Path.Combine(folder, "config.txt")));
@@ -46,6 +46,7 @@ namespace GTOMP.Tests
                 {
                     g.Show();
                     Application.DoEvents();
+                    Call(g, "FormPack_Activated", null, EventArgs.Empty);   // as a window manager activates it
                     Assert.True(Get<ToolStripMenuItem>(g, "japaneseToolStripMenuItem").Checked);
                     Assert.Equal("ファイル(&F)", Get<ToolStripMenuItem>(g, "fileToolStripMenuItem").Text);
                     Assert.Equal("[1fh 28h 65h 01h]", Get<TextBoxEx>(g, "txtCmd").Text.TrimEnd());
@@ -53,6 +54,8 @@ namespace GTOMP.Tests
                     TreeNode ram = Get<TreeView>(g, "treeView1").Nodes.Find("tnImageRAM", false)[0];
                     Assert.Equal(new[] { "Folder" }, ram.Nodes.Cast<TreeNode>().Select(n => n.Text));
                     Assert.Equal(1, ram.Nodes[0].ImageIndex);
+                    Assert.Equal("100h", Get<TextBox>(g, "textBoxAddressFROM2").Text);
+                    Assert.Equal(0x100, ((Folder)Get<TreeView>(g, "treeView1").Nodes.Find("tnFROM2", false)[0].Tag).startAddress);
                 }
             }
             finally

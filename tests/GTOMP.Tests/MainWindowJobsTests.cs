@@ -171,7 +171,6 @@ namespace GTOMP.Tests
                 File.WriteAllText(dat, "prt 41h 0x42\r\n");
                 TreeNode macro = tree.Nodes.Find("tnMACRO", false)[0];
                 Call(f, "addNode", macro, new[] { dat }, false);
-                Click(f, "buttonAspectAdj_Click");
                 Answer(() => Click(f, "copyFilesToWorkFolderToolStripMenuItem_Click"), work + "|OK");
                 Directory.Delete(source, true);
 
@@ -257,7 +256,6 @@ namespace GTOMP.Tests
                 TreeNode folder = Folder(f, Image("a.png", 20, 10), Image("big.png", 800, 480));
                 Get<RadioButton>(f, "radioButton1b").Checked = true;
                 Get<CheckBox>(f, "checkBoxDither").Checked = true;
-                Click(f, "buttonAspectAdj_Click");
 
                 // on the PC: black and white only, framed to the module's 800 x 480
                 tree.SelectedNode = folder.Nodes[0];

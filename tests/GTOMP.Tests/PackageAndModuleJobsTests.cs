@@ -118,7 +118,6 @@ namespace GTOMP.Tests
                 {
                     AddFolder(f, "tnImageRAM", null, Png(dir, "a.png", 4, 2), Png(dir, "b.png", 3, 2));
                     Call(f, "addNode", Get<TreeView>(f, "treeView1").Nodes.Find("tnMACRO", false)[0], new[] { dat }, false);
-                    Click(f, "buttonAspectAdj_Click");   // Call Default
 
                     string pack = Path.Combine(dir, "out.bin");
                     var shown = Answering(() => Click(f, "buttonMap_Click"), pack);
@@ -151,7 +150,6 @@ namespace GTOMP.Tests
                 using (var f = Open())
                 {
                     Call(f, "addNode", Get<TreeView>(f, "treeView1").Nodes.Find("tnGPFROM", false)[0], new[] { table }, false);
-                    Click(f, "buttonAspectAdj_Click");   // Call Default
                     string pack = Path.Combine(dir, "out.bin");
                     Answering(() => Click(f, "buttonMap_Click"), pack);
 
@@ -193,7 +191,6 @@ namespace GTOMP.Tests
                 {
                     // 400*300*2 bytes of FROM2: two 128 KiB page records, sent as three 100 KiB blocks
                     AddFolder(f, "tnFROM2", "radioButton16bf", Png(dir, "big.png", 400, 300), Png(dir, "c.png", 2, 2));
-                    Click(f, "buttonAspectAdj_Click");
                     int before = module.Log.Length;
 
                     var shown = Answering(() => Click(f, "buttonWriteDisplay_Click"));
@@ -247,7 +244,6 @@ namespace GTOMP.Tests
                 using (var f = Connected())
                 {
                     AddFolder(f, "tnGPRAM", "radioButton16b", Png(dir, "e.png", 8, 4), Png(dir, "f.png", 6, 4));
-                    Click(f, "buttonAspectAdj_Click");
                     Get<ComboBox>(f, "comboBox1").Text = "Quaretia Display";
                     int before = module.Log.Length;
                     string result = null;

@@ -262,6 +262,7 @@ namespace GTOMP
             imageFormatDic.Add(JaltaNex.GTModule.imageFormat.Color16HSDither, radioButton16bf);
 
             GT = new JaltaNex.GTModule(_model, _firmwareVersion);
+            updateSomething();
             Map = new System.Text.StringBuilder();
             treeView1.ImageList = imageList1;
             newTree();
