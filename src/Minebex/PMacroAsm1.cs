@@ -1534,7 +1534,7 @@ namespace RalreTix
             adrString.Append("// End of Address Table\r\n");
 
             buffer = Assembly.GetEntryAssembly().Location;
-            buffer = buffer.Substring(0, buffer.LastIndexOf("\\") + 1) + "addressMap.txt";
+            buffer = buffer.Substring(0, buffer.LastIndexOf(Path.DirectorySeparatorChar) + 1) + "addressMap.txt";
             if (File.Exists(buffer))
                 File.Delete(buffer);
             StreamWriter sw = new StreamWriter(buffer);

@@ -319,12 +319,12 @@ namespace GTOMP.Tests
         }
 
         [Fact]
-        public void CommanderSendsHexTextAndTemplateLinesAndReadsOutTheAnswer()
+        public void CommanderSendsHexTextAndTemplateLinesPastACommentAndReadsOutTheAnswer()
         {
             using (var f = Connected())
             {
                 var cmd = Get<TextBoxEx>(f, "txtCmd");
-                cmd.Text = "[1fh 24h 05h 00h 06h 00h] \"Hi\"\r\n";
+                cmd.Text = "[1fh 24h 05h 00h 06h 00h]\n' then a text, lines ending as Mono's box ends them\n\"Hi\"\n";
                 cmd.SelectionStart = cmd.Text.Length;
                 // context menu: Display Status Send > Product type
                 cmd.ContextMenu.MenuItems.Cast<MenuItem>().First(m => m.Text == "Display Status Send")
@@ -351,7 +351,7 @@ namespace GTOMP.Tests
         }
 
         [Fact]
-        public void CreateTestImagesSavesFourGradientsOnTheDesktop()
+        public void CreateTestImagesSavesFourGradientsOnTheDesktopThatExportPacks()
         {
             string desktop = TempDir();
             string old = Environment.GetEnvironmentVariable("XDG_DESKTOP_DIR");
@@ -370,6 +370,12 @@ namespace GTOMP.Tests
                         Assert.Equal(new Size(256, 256), rg.Size);
                         Assert.Equal(Color.FromArgb(255, 200, 100, 0), rg.GetPixel(200, 100));
                     }
+
+                    AddFolder(f, "tnFROM2", null, Path.Combine(desktop, "testRG.bmp"), Path.Combine(desktop, "testGB.bmp"));
+                    Answering(() => Click(f, "buttonMap_Click"), Path.Combine(desktop, "out.bin"));
+                    string map = File.ReadAllText(Path.Combine(desktop, "out.txt"));
+                    Assert.Contains("00000000h        Image:    testRG.bmp X=256 Y=256 format=Color16HS(91h)", map);
+                    Assert.Contains("00020000h        Image:    testGB.bmp X=256 Y=256 format=Color16HS(91h)", map);
                 }
             }
             finally

@@ -534,7 +534,7 @@ namespace GTOMP
                     if (bitmap.PixelFormat != PixelFormat.Format32bppArgb)
                     {
                         Bitmap dstImage = new Bitmap(bitmap.Width, bitmap.Height, PixelFormat.Format32bppArgb);
-                        dstImage.SetResolution(bitmap.HorizontalResolution, bitmap.VerticalResolution);
+                        if (bitmap.HorizontalResolution > 0 && bitmap.VerticalResolution > 0) dstImage.SetResolution(bitmap.HorizontalResolution, bitmap.VerticalResolution);
                         System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(dstImage);
                         graphics.DrawImage(bitmap, 0f, 0f);
                         graphics.Dispose();

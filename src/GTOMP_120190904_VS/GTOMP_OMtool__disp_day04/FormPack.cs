@@ -751,11 +751,11 @@ namespace GTOMP
                         {
                             if ((tempBuf.Substring(idxPos, 1) == "'") || (tempBuf.Substring(idxPos, 2) == "//") || ((tempBuf.Substring(idxPos, 2)) == "*"))//行コメント
                             {
-                                while ((tempBuf.Substring(idxPos, 2) != "\r\n") && (idxPos < tempBuf.Length - 2))
+                                while ((tempBuf.Substring(idxPos, 1) != "\n") && (idxPos < tempBuf.Length - 2))
                                 {
                                     idxPos++;
                                 }
-                                idxPos += 2;
+                                idxPos += 1;
                             }
                             else
                             {
