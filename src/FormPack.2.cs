@@ -29,12 +29,13 @@ namespace GTOMP {
         if (previewCom == null || previewCom.disposed || previewCom.disposing)
           previewCom = new CommunicationPort(autoPort.comPortNumber(comboBox1.Text), int.TryParse(comboBoxBPS.Text, out var baudRate) ? baudRate : 38400, Parity.None);
         if (!previewCom.IsOpen) {
-          previewCom.Open();
+          try { previewCom.Open(); } catch { }
           if (!previewCom.IsOpen) {
             comboBox1.Text = "";
             MessageBox.Show("Fail to open communication port.");
             toolStripStatusLabelDisplayStatus.Text = "Display connection fail.";
             previewCom.Dispose();
+            enableCommandButtons(true);
             return;
           }
         }
@@ -79,12 +80,13 @@ namespace GTOMP {
         if (previewCom == null || previewCom.disposed || previewCom.disposing)
           previewCom = new CommunicationPort(autoPort.comPortNumber(comboBox1.Text), int.TryParse(comboBoxBPS.Text, out var baudRate) ? baudRate : 38400, Parity.None);
         if (!previewCom.IsOpen) {
-          previewCom.Open();
+          try { previewCom.Open(); } catch { }
           if (!previewCom.IsOpen) {
             comboBox1.Text = "";
             MessageBox.Show("Fail to open communication port.");
             toolStripStatusLabelDisplayStatus.Text = "Display connection fail.";
             previewCom.Dispose();
+            enableCommandButtons(true);
             return;
           }
         }
@@ -95,7 +97,7 @@ namespace GTOMP {
 
     private void updateToolsEnable(bool en) {
       if (en) {
-        treeView1.SuspendLayout();
+        treeView1.ResumeLayout();
         groupBox2.ResumeLayout();
         panel1.ResumeLayout();
         groupBox3.ResumeLayout();
@@ -104,7 +106,7 @@ namespace GTOMP {
         groupBoxAspectRatio.ResumeLayout();
         textBoxDebug.ResumeLayout();
       } else {
-        treeView1.ResumeLayout();
+        treeView1.SuspendLayout();
         groupBox2.SuspendLayout();
         panel1.SuspendLayout();
         groupBox3.SuspendLayout();
@@ -142,6 +144,7 @@ namespace GTOMP {
         return;
       }
 
+      var written = true;
       if (comboBox1.Text == QuaretiaDisplayID) {
         updateCommPort();
 
@@ -164,6 +167,8 @@ namespace GTOMP {
         } catch {
           MessageBox.Show("Fail to open comport.");
           toolStripStatusLabel1.Text = "                    ";
+          saveFileName = tempSaveFileName;
+          updateToolsEnable(true);
           buttons(true);
           return;
         }
@@ -178,6 +183,7 @@ namespace GTOMP {
           fl.Read(data, 0, size);
           if (!com.Write(data, 0, size)) {
             MessageBox.Show("Communication Error.", "GTOMP:Memory Tool", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            written = false;
             break;
           }
 
@@ -206,7 +212,8 @@ namespace GTOMP {
       buttons(true);
       updateToolsEnable(true);
       Cursor.Current = Cursors.Default;
-      MessageBox.Show(finished);/*転送終了*/
+      if (written)
+        MessageBox.Show(finished);/*転送終了*/
       toolStripStatusLabel1.Text = "                            ";
       saveFileName = tempSaveFileName;
     }
@@ -271,12 +278,13 @@ namespace GTOMP {
               int.TryParse(comboBoxBPS.Text, out var baudRate) ? baudRate : 38400, Parity.None);
         }
         if (!previewCom.IsOpen) {
-          previewCom.Open();
+          try { previewCom.Open(); } catch { }
           if (!previewCom.IsOpen) {
             comboBox1.Text = "";
             MessageBox.Show("Fail to open communication port.");
             toolStripStatusLabelDisplayStatus.Text = "Display connection fail.";
             previewCom.Dispose();
+            enableCommandButtons(true);
             return;
           }
         }
@@ -312,7 +320,7 @@ namespace GTOMP {
           var com = new CommunicationPort(autoPort.comPortNumber(comboBox1.Text), int.TryParse(comboBoxBPS.Text, out var baudRate) ? baudRate : 38400, Parity.None);
           com.Open();
           charP++;
-          while (texts.Substring(charP, 1) != "]") {
+          while (charP < texts.Length && texts.Substring(charP, 1) != "]") {
             try {
               bint[0] = (byte)int.Parse(texts.Substring(charP, 2), NumberStyles.HexNumber);
               com.Write(bint, 0, 1);
@@ -398,7 +406,7 @@ namespace GTOMP {
           }
           text = lineData.Substring(0, lineData.IndexOf(","));
           lineData = lineData.Substring(lineData.IndexOf(",") + 1);
-          Name = lineData.Substring(0, lineData.IndexOf(","));
+          var name = lineData.Substring(0, lineData.IndexOf(","));
           if (vernum >= 876) {
             //876以降は、サイズチェックやらの情報が含まれる
             lineData = lineData.Substring(lineData.IndexOf(",") + 1);
@@ -411,7 +419,7 @@ namespace GTOMP {
             isMacroEmbedded = true;
 
           node.Tag = myFolder;
-          node.Name = Name;
+          node.Name = name;
           if (oldLevel == level) {
             if (level == 0) {
               treeView1.Nodes.Add(node);

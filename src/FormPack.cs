@@ -326,12 +326,14 @@ namespace GTOMP
             if (isPicBoxPreviewUpToDate) { bmp = new Bitmap(pictureBoxPreview.Image); }
             else { pictureBoxPreview.Image = new Bitmap(bmp, pictureBoxPreview.Image.Size); }
             this.breakPreviewAsync();
+            lock (thisLock) { previewBreakRequest = false; }// 前のプレビューはチケットで止まる
 
             this.Refresh();
 
             this.Cursor = System.Windows.Forms.Cursors.WaitCursor;
 
-            try { bmp = await previewPicture3(MyTicket, bmp, format, comboBox1.Text); } catch { }
+            try { bmp = await previewPicture3(MyTicket, bmp, format, comboBox1.Text); }
+            catch (Exception ex) { bmp = null; buttonAbort.Visible = false; previewCom?.Dispose(); MessageBox.Show(ex.Message, toolCaption, MessageBoxButtons.OK, MessageBoxIcon.Error); }
             this.Cursor = System.Windows.Forms.Cursors.Default;
             pictureBoxPreview.Cursor = System.Windows.Forms.Cursors.Default;
 

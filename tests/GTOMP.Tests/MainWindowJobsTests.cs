@@ -8,6 +8,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using JaltaNex;
+using QuaretiaUSBCOM;
 using Xunit;
 using static GTOMP.Tests.FormPackDriver;
 
@@ -83,6 +84,12 @@ namespace GTOMP.Tests
                 Assert.Equal(new[] { a, doc, b }, folder.Nodes.Cast<TreeNode>().Select(n => n.Name));
                 Assert.Equal("font.ttf:4", from2.LastNode.Text + ":" + from2.LastNode.ImageIndex);
                 Assert.Equal("macro.bin:3", macros.LastNode.Text + ":" + macros.LastNode.ImageIndex);
+
+                // a folder dropped on FROM2 keeps its fonts
+                string fonts = Directory.CreateDirectory(Path.Combine(dir, "fonts")).FullName;
+                File.Copy(font, Path.Combine(fonts, "f.ttf"));
+                Assert.Empty(Answer(() => Call(f, "addNode", from2, new[] { fonts }, false), "OK"));
+                Assert.Equal("fonts/f.ttf", from2.LastNode.Text + "/" + from2.LastNode.FirstNode?.Text);
 
                 // a font outside FROM2 is refused
                 Assert.Equal(new[] { "Font file can be added to FROM2 only:" + font }, Answer(() => Call(f, "addNode", folder, new[] { font }, false), "OK"));
@@ -287,6 +294,32 @@ namespace GTOMP.Tests
                 Assert.True(Until(() => !Get<Button>(f, "buttonAbort").Visible && module.Log.Last().StartsWith("cursorSet")));
                 Assert.InRange(module.Log.Count(l => l.Contains("w=8 h=480 fmt=90 data=7680")), 3, 99);
                 Assert.Equal("cursorSet x=0 y=0 data=0", module.Log.Last());
+
+                // another picture chosen while the big one goes out is sent whole, and the port closed
+                Call(f, "updatePreview");
+                Until(() => module.Log.Count(l => l.Contains("w=8 h=480")) >= 3);
+                int before = module.Log.Length;
+                tree.SelectedNode = folder.Nodes[0];
+                Call(f, "updatePreview");
+                Assert.True(Until(() => module.Log.Skip(before).Any(l => l.StartsWith("RealtimeBitImageDsiplay w=4 h=10"))));
+                Assert.True(Until(() => PreviewCom.disposed));
+
+                // the fast conversion gives the preview's picture
+                string c = Image("c.png", 6, 4);
+                var slow = new object[] { new Bitmap(c), 1f, 2, GTModule.imageFormat.Monochrome, 0, 0 };
+                var fast = new object[] { new Bitmap(c), 1f, 2, GTModule.imageFormat.Monochrome, 0, 0 };
+                Call(f, "bmpConvert", slow);
+                Call(f, "bmpConvertFast", fast);
+                Assert.Equal(Pixels((Bitmap)slow[0]), Pixels((Bitmap)fast[0]));
+
+                // a pitch that is no number is told, and no module preview is left waiting
+                var pitchX = Get<TextBox>(f, "textBoxPitchX");
+                string pitch = pitchX.Text;
+                pitchX.Text = "x";
+                tree.SelectedNode = folder.Nodes[1];
+                Assert.Equal(new[] { "Input string was not in a correct format." }, Answer(() => Call(f, "updatePreview"), "OK"));
+                Assert.False(Get<Button>(f, "buttonAbort").Visible);
+                pitchX.Text = pitch;
             }
         }
 
@@ -299,6 +332,15 @@ namespace GTOMP.Tests
                 Get<ComboBox>(f, "comboBox1").Text = module.PortName;
                 Click(f, "buttonClearScreen_Click");
                 Assert.True(module.WaitForLog("ClearScreen"));
+
+                // a port that no longer opens is told, and the command buttons come back
+                var gone = new StandInModule();
+                Get<ComboBox>(f, "comboBox1").Text = gone.PortName;
+                PreviewCom.Dispose();
+                gone.Dispose();
+                Assert.Equal(new[] { "Fail to open communication port." }, Answer(() => Click(f, "buttonClearScreen_Click"), "OK"));
+                Assert.True(Get<Button>(f, "buttonClearScreen").Enabled);
+                Get<ComboBox>(f, "comboBox1").Text = module.PortName;
 
                 Get<TextBox>(f, "textBoxCursorX").Text = "0x10";
                 Get<TextBox>(f, "textBoxCursorY").Text = "20";
@@ -377,6 +419,13 @@ namespace GTOMP.Tests
             };
             walk(tree.Nodes);
             return all.ToArray();
+        }
+
+        static CommunicationPort PreviewCom => (CommunicationPort)typeof(FormPack).GetField("previewCom", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+
+        static int[] Pixels(Bitmap b)
+        {
+            return Enumerable.Range(0, b.Width * b.Height).Select(i => b.GetPixel(i % b.Width, i / b.Width).ToArgb()).ToArray();
         }
 
         static void Pump(int ms)

@@ -315,6 +315,14 @@ namespace GTOMP.Tests
 
                 Assert.False(Get<Timer>(f, "timerSlidshow").Enabled);
                 Assert.Equal(new[] { "cursorSet x=0 y=0 data=0", "ClearScreen data=0" }, LogSince(before));
+
+                // a bracket left open at the end: what stands before the end is sent
+                Get<TextBox>(f, "textBoxDebug").Text = "c\r\n   [0Bh 0Ch ";
+                Set(f, "slideshowPointer", 0);
+                before = module.Log.Length;
+                Click(f, "timerSlidshow_Tick");
+                Assert.True(System.Threading.SpinWait.SpinUntil(() => LogSince(before).Length >= 2, 5000));
+                Assert.Equal(new[] { "CursorHome data=0", "ClearScreen data=0" }, LogSince(before));
             }
         }
 

@@ -283,13 +283,13 @@ namespace GTOMP
                     ((Folder)node11.Tag).imageFormat = ((Folder)tree.Tag).imageFormat;
                     ((Folder)node11.Tag).startAddress = -1;
                     node11.ImageIndex = 1;
+                    tree.Nodes.Add(node11);
                     string[] directories = Directory.GetDirectories(str);
                     Array.Sort<string>(directories);
                     this.addNode(node11, directories, false);
                     string[] files = Directory.GetFiles(str);
                     Array.Sort<string>(files);
                     this.addNode(node11, files, false);
-                    tree.Nodes.Add(node11);
                 }
                 else
                 {
@@ -538,6 +538,7 @@ namespace GTOMP
                         System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(dstImage);
                         graphics.DrawImage(bitmap, 0f, 0f);
                         graphics.Dispose();
+                        bitmap.Dispose();
                         bitmap = dstImage;
                     }
                     if (bitmap.Height > bitmap.Width)
@@ -570,7 +571,9 @@ namespace GTOMP
                     YY = YY2;
                     if ((width > 0) && (height > 0))
                     {
-                        bitmap = new Bitmap(bitmap, width, height);
+                        Bitmap sized = new Bitmap(bitmap, width, height);
+                        bitmap.Dispose();
+                        bitmap = sized;
                         XX = width;
                         YY = height;
                     }
@@ -579,6 +582,7 @@ namespace GTOMP
                         format = this.GT.NativeColorFormat;
                     }
                     Bitmap oImage = new Bitmap(bitmap);
+                    bitmap.Dispose();
                     bitmap = new Bitmap(XX, YY);
                     Graphics g = Graphics.FromImage(bitmap);
 
@@ -588,12 +592,13 @@ namespace GTOMP
                     oImage.Dispose();
 
                     g.Dispose();
-                    BitmapData bitmapdata = bitmap.LockBits(new System.Drawing.Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.WriteOnly, bitmap.PixelFormat);
+                    BitmapData bitmapdata = bitmap.LockBits(new System.Drawing.Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.ReadOnly, bitmap.PixelFormat);
                     byte[] source = new byte[bitmapdata.Stride * bitmap.Height];
                     Marshal.Copy(bitmapdata.Scan0, source, 0, source.Length);
                     int stride = bitmapdata.Stride;
                     err = colourConv(format, ref bitmap, XX, YY, stride, ref source, path);
                     bitmap.UnlockBits(bitmapdata);
+                    bitmap.Dispose();
                 }
                 catch
                 {

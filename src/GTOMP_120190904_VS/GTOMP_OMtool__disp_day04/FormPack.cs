@@ -78,11 +78,12 @@ namespace GTOMP
             byte[] argbValues = new byte[length];
 
             System.Runtime.InteropServices.Marshal.Copy(bmpData.Scan0, argbValues, 0, length);
-            retval.UnlockBits(bmpData);
 
             int Stride = bmpData.Stride;
             colourConv(format, ref bmp, newX, newY, Stride, ref argbValues, "");
-            bmp.UnlockBits(bmpData);
+            System.Runtime.InteropServices.Marshal.Copy(argbValues, 0, bmpData.Scan0, length);
+            retval.UnlockBits(bmpData);
+            bmp = retval;
         }
 
         /// <summary>
@@ -262,11 +263,12 @@ namespace GTOMP
             byte[] argbValues = new byte[length];
 
             System.Runtime.InteropServices.Marshal.Copy(bmpData.Scan0, argbValues, 0, length);
-            retval.UnlockBits(bmpData);
 
             int Stride = bmpData.Stride;
             colourConv(format, ref bmp, XX, YY, Stride, ref argbValues, "");
-            bmp.UnlockBits(bmpData);
+            System.Runtime.InteropServices.Marshal.Copy(argbValues, 0, bmpData.Scan0, length);
+            retval.UnlockBits(bmpData);
+            bmp = retval;
         }
         #endregion
 
@@ -555,7 +557,7 @@ namespace GTOMP
                     sr.Close();
                     saveFileName = saveFileName.Substring(0, saveFileName.LastIndexOf(".") + 1) + "bin";
                 }
-                catch { }
+                catch { saveFileName = saveFileName.Substring(0, saveFileName.LastIndexOf(".") + 1) + "bin"; }
                 if (!abort) messageComplete("", "");
             }
             updateToolsEnable(true);
@@ -654,7 +656,7 @@ namespace GTOMP
                 }
                 signSign++;
 
-                while (tempBuf.Substring(signSign, 1) != "]")
+                while (signSign < tempBuf.Length && tempBuf.Substring(signSign, 1) != "]")
                 {
                     try
                     {
@@ -749,7 +751,7 @@ namespace GTOMP
                         }
                         else
                         {
-                            if ((tempBuf.Substring(idxPos, 1) == "'") || (tempBuf.Substring(idxPos, 2) == "//") || ((tempBuf.Substring(idxPos, 2)) == "*"))//行コメント
+                            if ((tempBuf.Substring(idxPos, 1) == "'") || (tempBuf.Substring(idxPos, 2) == "//") || ((tempBuf.Substring(idxPos, 1)) == "*"))//行コメント
                             {
                                 while ((tempBuf.Substring(idxPos, 1) != "\n") && (idxPos < tempBuf.Length - 2))
                                 {
