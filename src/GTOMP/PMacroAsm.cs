@@ -107,7 +107,7 @@ namespace RalreTix
                             ErrorRange.Add(new Point(pointer - defineOffsetValue - CodeLine.Length, pointer - defineOffsetValue));
                             ErrorComment.Add("Duplicate Label.");
                         }
-                        else label.Add(CodeLine.Substring(0, i).TrimStart(),address);
+                        else label.Add(CodeLine.Substring(0, i).Trim(),address);
                         CodeLine = CodeLine.Substring(i + 1).TrimStart();
                         if (CodeLine.StartsWith("//") || CodeLine.StartsWith("'") || CodeLine.ToLower().StartsWith("#rem") || CodeLine.ToLower().StartsWith("#define")) CodeLine = "";
                     }
@@ -196,9 +196,13 @@ namespace RalreTix
                                             continue;
                                         }
                                         var byteArray = new List<byte>();
-                                        while (pointer < sourceBackup.Length)
+                                        while (pointer < sourceBackup.Length || CodeLine.Trim().Length > 0)
                                         {
-                                            if (CodeLine.Trim().Length == 0) CodeLine = getLine(ref Source, ref pointer);
+                                            if (CodeLine.Trim().Length == 0)
+                                            {
+                                                CodeLine = getLine(ref Source, ref pointer);
+                                                if (b && CodeLine.Length >= 4) CodeLine = CodeLine.Substring(4);
+                                            }
                                             CodeLine = CodeLine.TrimStart();
                                             if (CodeLine.StartsWith("//")) CodeLine = ""; //コメントアウトは処理しない
                                             if (CodeLine.StartsWith("'")) CodeLine = ""; //コメントアウトは処理しない
@@ -240,6 +244,7 @@ namespace RalreTix
                                                 if (pointer >= Source.Length) break;
                                             }
                                             byte[] nums = getNums(ref CodeLine);
+                                            if (nums.Length == 0 && pointer >= Source.Length) break;    //ソースの終わり
                                             foreach (byte data in nums)
                                             {
                                                 ObjectCode[address++] = data;
@@ -265,9 +270,13 @@ namespace RalreTix
                                             continue;
                                         }
                                         var byteArray = new List<byte>();
-                                        while (pointer < sourceBackup.Length)
+                                        while (pointer < sourceBackup.Length || CodeLine.Trim().Length > 0)
                                         {
-                                            if (CodeLine.Trim().Length == 0) CodeLine = getLine(ref Source, ref pointer);
+                                            if (CodeLine.Trim().Length == 0)
+                                            {
+                                                CodeLine = getLine(ref Source, ref pointer);
+                                                if (b && CodeLine.Length >= 4) CodeLine = CodeLine.Substring(4);
+                                            }
                                             CodeLine = CodeLine.Trim();
                                             if (CodeLine.StartsWith("}")) break;
                                             byteArray.Add((byte)getReg(ref CodeLine));

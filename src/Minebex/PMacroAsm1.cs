@@ -93,6 +93,9 @@ namespace RalreTix
             }
 
             pointer = 0;
+            defineOffsetPointer = 0;
+            defineOffsetValue = 0;
+            defOffsetValid = true;
 
             // Prepare Ram Table
             while (pointer < Source.Length)
@@ -196,6 +199,8 @@ namespace RalreTix
             pointer = 0;
 
             adrs = address;
+            defineOffsetPointer = 0;
+            defineOffsetValue = 0;
             defOffsetValid = true;
 
             while (pointer < Source.Length)
@@ -232,7 +237,7 @@ namespace RalreTix
                         }
                         else
                         {
-                            try { label.Add(buffer.Substring(0, cmp).TrimStart(), address); }
+                            try { label.Add(buffer.Substring(0, cmp).Trim(), address); }
                             catch { ErrorRange.Add(new Point(pointer - defineOffsetValue - buffer.Length, pointer - defineOffsetValue)); ErrorComment.Add("Unknown Label Error"); }
                         }
                         buffer = buffer.Substring(cmp + 1).TrimStart();
@@ -341,10 +346,14 @@ namespace RalreTix
 
                                         List<byte> val2 = new List<byte>();
 
-                                        while (pointer < sourceBackup.Length)
+                                        while (pointer < sourceBackup.Length || buffer.Trim().Length > 0)
                                         {
                                             if (buffer.Trim().Length == 0)
+                                            {
                                                 buffer = getLine(ref Source, ref pointer);
+                                                if (silent && buffer.Length >= 4)
+                                                    buffer = buffer.Substring(4);
+                                            }
                                             buffer = buffer.Trim();
                                             if (buffer.StartsWith("}"))
                                                 break;
@@ -403,10 +412,14 @@ namespace RalreTix
 
                                     List<byte> val2 = new List<byte>();
 
-                                    while (pointer < sourceBackup.Length)
+                                    while (pointer < sourceBackup.Length || buffer.Trim().Length > 0)
                                     {
                                         if (buffer.Trim().Length == 0)
+                                        {
                                             buffer = getLine(ref Source, ref pointer);
+                                            if (silent && buffer.Length >= 4)
+                                                buffer = buffer.Substring(4);
+                                        }
                                         buffer = buffer.TrimStart();
                                         if (buffer.StartsWith("//"))
                                             buffer = "";
@@ -458,6 +471,8 @@ namespace RalreTix
                                             break;
                                     }
                                     byte[] nums = getNums(ref buffer);
+                                    if (nums.Length == 0 && pointer >= Source.Length)
+                                        break;
                                     foreach (byte num in nums)
                                         ObjectCode[address++] = num;
                                     reg += nums.Length;
@@ -523,7 +538,8 @@ namespace RalreTix
                                 ObjectCode[address++] = (byte)getReg(ref buffer);
                                 break;
                             case "pull":
-                            case "pop":
+                            case "pop ":
+                            case "pop\t":
                                 buffer = buffer.Substring(4).TrimStart();
                                 ObjectCode[address++] = 0x50;
                                 ObjectCode[address++] = 0x4C;

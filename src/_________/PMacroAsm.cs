@@ -22,13 +22,13 @@ namespace RalreTix
 		{
 			int lineLesgh;
 			lineLesgh = pointer;
-			while (lineLesgh < Source.Length)
+			while (lineLesgh < Source.Length || line.Trim().Length > 0)
 			{
 				line = line.Trim();
 				while ((line.Length == 0) && (lineLesgh < Source.Length))
 				{
 					line = Source.Substring(lineLesgh);
-					line = line.Substring(0, line.IndexOf("\n") + 1);
+					if (line.IndexOf("\n") >= 0) line = line.Substring(0, line.IndexOf("\n") + 1);
 					lineLesgh += line.Length;
 
 					if ((line.StartsWith("#define")) || (line.StartsWith("#REM")) || (line.StartsWith("//")) || (line.StartsWith("'")))
@@ -39,7 +39,7 @@ namespace RalreTix
 				}
 
 
-				if (line.IndexOf("\"") > 0)
+				if (line.IndexOf("\"") >= 0)
 				{
 					if (line.Substring(0, line.IndexOf("\"")).IndexOf("#REM") > 0)
 					{
@@ -58,7 +58,7 @@ namespace RalreTix
 						return true;
 					}
 					line = line.Substring(line.IndexOf("\"") + 1);
-					if (line.IndexOf("\"") > 0)
+					if (line.IndexOf("\"") >= 0)
 					{
 						// 一行の間に"がもう一回あったら次の位置にする
 						line = line.Substring(line.IndexOf("\"") + 1);
