@@ -160,7 +160,11 @@ namespace RalreTix
                                                     ObjectCode[address++] = b1;
                                                 }
                                             }
-                                            catch (KeyNotFoundException) { };
+                                            catch (KeyNotFoundException)
+                                            {
+                                                ErrorRange.Add(new Point(pointer - defineOffsetValue - LM.Length - 2, pointer - defineOffsetValue));
+                                                ErrorComment.Add("Unknown Image.");
+                                            };
                                         }
                                     }
                                 }
@@ -206,7 +210,7 @@ namespace RalreTix
                                             CodeLine = CodeLine.TrimStart();
                                             if (CodeLine.StartsWith("//")) CodeLine = ""; //コメントアウトは処理しない
                                             if (CodeLine.StartsWith("'")) CodeLine = ""; //コメントアウトは処理しない
-                                            if (CodeLine.StartsWith("#REM")) CodeLine = ""; //コメントアウトは処理しない
+                                            if (CodeLine.ToLower().StartsWith("#rem")) CodeLine = ""; //コメントアウトは処理しない
                                             if (CodeLine.StartsWith("#define")) CodeLine = "";
                                             if (CodeLine.StartsWith(",")) CodeLine = CodeLine.Substring(1).TrimStart();  //,スキップ
                                             if (CodeLine.StartsWith("}"))
@@ -239,7 +243,7 @@ namespace RalreTix
                                                 CodeLine = CodeLine.TrimStart();
                                                 if (CodeLine.StartsWith("//")) CodeLine = ""; //コメントアウトは処理しない
                                                 if (CodeLine.StartsWith("'")) CodeLine = ""; //コメントアウトは処理しない
-                                                if (CodeLine.StartsWith("#REM")) CodeLine = ""; //コメントアウトは処理しない
+                                                if (CodeLine.ToLower().StartsWith("#rem")) CodeLine = ""; //コメントアウトは処理しない
                                                 if (CodeLine.StartsWith("#define")) CodeLine = "";
                                                 if (pointer >= Source.Length) break;
                                             }

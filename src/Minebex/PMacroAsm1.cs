@@ -306,7 +306,11 @@ namespace RalreTix
                                                     foreach (byte imgData in list)
                                                         ObjectCode[address++] = imgData;
                                                 }
-                                                catch (KeyNotFoundException) { }
+                                                catch (KeyNotFoundException)
+                                                {
+                                                    ErrorRange.Add(new Point(pointer - defineOffsetValue - imgName.Length - 2, pointer - defineOffsetValue));
+                                                    ErrorComment.Add("Unknown Image.");
+                                                }
                                             }
                                         }
                                     }
@@ -425,7 +429,7 @@ namespace RalreTix
                                             buffer = "";
                                         if (buffer.StartsWith("'"))
                                             buffer = "";
-                                        if (buffer.StartsWith("#REM"))
+                                        if (buffer.ToLower().StartsWith("#rem"))
                                             buffer = "";
                                         if (buffer.StartsWith("#define"))
                                             buffer = "";
@@ -463,7 +467,7 @@ namespace RalreTix
                                             buffer = "";
                                         if (buffer.StartsWith("'"))
                                             buffer = "";
-                                        if (buffer.StartsWith("#REM"))
+                                        if (buffer.ToLower().StartsWith("#rem"))
                                             buffer = "";
                                         if (buffer.StartsWith("#define"))
                                             buffer = "";

@@ -31,7 +31,7 @@ namespace RalreTix
 					if (line.IndexOf("\n") >= 0) line = line.Substring(0, line.IndexOf("\n") + 1);
 					lineLesgh += line.Length;
 
-					if ((line.StartsWith("#define")) || (line.StartsWith("#REM")) || (line.StartsWith("//")) || (line.StartsWith("'")))
+					if ((line.StartsWith("#define")) || (line.ToLower().StartsWith("#rem")) || (line.StartsWith("//")) || (line.StartsWith("'")))
 					{
 						line = "";
 					}
@@ -146,7 +146,7 @@ namespace RalreTix
 
 			if (line.TrimStart().StartsWith("."))
 			{
-				line = line.Substring(1);
+				line = line.TrimStart().Substring(1);
 			}
 
 			// 処理スタート
@@ -391,7 +391,7 @@ namespace RalreTix
 				// カレントウィンドウ選択
 				else if (line.ToLower().StartsWith("select_currentwindow") || line.ToLower().StartsWith("selectcurrentwindow"))
 				{
-					line = line.Substring(20).TrimStart();
+					line = line.Substring(line.ToLower().StartsWith("selectcurrentwindow") ? 19 : 20).TrimStart();
 					if (line.StartsWith(","))
 					{
 						line = line.Substring(1).TrimStart();
@@ -723,7 +723,11 @@ namespace RalreTix
 				{
 					array_buffer.Add((byte)Convert.ToInt16(line.Substring(1, 2), 16));
 				}
-				catch { }
+				catch
+				{
+					ErrorRange.Add(new Point(pointer - defineOffsetValue - line.Length, pointer - defineOffsetValue));
+					ErrorComment.Add("Unknown Code.");
+				}
 				line = line.Substring(3);
 			}
 			// ダブルコートの文字列 
@@ -767,10 +771,10 @@ namespace RalreTix
 
 		int getLineNumber()
 		{
-			if ((pointer >= 2) && ((Source.Length - 2) > pointer))
+			if (pointer >= 2)
 			{
 				string ss = Source.Substring(0, pointer-2);
-				return ss.Length - ss.Replace("\r", "").Length ;
+				return ss.Length - ss.Replace("\r", "").Length + 1;
 			}
 			else { 
 				return 1;
