@@ -2396,13 +2396,13 @@ namespace GTOMP
                     byte[] byteArray;
                     int i;
                     StringBuilder str = new StringBuilder("");
-                    System.IO.FileStream fs = new System.IO.FileStream(dialog.FileName, System.IO.FileMode.Open);
+                    System.IO.FileStream fs = new System.IO.FileStream(dialog.FileName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
                     System.IO.BinaryReader br = new System.IO.BinaryReader(fs);
                     byteArray = new byte[fs.Length];
                     br.Read(byteArray, 0, (int)fs.Length);
                     i = 0;
 
-                    for (i = 0; i < byteArray.Length; i++)
+                    for (i = 0; i + 6 < byteArray.Length; i++)
                     {
                         if (byteArray[i] == 0x1f && byteArray[i + 1] == 0x28 && byteArray[i + 2] == 0x65 && byteArray[i + 3] == 0x12 && byteArray[i + 4] == 0x01)
                         {
@@ -2414,7 +2414,7 @@ namespace GTOMP
                                 break;
                             }
                             i += 9;
-                            if ((i + codeOffset - 1) <= byteArray.Length)
+                            if ((i + codeOffset) <= byteArray.Length)
                             {
                                 pmacroCode = new byte[codeOffset];
                                 Array.Copy(byteArray, i, pmacroCode, 0, codeOffset); 
@@ -3243,7 +3243,7 @@ namespace GTOMP
                 ofd.CheckFileExists = true;
                 if (ofd.ShowDialog () == DialogResult.OK)
                 {
-                    System.IO.FileStream myfs = new System.IO.FileStream(ofd.FileName, System.IO.FileMode.Open);
+                    System.IO.FileStream myfs = new System.IO.FileStream(ofd.FileName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
                     System.IO.StreamReader sr = new System.IO.StreamReader(myfs);
                     azukiControl2.Text = sr.ReadToEnd();
                     sr.Close();

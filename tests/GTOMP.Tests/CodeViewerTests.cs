@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -24,9 +25,11 @@ namespace GTOMP.Tests
             var t = new Timer { Interval = 50 };
             t.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != cv && f.Modal).ToArray()) f.Close(); };
             t.Start();
-            try { typeof(CodeViewer).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(cv, new object[] { null, EventArgs.Empty }); }
+            try { Run(cv, handler); }
             finally { t.Stop(); t.Dispose(); }
         }
+
+        static void Run(CodeViewer cv, string handler) => typeof(CodeViewer).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(cv, new object[] { null, EventArgs.Empty });
 
         static byte[] Code(CodeViewer cv) => cv.pmacroCode.Take(cv.objectSize).ToArray();
 
@@ -68,6 +71,39 @@ namespace GTOMP.Tests
                 Click(cv, "buttonASM_Click");
                 Assert.Equal(known, Code(cv));
             }
+        }
+
+        [Fact]
+        public void OpenBinaryTakesTheMacroAfterItsHeader()
+        {
+            byte[] header = { 0x1F, 0x28, 0x65, 0x12, 0x01, 18, 0, 0, 0 };
+            string file = Path.GetTempFileName();
+            try
+            {
+                using (var cv = Open())
+                {
+                    File.WriteAllBytes(file, header.Concat(SampleCode).ToArray());
+                    using (File.Open(file, FileMode.Open, FileAccess.Read, FileShare.Read))   // held open by another reader
+                        Assert.Empty(FormPackDriver.Answer(() => Run(cv, "btnLoadBin_Click"), file + "|Open"));
+                    Assert.Equal(SampleCode, Code(cv));
+                    Assert.StartsWith("50 23 08 00 0C 48", cv.azukiControl1.Text);
+
+                    header[5] = 19;   // one byte past the file's end
+                    File.WriteAllBytes(file, header.Concat(SampleCode).ToArray());
+                    Assert.Equal(new[] { "File formatt error, or No Macrocode is found." }, FormPackDriver.Answer(() => Run(cv, "btnLoadBin_Click"), file + "|Open", "OK"));
+                    Assert.Null(cv.pmacroCode);
+
+                    File.WriteAllBytes(file, new byte[] { 0x00, 0x00, 0x1F });
+                    Assert.Empty(FormPackDriver.Answer(() => Run(cv, "btnLoadBin_Click"), file + "|Open"));
+                    Assert.Null(cv.pmacroCode);
+
+                    File.WriteAllText(file, Sample);
+                    using (File.Open(file, FileMode.Open, FileAccess.Read, FileShare.Read))
+                        Assert.Equal(new[] { "Are you sure to open new code?" }, FormPackDriver.Answer(() => Run(cv, "buttonOpenMnemonic_Click"), "OK", file + "|Open"));
+                    Assert.Equal(Sample, cv.azukiControl2.Text);
+                }
+            }
+            finally { File.Delete(file); }
         }
 
         [Fact]
