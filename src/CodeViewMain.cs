@@ -1561,6 +1561,9 @@ namespace GTOMP
                 catch (IndexOutOfRangeException)
                 {
                 }
+                catch (ArgumentException)
+                {
+                }
                 char[] sep = { '\n' };
                 string[] eva = message.ToString().Split(sep);
                 message.Clear();
@@ -2207,6 +2210,9 @@ namespace GTOMP
             catch (IndexOutOfRangeException)
             {
             }
+            catch (ArgumentException)
+            {
+            }
             char[] sep = { '\n' };
             string[] eva = message.ToString().Split(sep);
             message.Clear();
@@ -2687,7 +2693,7 @@ namespace GTOMP
                     string[] def = l.Split (sepchr, StringSplitOptions.RemoveEmptyEntries);
                     if (def.Length >= 3 && def[0] == "#define")
                     {
-                        Define.Add(def[1], def[2]);
+                        Define[def[1]] = def[2];
                     }
                 }
             }
@@ -2849,12 +2855,12 @@ namespace GTOMP
                     srcr++;
                     int RashStart=r.X;
                     int RashEnd=r.Y;
+                    int grown = 0;  // the assembler has taken off the substitutions before the line; those in it lengthen its end
                     foreach (var off in defineOffset)
                     {
-                        if (RashStart <= off[0])
-                           RashStart -= off[1];
-                        if (RashEnd <= off[0])
+                        if (RashStart <= off[0] - grown && off[0] - grown < RashEnd)
                            RashEnd -= off[1];
+                        grown += off[1];
                     }
                     azukiControl2.Document.Mark (RashStart, RashEnd,1);
                     str.Append("No.").Append(j++).Append(":  Line ").Append((source.Substring (0,RashStart).Length - source.Substring (0,RashStart).Replace ("\n","").Length+1).ToString () ).Append(": ").Append(asm.ErrorComment[srcr]).Append("\r\n");

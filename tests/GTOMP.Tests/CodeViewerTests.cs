@@ -43,6 +43,10 @@ namespace GTOMP.Tests
                 Assert.Equal(18, cv.objectSize);
                 Assert.Equal(SampleCode, Code(cv));
                 Assert.StartsWith("50 23 08 00 0C 48", cv.azukiControl1.Text);
+
+                cv.azukiControl2.Text = "#define L start\r\n#define L start\r\n" + Sample.Replace("jump start", "jump L");
+                Click(cv, "buttonASM_Click");
+                Assert.Equal(SampleCode, Code(cv));
             }
         }
 
@@ -55,6 +59,12 @@ namespace GTOMP.Tests
                 Click(cv, "buttonASM_Click");
                 var error = (TextBox)cv.Controls.Find("textBoxError", true)[0];
                 Assert.Contains("Line 2: Unknown Code.", error.Text);
+
+                // the error after two substitutions, each 43 characters longer than L
+                string label = "verylonglabelname_abcdefghijklmnopqrstuvwxyz";
+                cv.azukiControl2.Text = "#define L " + label + "\r\n" + label + ":\r\n    jump L\r\n    jmp L\r\n";
+                Click(cv, "buttonASM_Click");
+                Assert.Contains("Line 4: Unknown Code.", error.Text);
             }
         }
 
@@ -70,6 +80,10 @@ namespace GTOMP.Tests
                 Assert.Single(listing.Split('\n'), l => l.Contains("Label_0:"));
                 Click(cv, "buttonASM_Click");
                 Assert.Equal(known, Code(cv));
+
+                cv.azukiControl1.Text = "50 23 08 00 0C 48";   // cut inside the PRINT's 8 bytes
+                Click(cv, "buttonViewMnemonic_Click");
+                Assert.Contains("PRINT# 8", cv.azukiControl2.Text);
             }
         }
 
