@@ -371,8 +371,6 @@ namespace GTOMP
                                                             {
                                                                 sb.Append("        ").Append(SourceCode[s++] + (SourceCode[s++] << 8)).Append(",").Append(SourceCode[s++] + (SourceCode[s++] << 8)).Append(",").Append(SourceCode[s++] + (SourceCode[s++] << 8)).Append(",").Append(SourceCode[s++] + (SourceCode[s++] << 8)).Append("\r\n");
                                                             }
-                                                            s += (SourceCode[s]*8);
-                                                            s++;
                                                             break;
                                                         default:
                                                             sb.Append("Undefined Code");
@@ -743,7 +741,7 @@ namespace GTOMP
                                                     {
                                                         sb.Append("　解除");
                                                     }
-                                                    if (cnt == 1)
+                                                    else if (cnt == 1)
                                                     {
                                                         sb.Append(" 設定　P(x,y) = ").Append(SourceCode[s++] + (SourceCode[s++] << 8)).Append(", ").Append(SourceCode[s++] + (SourceCode[s++] << 8)).Append(") S(x,y) = ").Append( SourceCode[s++] + (SourceCode[s++] << 8)).Append(", ").Append( SourceCode[s++] + (SourceCode[s++] << 8)).Append(") ");
                                                     }
@@ -2503,7 +2501,7 @@ namespace GTOMP
             string[] kw3 = keywords.keywords2;
 
             keywordHighlighter.AddKeywordSet (kw1, CharClass.Keyword, false);
-            keywordHighlighter.AddKeywordSet (kw1, CharClass.Keyword2, false);
+            keywordHighlighter.AddKeywordSet (kw3, CharClass.Keyword2, false);
             keywordHighlighter.AddKeywordSet (kw2, CharClass.Macro, false);
 
             keywordHighlighter.AddEnclosure ("\"", "\"", CharClass.String);
@@ -3088,7 +3086,7 @@ namespace GTOMP
                 case "+":
                     return 10;
                 case "-":
-                    return 9;
+                    return 10;
                 case "*":
                     return 20;
                 case "/":
