@@ -371,6 +371,8 @@ namespace GTOMP
                                                             {
                                                                 sb.Append("        ").Append(SourceCode[s++] + (SourceCode[s++] << 8)).Append(",").Append(SourceCode[s++] + (SourceCode[s++] << 8)).Append(",").Append(SourceCode[s++] + (SourceCode[s++] << 8)).Append(",").Append(SourceCode[s++] + (SourceCode[s++] << 8)).Append("\r\n");
                                                             }
+                                                            s += (SourceCode[s]*8);
+                                                            s++;
                                                             break;
                                                         default:
                                                             sb.Append("Undefined Code");
