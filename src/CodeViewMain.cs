@@ -743,7 +743,7 @@ namespace GTOMP
                                                     {
                                                         sb.Append("　解除");
                                                     }
-                                                    if (cnt == 1)
+                                                    else if (cnt == 1)
                                                     {
                                                         sb.Append(" 設定　P(x,y) = ").Append(SourceCode[s++] + (SourceCode[s++] << 8)).Append(", ").Append(SourceCode[s++] + (SourceCode[s++] << 8)).Append(") S(x,y) = ").Append( SourceCode[s++] + (SourceCode[s++] << 8)).Append(", ").Append( SourceCode[s++] + (SourceCode[s++] << 8)).Append(") ");
                                                     }
@@ -1561,6 +1561,9 @@ namespace GTOMP
                 catch (IndexOutOfRangeException)
                 {
                 }
+                catch (ArgumentException)
+                {
+                }
                 char[] sep = { '\n' };
                 string[] eva = message.ToString().Split(sep);
                 message.Clear();
@@ -2207,6 +2210,9 @@ namespace GTOMP
             catch (IndexOutOfRangeException)
             {
             }
+            catch (ArgumentException)
+            {
+            }
             char[] sep = { '\n' };
             string[] eva = message.ToString().Split(sep);
             message.Clear();
@@ -2396,13 +2402,13 @@ namespace GTOMP
                     byte[] byteArray;
                     int i;
                     StringBuilder str = new StringBuilder("");
-                    System.IO.FileStream fs = new System.IO.FileStream(dialog.FileName, System.IO.FileMode.Open);
+                    System.IO.FileStream fs = new System.IO.FileStream(dialog.FileName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
                     System.IO.BinaryReader br = new System.IO.BinaryReader(fs);
                     byteArray = new byte[fs.Length];
                     br.Read(byteArray, 0, (int)fs.Length);
                     i = 0;
 
-                    for (i = 0; i < byteArray.Length; i++)
+                    for (i = 0; i + 6 < byteArray.Length; i++)
                     {
                         if (byteArray[i] == 0x1f && byteArray[i + 1] == 0x28 && byteArray[i + 2] == 0x65 && byteArray[i + 3] == 0x12 && byteArray[i + 4] == 0x01)
                         {
@@ -2414,7 +2420,7 @@ namespace GTOMP
                                 break;
                             }
                             i += 9;
-                            if ((i + codeOffset - 1) <= byteArray.Length)
+                            if ((i + codeOffset) <= byteArray.Length)
                             {
                                 pmacroCode = new byte[codeOffset];
                                 Array.Copy(byteArray, i, pmacroCode, 0, codeOffset); 
@@ -2497,7 +2503,7 @@ namespace GTOMP
             string[] kw3 = keywords.keywords2;
 
             keywordHighlighter.AddKeywordSet (kw1, CharClass.Keyword, false);
-            keywordHighlighter.AddKeywordSet (kw1, CharClass.Keyword2, false);
+            keywordHighlighter.AddKeywordSet (kw3, CharClass.Keyword2, false);
             keywordHighlighter.AddKeywordSet (kw2, CharClass.Macro, false);
 
             keywordHighlighter.AddEnclosure ("\"", "\"", CharClass.String);
@@ -2687,7 +2693,7 @@ namespace GTOMP
                     string[] def = l.Split (sepchr, StringSplitOptions.RemoveEmptyEntries);
                     if (def.Length >= 3 && def[0] == "#define")
                     {
-                        Define.Add(def[1], def[2]);
+                        Define[def[1]] = def[2];
                     }
                 }
             }
@@ -2849,12 +2855,12 @@ namespace GTOMP
                     srcr++;
                     int RashStart=r.X;
                     int RashEnd=r.Y;
+                    int grown = 0;  // the assembler has taken off the substitutions before the line; those in it lengthen its end
                     foreach (var off in defineOffset)
                     {
-                        if (RashStart <= off[0])
-                           RashStart -= off[1];
-                        if (RashEnd <= off[0])
+                        if (RashStart <= off[0] - grown && off[0] - grown < RashEnd)
                            RashEnd -= off[1];
+                        grown += off[1];
                     }
                     azukiControl2.Document.Mark (RashStart, RashEnd,1);
                     str.Append("No.").Append(j++).Append(":  Line ").Append((source.Substring (0,RashStart).Length - source.Substring (0,RashStart).Replace ("\n","").Length+1).ToString () ).Append(": ").Append(asm.ErrorComment[srcr]).Append("\r\n");
@@ -3082,7 +3088,7 @@ namespace GTOMP
                 case "+":
                     return 10;
                 case "-":
-                    return 9;
+                    return 10;
                 case "*":
                     return 20;
                 case "/":
@@ -3243,7 +3249,7 @@ namespace GTOMP
                 ofd.CheckFileExists = true;
                 if (ofd.ShowDialog () == DialogResult.OK)
                 {
-                    System.IO.FileStream myfs = new System.IO.FileStream(ofd.FileName, System.IO.FileMode.Open);
+                    System.IO.FileStream myfs = new System.IO.FileStream(ofd.FileName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
                     System.IO.StreamReader sr = new System.IO.StreamReader(myfs);
                     azukiControl2.Text = sr.ReadToEnd();
                     sr.Close();

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -24,9 +25,11 @@ namespace GTOMP.Tests
             var t = new Timer { Interval = 50 };
             t.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != cv && f.Modal).ToArray()) f.Close(); };
             t.Start();
-            try { typeof(CodeViewer).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(cv, new object[] { null, EventArgs.Empty }); }
+            try { Run(cv, handler); }
             finally { t.Stop(); t.Dispose(); }
         }
+
+        static void Run(CodeViewer cv, string handler) => typeof(CodeViewer).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(cv, new object[] { null, EventArgs.Empty });
 
         static byte[] Code(CodeViewer cv) => cv.pmacroCode.Take(cv.objectSize).ToArray();
 
@@ -40,6 +43,10 @@ namespace GTOMP.Tests
                 Assert.Equal(18, cv.objectSize);
                 Assert.Equal(SampleCode, Code(cv));
                 Assert.StartsWith("50 23 08 00 0C 48", cv.azukiControl1.Text);
+
+                cv.azukiControl2.Text = "#define L start\r\n#define L start\r\n" + Sample.Replace("jump start", "jump L");
+                Click(cv, "buttonASM_Click");
+                Assert.Equal(SampleCode, Code(cv));
             }
         }
 
@@ -52,6 +59,12 @@ namespace GTOMP.Tests
                 Click(cv, "buttonASM_Click");
                 var error = (TextBox)cv.Controls.Find("textBoxError", true)[0];
                 Assert.Contains("Line 2: Unknown Code.", error.Text);
+
+                // the error after two substitutions, each 43 characters longer than L
+                string label = "verylonglabelname_abcdefghijklmnopqrstuvwxyz";
+                cv.azukiControl2.Text = "#define L " + label + "\r\n" + label + ":\r\n    jump L\r\n    jmp L\r\n";
+                Click(cv, "buttonASM_Click");
+                Assert.Contains("Line 4: Unknown Code.", error.Text);
             }
         }
 
@@ -67,7 +80,44 @@ namespace GTOMP.Tests
                 Assert.Single(listing.Split('\n'), l => l.Contains("Label_0:"));
                 Click(cv, "buttonASM_Click");
                 Assert.Equal(known, Code(cv));
+
+                cv.azukiControl1.Text = "50 23 08 00 0C 48";   // cut inside the PRINT's 8 bytes
+                Click(cv, "buttonViewMnemonic_Click");
+                Assert.Contains("PRINT# 8", cv.azukiControl2.Text);
             }
+        }
+
+        [Fact]
+        public void OpenBinaryTakesTheMacroAfterItsHeader()
+        {
+            byte[] header = { 0x1F, 0x28, 0x65, 0x12, 0x01, 18, 0, 0, 0 };
+            string file = Path.GetTempFileName();
+            try
+            {
+                using (var cv = Open())
+                {
+                    File.WriteAllBytes(file, header.Concat(SampleCode).ToArray());
+                    using (File.Open(file, FileMode.Open, FileAccess.Read, FileShare.Read))   // held open by another reader
+                        Assert.Empty(FormPackDriver.Answer(() => Run(cv, "btnLoadBin_Click"), file + "|Open"));
+                    Assert.Equal(SampleCode, Code(cv));
+                    Assert.StartsWith("50 23 08 00 0C 48", cv.azukiControl1.Text);
+
+                    header[5] = 19;   // one byte past the file's end
+                    File.WriteAllBytes(file, header.Concat(SampleCode).ToArray());
+                    Assert.Equal(new[] { "File formatt error, or No Macrocode is found." }, FormPackDriver.Answer(() => Run(cv, "btnLoadBin_Click"), file + "|Open", "OK"));
+                    Assert.Null(cv.pmacroCode);
+
+                    File.WriteAllBytes(file, new byte[] { 0x00, 0x00, 0x1F });
+                    Assert.Empty(FormPackDriver.Answer(() => Run(cv, "btnLoadBin_Click"), file + "|Open"));
+                    Assert.Null(cv.pmacroCode);
+
+                    File.WriteAllText(file, Sample);
+                    using (File.Open(file, FileMode.Open, FileAccess.Read, FileShare.Read))
+                        Assert.Equal(new[] { "Are you sure to open new code?" }, FormPackDriver.Answer(() => Run(cv, "buttonOpenMnemonic_Click"), "OK", file + "|Open"));
+                    Assert.Equal(Sample, cv.azukiControl2.Text);
+                }
+            }
+            finally { File.Delete(file); }
         }
 
         [Fact]
