@@ -182,6 +182,43 @@ namespace GTOMP.Tests
         }
 
         [Fact]
+        public void OlderPackingRoutinePutsADocumentAFontAndAnImageOneAfterAnotherWithTheFontsOwnSize()
+        {
+            string dir = TempDir();
+            string doc = Path.Combine(dir, "doc.txt"), font = Path.Combine(dir, "font.ttf");
+            File.WriteAllText(doc, "Hello\r\n");
+            File.WriteAllBytes(font, Enumerable.Repeat((byte)0xAA, 16).ToArray());
+            try
+            {
+                using (var f = Open())
+                {
+                    TreeNode folder = AddFolder(f, "tnFROM2", "radioButton16b", doc, font, Png(dir, "b.png", 3, 2));
+                    Set(f, "memoryImage", new byte[0x1000]);
+                    Set(f, "memoryAddress", 0);
+                    Set(f, "rootNode", GTModule.memoryType.FROM2);
+                    Set(f, "Map", new System.Text.StringBuilder());
+                    Set(f, "numberOfNodes", 4);
+                    Set(f, "countNode", 0);
+                    Call(f, "packSizeSum", folder, 0, 0);
+
+                    // 7 bytes of document at 0, 16 of font at 7, the image at 17h
+                    byte[] memory = Get<byte[]>(f, "memoryImage");
+                    Assert.Equal("Hello\r\n", System.Text.Encoding.ASCII.GetString(memory, 0, 7));
+                    Assert.Equal(Enumerable.Repeat((byte)0xAA, 16), memory.Skip(7).Take(16));
+                    Assert.Equal(7 + 16 + 12, Get<int>(f, "memoryAddress"));
+                    string map = Get<System.Text.StringBuilder>(f, "Map").ToString();
+                    Assert.Contains("00000007h    Font:     font.ttf size =00000010h", map);
+                    Assert.Contains("{1Fh 28h 67h 07h 07h 00h 00h 00h 10h 00h 00h 00h }", map);   // address 7, size 16
+                    Assert.Contains("00000017h    Image:    b.png", map);
+                }
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
         public void WriteDisplaySendsTheCompiledPackageInBlocksTheModuleReadsRecordByRecord()
         {
             string dir = TempDir();

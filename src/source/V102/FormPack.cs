@@ -332,6 +332,7 @@ namespace GTOMP
                     case 3:
                         int bufSize = getSizeOfDocument( tn.Name , format );
                         Map.Append( memoryAddress.ToString( "X8" ) + "h" + nestCode + "Document: " + tn.Text + " size =" + bufSize.ToString( "X8" ) + "h\r\n" );
+                        memoryAddress += bufSize;
 
                         sizeMax += bufSize;
                         break;
@@ -341,6 +342,7 @@ namespace GTOMP
                         if (rootNode == GTModule.memoryType.FROM2)
                         {
                             bufSize = getSizeOfFont(tn.Name, format);
+                            memoryAddress += bufSize;
                             Map.Append((memoryAddress - bufSize).ToString("X8") + "h" + nestCode + "Font:     " + tn.Text + " size =" + bufSize.ToString("X8") + "h\r\n");
 
                             byte[] code;
@@ -354,7 +356,7 @@ namespace GTOMP
                             }
                             Map.Append("}\r\n");
 
-                            code = GT.UserFontAddAndSize(memoryAddress - bufSize, sizeMax, out size);
+                            code = GT.UserFontAddAndSize(memoryAddress - bufSize, bufSize, out size);
                             Map.Append("//      User Font Address and Size Set\r\n        " + nestCode + "{");
                             for (int i = 0; i < size; i++)
                             {
