@@ -58,7 +58,9 @@ namespace GTOMP
                             catch
                             {
                                 MessageBox.Show("Fail to read file. File maybe too large.\r\n" + path.Substring(path.LastIndexOf("\\") + 1));
+                                length = 0;
                             }
+                            docStream.Dispose();
                         }
                         catch (FileNotFoundException)
                         {
@@ -114,7 +116,9 @@ namespace GTOMP
                 catch
                 {
                     MessageBox.Show("Fail to read file. File maybe too large.\r\n" + path.Substring(path.LastIndexOf("\\") + 1));
+                    length = 0;
                 }
+                docStream.Dispose();
                 return length;
             }
             catch
@@ -884,6 +888,7 @@ namespace GTOMP
                 {
                     fontName = "Fail to Open Font File.";
                 }
+                pfc.Dispose();
 
             }
             else
