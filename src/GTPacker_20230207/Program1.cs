@@ -692,33 +692,40 @@ namespace GTOMP
                                         bool hasError = false;
                                         System.IO.StreamReader f = new System.IO.StreamReader(fileName, System.Text.Encoding.ASCII);
 
-                                        while (!f.EndOfStream)
+                                        try
                                         {
-                                            t = f.ReadLine().Trim().ToLower();
-                                            if (t.Length > 3)
+                                            while (!f.EndOfStream)
                                             {
-                                                if (t.StartsWith(":"))
+                                                t = f.ReadLine().Trim().ToLower();
+                                                if (t.Length > 3)
                                                 {
-                                                    size = int.Parse(t.Substring(1, 2), System.Globalization.NumberStyles.HexNumber);
-                                                    checkSum = size;
-                                                    if (int.Parse(t.Substring(7, 2), System.Globalization.NumberStyles.HexNumber) == 0)
+                                                    if (t.StartsWith(":"))
                                                     {
-                                                        for (startAddress = 0; startAddress < size; startAddress++)
+                                                        size = int.Parse(t.Substring(1, 2), System.Globalization.NumberStyles.HexNumber);
+                                                        checkSum = size;
+                                                        if (int.Parse(t.Substring(7, 2), System.Globalization.NumberStyles.HexNumber) == 0)
                                                         {
-                                                            data = (byte)int.Parse(t.Substring((startAddress * 2) + 9, 2), System.Globalization.NumberStyles.HexNumber);
-                                                            checkSum += data;
-                                                            datList.Add(data);
-                                                        }
-                                                        checkSum += int.Parse(t.Substring(3, 2), System.Globalization.NumberStyles.HexNumber);
-                                                        checkSum += int.Parse(t.Substring(5, 2), System.Globalization.NumberStyles.HexNumber);
-                                                        checkSum += int.Parse(t.Substring((startAddress * 2) + 9, 2), System.Globalization.NumberStyles.HexNumber);
-                                                        if ((checkSum & 0xff) != 0)
-                                                        {
-                                                            hasError = true;
+                                                            for (startAddress = 0; startAddress < size; startAddress++)
+                                                            {
+                                                                data = (byte)int.Parse(t.Substring((startAddress * 2) + 9, 2), System.Globalization.NumberStyles.HexNumber);
+                                                                checkSum += data;
+                                                                datList.Add(data);
+                                                            }
+                                                            checkSum += int.Parse(t.Substring(3, 2), System.Globalization.NumberStyles.HexNumber);
+                                                            checkSum += int.Parse(t.Substring(5, 2), System.Globalization.NumberStyles.HexNumber);
+                                                            checkSum += int.Parse(t.Substring((startAddress * 2) + 9, 2), System.Globalization.NumberStyles.HexNumber);
+                                                            if ((checkSum & 0xff) != 0)
+                                                            {
+                                                                hasError = true;
+                                                            }
                                                         }
                                                     }
                                                 }
                                             }
+                                        }
+                                        catch
+                                        {
+                                            hasError = true;
                                         }
                                         f.Close();
                                         f.Dispose();
@@ -800,7 +807,7 @@ namespace GTOMP
                                 }
                                 Map.Append("\r\n");
 
-                                if (datList.Count >= 7 && packStream != null)
+                                if (datList.Count >= 7 && packStream.CanWrite)
                                 {
                                     // Patch modify,append 2kB (not effect to 0x20 instructions.)2007/10/30
                                     // set debug mode and enable to Patcher.
@@ -865,6 +872,7 @@ namespace GTOMP
                             catch
                             {
                                 MessageBox.Show("Fail to save.\r\nWork file is used by other program.");
+                                return false;
                             }
                         }
                         if (!System.IO.File.Exists(TempSaveFileName))
@@ -883,6 +891,7 @@ namespace GTOMP
                 else
                 {
                     MessageBox.Show("Invalid start address.", "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return false;
                 }
                 toolStripProgressBar1.Value = toolStripProgressBar1.Maximum;
                 this.Refresh();
@@ -894,6 +903,7 @@ namespace GTOMP
             else
             {
                 MessageBox.Show("Please check memory to export.", "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return false;
             }
             Map.Append("// END\r\n");
             textBoxDebug.Text = Map.ToString();
