@@ -432,7 +432,6 @@ namespace GTOMP {
                     if (File.Exists(tn.Name)) {
                         try {
                             String sourceFile = tn.Name;
-                            tn.Name = "\\" + tn.FullPath + ext;
                             if (File.Exists(sourceFile)) {
                                 if (sourceFile != targetFolder + Path.DirectorySeparatorChar + fullPath + ext) {
                                     if (File.Exists(targetFolder + Path.DirectorySeparatorChar + fullPath + ext))  // targetファイルがすでに存在する場合は削除する
@@ -440,12 +439,12 @@ namespace GTOMP {
                                     File.Copy(sourceFile, targetFolder + Path.DirectorySeparatorChar + fullPath + ext);
                                 }
                             } else MessageBox.Show("Missing file: \r\n" + sourceFile);
-                        } catch { }
+                            tn.Name = "\\" + tn.FullPath + ext;
+                        } catch { MessageBox.Show("Fail to copy: \r\n" + tn.Name); }
                     }
                 } else { // \folder1\aaa.GIF という風にパスだけのものが保存されている
                     String sourceFile = saveFileName.Substring(0, saveFileName.LastIndexOf(Path.DirectorySeparatorChar)) + tn.Name.Replace('\\', Path.DirectorySeparatorChar);
                     if (File.Exists(sourceFile)) {
-                        tn.Name = "\\" + tn.FullPath + ext;
                         if (File.Exists(sourceFile)) {
                             if (sourceFile != targetFolder + Path.DirectorySeparatorChar + fullPath + ext) {
                                 if (File.Exists(targetFolder + Path.DirectorySeparatorChar + fullPath + ext))  // targetファイルがすでに存在する場合は削除する
@@ -453,6 +452,7 @@ namespace GTOMP {
                                 File.Copy(sourceFile, targetFolder + Path.DirectorySeparatorChar + fullPath + ext);
                             }
                         } else MessageBox.Show("Missing file: \r\n" + sourceFile);
+                        tn.Name = "\\" + tn.FullPath + ext;
                     }
                 }
             }
