@@ -279,6 +279,10 @@ namespace GTOMP
 
                         }
                     }
+                    else
+                    {
+                        fs.Dispose();
+                    }
 
                 }
                 catch
