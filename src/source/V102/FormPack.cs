@@ -58,7 +58,9 @@ namespace GTOMP
                             catch
                             {
                                 MessageBox.Show("Fail to read file. File maybe too large.\r\n" + path.Substring(path.LastIndexOf("\\") + 1));
+                                length = 0;
                             }
+                            docStream.Dispose();
                         }
                         catch (FileNotFoundException)
                         {
@@ -114,7 +116,9 @@ namespace GTOMP
                 catch
                 {
                     MessageBox.Show("Fail to read file. File maybe too large.\r\n" + path.Substring(path.LastIndexOf("\\") + 1));
+                    length = 0;
                 }
+                docStream.Dispose();
                 return length;
             }
             catch
@@ -332,6 +336,7 @@ namespace GTOMP
                     case 3:
                         int bufSize = getSizeOfDocument( tn.Name , format );
                         Map.Append( memoryAddress.ToString( "X8" ) + "h" + nestCode + "Document: " + tn.Text + " size =" + bufSize.ToString( "X8" ) + "h\r\n" );
+                        memoryAddress += bufSize;
 
                         sizeMax += bufSize;
                         break;
@@ -341,6 +346,7 @@ namespace GTOMP
                         if (rootNode == GTModule.memoryType.FROM2)
                         {
                             bufSize = getSizeOfFont(tn.Name, format);
+                            memoryAddress += bufSize;
                             Map.Append((memoryAddress - bufSize).ToString("X8") + "h" + nestCode + "Font:     " + tn.Text + " size =" + bufSize.ToString("X8") + "h\r\n");
 
                             byte[] code;
@@ -354,7 +360,7 @@ namespace GTOMP
                             }
                             Map.Append("}\r\n");
 
-                            code = GT.UserFontAddAndSize(memoryAddress - bufSize, sizeMax, out size);
+                            code = GT.UserFontAddAndSize(memoryAddress - bufSize, bufSize, out size);
                             Map.Append("//      User Font Address and Size Set\r\n        " + nestCode + "{");
                             for (int i = 0; i < size; i++)
                             {
@@ -882,6 +888,7 @@ namespace GTOMP
                 {
                     fontName = "Fail to Open Font File.";
                 }
+                pfc.Dispose();
 
             }
             else
