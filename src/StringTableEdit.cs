@@ -15,6 +15,8 @@ namespace GTOMP
 
 		private int ticker;
 
+		private DataGridViewCell tickerCell;
+
 		private System.ComponentModel.IContainer components;
 
 		private Panel panel1;
@@ -74,7 +76,7 @@ namespace GTOMP
 		{
 			String code = _code.Trim();
 			StringBuilder sb = new StringBuilder();
-			char preChar = code.Length > 0 ? code[0] : ' ';
+			char preChar = ' ';
 			sb.Append(preChar);
 			bool QuotationMode = false;
 			bool LCommentMode = false;
@@ -110,9 +112,12 @@ namespace GTOMP
 							break;
 						case '/':
 							if (preChar == '/')
+							{
 								LCommentMode = true;
+								sb.Length--; // the first slash of the comment
+							}
 							else
-								sb.Append(preChar).Append(c);
+								sb.Append(c);
 							preChar = c;
 							break;
 
@@ -223,14 +228,17 @@ namespace GTOMP
 								break;
 
 							workString = workString.Substring(1);
-							if (!workString.Contains("\""))
+							int closing = workString.IndexOf("\"");
+							while (closing >= 0 && workString.IndexOf("\"\"", closing) == closing) // a doubled quote is a quote in the text
+								closing = workString.IndexOf("\"", closing + 2);
+							if (closing < 0)
 							{
 								sbError.Append("Data retreive. Closing \" is expected. Row:").Append(RowCount.ToString()).Append(" Column:").Append((i + 1).ToString()).Append("\r\n");
 								return false;
 							}
 
-							dataGridViewList.Rows[RowCount].Cells[i + 1].Value = workString.Substring(0, workString.IndexOf("\""));
-							workString = workString.Substring(workString.IndexOf("\"") + 1).Trim();
+							dataGridViewList.Rows[RowCount].Cells[i + 1].Value = workString.Substring(0, closing).Replace("\"\"", "\"");
+							workString = workString.Substring(closing + 1).Trim();
 							if (workString.StartsWith(","))
 								workString = workString.Substring(1).TrimStart();
 						}
@@ -277,7 +285,7 @@ namespace GTOMP
 				{
 					try
 					{
-						editString.Append("    \"").Append(dataGridViewList.Rows[row].Cells[col].Value.ToString());
+						editString.Append("    \"").Append(dataGridViewList.Rows[row].Cells[col].Value.ToString().Replace("\"", "\"\""));
 					}
 					catch
 					{
@@ -335,8 +343,11 @@ namespace GTOMP
 					{
 						comboBox1.Items.Add(newLang);
 						dataGridViewList.Columns.Add(newLang, newLang);
+						comboBox1.Text = newLang;
 					}
 				}
+				else
+					comboBox1.SelectedIndex = -1;
 				a.Dispose();
 			}
 			else
@@ -360,8 +371,9 @@ namespace GTOMP
 
 		private void textBox1_TextChanged(object sender, EventArgs e)
 		{
-			if( dataGridViewList.SelectedCells.Count > 0 )
+			if( dataGridViewList.SelectedCells.Count > 0 && textBox1.Focused )
 			{
+				tickerCell = dataGridViewList.SelectedCells[0];
 				ticker = 5;
 				timer1.Enabled = true;
 			}
@@ -377,7 +389,7 @@ namespace GTOMP
 			{
 				if (--ticker <= 0 && dataGridViewList.SelectedCells.Count > 0)
 				{
-					dataGridViewList.SelectedCells[0].Value = textBox1.Text;
+					tickerCell.Value = textBox1.Text;
 					timer1.Enabled = false;
 				}
 			}

@@ -40,6 +40,7 @@ namespace GTOMP.Tests
                 Answer<StringTableEdit, bool>(() => { Program.EditStringTable(file); return true; }, f =>
                 {
                     f.dataGridViewList.Rows[1].Cells[2].Value = "Ryoku";
+                    f.dataGridViewList.Rows[0].Cells[1].Value = "\"Red\", \"Rot\"";
                     Press(f, "buttonOK");
                 });
 
@@ -48,7 +49,7 @@ namespace GTOMP.Tests
                 Assert.Equal("colors", back.textBoxTableName.Text);
                 Assert.Equal(new[] { "Item", "English", "Japanese" }, back.dataGridViewList.Columns.Cast<DataGridViewColumn>().Select(c => c.HeaderText));
                 var rows = back.dataGridViewList.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow);
-                Assert.Equal(new[] { "red Red Aka", "green Green Ryoku" }, rows.Select(r => string.Join(" ", r.Cells.Cast<DataGridViewCell>().Select(c => c.Value))));
+                Assert.Equal(new[] { "red \"Red\", \"Rot\" Aka", "green Green Ryoku" }, rows.Select(r => string.Join(" ", r.Cells.Cast<DataGridViewCell>().Select(c => c.Value))));
             }
             finally { File.Delete(file); }
         }

@@ -28,6 +28,19 @@ namespace GTOMP.Tests
         }
 
         [Fact]
+        public void FillTableKeepsSlashesInNamesAndDropsComments()
+        {
+            var stEd = new StringTableEdit();
+            Assert.True(stEd.fillTable(table.Replace("TableName = Greetings", "TableName = Greet/en // the greetings")));
+            Assert.Equal("Greet/en", stEd.textBoxTableName.Text);
+            Assert.Equal("HELLO", stEd.dataGridViewList.Rows[0].Cells[0].Value);
+            // a table without its name line: the first row's name as it stands
+            stEd = new StringTableEdit();
+            Assert.True(stEd.fillTable(table.Substring(table.IndexOf("HELLO"))));
+            Assert.Equal("HELLO", stEd.dataGridViewList.Rows[0].Cells[0].Value);
+        }
+
+        [Fact]
         public void FillTableFailsOnAnUnclosedString()
         {
             var stEd = new StringTableEdit();
