@@ -229,6 +229,7 @@ namespace GTOMP
 				}
 				catch
 				{
+					saveFileName = ""; // 保存できなかった（呼び出し側が知らせる）
 				}
 				DialogResult = DialogResult.Retry;
 				Close();

@@ -94,5 +94,45 @@ namespace GTOMP.Tests
                 File.Delete(path);
             }
         }
+
+        [Fact]
+        public void SaveFileThatCannotBeWrittenNamesNoFileToTheCaller()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "memsw_" + Guid.NewGuid().ToString("N") + ".bin");
+            var dlg = new memSw(true, "GT800X480A-C903PA", "", 38400, false, 0);
+            Form saveAs = null;
+            var answer = new Timer { Interval = 300 };
+            answer.Tick += (s, e) =>
+            {
+                // the Save As dialog: type the name, press Save; asked whether to replace the file: OK
+                var forms = Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToArray();
+                var ask = forms.FirstOrDefault(f => f.Text == "Save");
+                if (ask != null) { answer.Stop(); ask.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick(); return; }
+                var fd = forms.FirstOrDefault(f => f.Text == "Save As");
+                if (fd == null || fd == saveAs) return;
+                saveAs = fd;
+                fd.Controls.OfType<ComboBox>().First(c => c.DropDownStyle != ComboBoxStyle.DropDownList).Text = path;
+                fd.BeginInvoke((Action)fd.Controls.OfType<Button>().First(b => b.Text == "Save").PerformClick);   // the question comes on the next tick
+            };
+            dlg.Shown += (s, e) =>
+            {
+                Find<DataGridView>(dlg, "dataGridViewSw").Rows[2].Cells[1].Value = "01h";
+                answer.Start();
+                Find<Button>(dlg, "buttonSave").PerformClick();
+            };
+            var locked = new FileStream(path, FileMode.Create, FileAccess.ReadWrite, FileShare.None);
+            try
+            {
+                Assert.Equal(DialogResult.Retry, dlg.ShowDialog(true));
+                // the caller adds the file it names to the tree, else says the save failed
+                Assert.False(File.Exists(dlg.saveFileName));
+            }
+            finally
+            {
+                answer.Dispose();
+                locked.Dispose();
+                File.Delete(path);
+            }
+        }
     }
 }
