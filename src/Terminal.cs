@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
 using System.IO.Ports;
@@ -46,20 +47,20 @@ namespace GTOMP
 
         private void timerRead_Tick(object sender, EventArgs e)
         {
-            StringBuilder sb = new StringBuilder();
+            List<byte> sb = new List<byte>();
             try
             {
                 while (true)
                 {
-                    sb.Append((char)cp.ReadByte());
+                    sb.Add(cp.ReadByte());
                 }
             }
             catch
             {
                 ;
             }
-            if (sb.Length > 0)
-                textBoxRead.AppendText(sb.ToString());
+            if (sb.Count > 0)
+                textBoxRead.AppendText(Encoding.Default.GetString(sb.ToArray()));
         }
     }
 }

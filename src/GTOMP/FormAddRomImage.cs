@@ -53,6 +53,10 @@ namespace GTOMP
 		private void comboBox1_SelectedIndexChanged(object sender, EventArgs e)
 		{
 			Bitmap bitmap = new Bitmap((Image)Form1.fromImageBmp[this.comboBox1.SelectedIndex]);
+			if (this.pictureBox1.Image != null)
+			{
+				this.pictureBox1.Image.Dispose();
+			}
 			this.pictureBox1.Image = (Image)bitmap;
 			this.labelResolution.Text = bitmap.Width.ToString() + " x " + bitmap.Height.ToString();
 			if (checked(this.imgW * 100 / this.imgH) > checked(bitmap.Width * 100 / bitmap.Height))

@@ -142,7 +142,7 @@ namespace JaltaNex {
             }
             try {
                 X = 800;
-                Y = 640;
+                Y = 480;
                 _Series = series.Substring(0, 2);
                 X = int.Parse(series.Substring(2, series.IndexOf("X") - 2));
                 try {
