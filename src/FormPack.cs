@@ -1,673 +1,450 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Drawing;
 using System.IO;
-using System.IO.Ports;
 using System.Management;
 using System.Text;
-using System.Threading.Tasks;
 using System.Windows.Forms;
-using JaltaNex;
-using QuaretiaUSBCOM;
-using System.Data;
+using Microsoft.Win32;
+using GTOMP;
 
 namespace GTOMP
 {
-    partial class FormPack : Form
+    internal partial class FormPack : Form
     {
-        private bool isNewTPSetting(byte[] bb, out string nameRev)
+        string saveFileName = "";
+        string ToolCannotBeFound = "Tool not found.";
+        string macroDataFileNotFound = "Macro Data File Not Found.";
+        string toolCaption;
+
+        bool updating;
+
+        bool treeChanged;
+
+        static bool isPicBoxPreviewUpToDate;
+
+        uint firmVersion;
+        int previewTicketNumber;
+        string previewText;
+        static QuaretiaUSBCOM.CommunicationPort previewCom;
+        System.Text.StringBuilder Map;
+        byte[] memoryImage;
+        int memoryAddress;
+        int numberOfNodes;
+        int countNode;
+        JaltaNex.GTModule.memoryType rootNode;
+
+        internal JaltaNex.GTModule GT;
+        internal const string QuaretiaDisplayID = "Quaretia Display";
+        int previewW, previewH;
+
+        private Dictionary<JaltaNex.GTModule.imageFormat, RadioButton> imageFormatDic =
+            new Dictionary<JaltaNex.GTModule.imageFormat, RadioButton>();
+
+        Slidshow formshow;
+        int slideshowPointer = 0;
+        ArrayList usedMemList;
+
+        bool previewBreakRequest = false;
+
+        internal string from2StartAddress;
+        internal string StartLanguage;
+        internal string TempSaveFileName;
+
+        LanguageTranslate LNG = new LanguageTranslate();
+
+        Size imageSize;
+        internal waitWhile ww;
+        int oldComboBoxCompensateSelectedIndex;
+        bool crc_tab16_init;
+        ushort[] crc_tab16;
+        const ushort CRC_POLY_16 = 0xA001;
+        int readoutDigit;
+        string readoutString;
+
+        private object thisLock = new object();
+        private string finished = "";
+        private byte[] touch_params_key = new byte[] { /* TOUCH_PARAMS_KEY */ 0x00 };
+
+        private IContainer components;
+        private MenuStrip menuStrip1;
+        private ToolStripMenuItem fileToolStripMenuItem;
+        private ToolStripMenuItem newToolStripMenuItem;
+        private ToolStripMenuItem openToolStripMenuItem;
+        private ToolStripMenuItem closeToolStripMenuItem;
+        private ToolStripMenuItem toolStripMenuItem2;
+        private ToolStripMenuItem editToolStripMenuItem;
+        private ToolStripMenuItem deleteToolStripMenuItem;
+        private ToolStripSeparator toolStripSeparator1;
+        private StatusStrip statusStrip1;
+        private TreeView treeView1;
+        private Panel panel1;
+        private ImageList imageList1;
+        private Button buttonMap;
+        private GroupBox groupBoxMemory;
+        private CheckBox checkBoxGPROM;
+        private CheckBox checkBoxGPRAM;
+        private CheckBox checkBoxFROM2;
+        private CheckBox checkBoxImageRam;
+        private GroupBox groupBoxColorDepth;
+        private RadioButton radioButton24b;
+        private RadioButton radioButton16bf;
+        private RadioButton radioButton16b;
+        private RadioButton radioButton12b;
+        private RadioButton radioButton6b;
+        private RadioButton radioButton24pkg;
+        private RadioButton radioButton12pkg;
+        private RadioButton radioButton6pk;
+        private RadioButton radioButton1b;
+        private RadioButton radioButtonBmp;
+        private PictureBox pictureBoxPreview;
+        private TextBox textBoxPreview;
+        private TextBox textBoxAddressGPROM;
+        private TextBox textBoxAddressGPRAM;
+        private TextBox textBoxAddressFROM2;
+        private TextBox textBoxAddressImageRam;
+        private System.Windows.Forms.Label label1;
+        private RadioButton radioButton1Package;
+        private GroupBox groupBoxAspectRatio;
+        private Button buttonAspectAdj;
+        private GroupBox groupBox1;
+        private System.Windows.Forms.Label label3;
+        private System.Windows.Forms.Label label2;
+        private TextBox textBoxPitchY;
+        private TextBox textBoxPitchX;
+        private System.Windows.Forms.Label ColorNativeFormat;
+        private RadioButton radioButtonFormatNative;
+        private TextBox textBoxImageInfo;
+        private System.Windows.Forms.Label label4;
+        private GroupBox groupBoxExpFile;
+        private RadioButton radioButtonHex;
+        private RadioButton radioButtonBin;
+        private CheckBox checkBoxOnModule;
+        private Button buttonWriteDisplay;
+        private System.Windows.Forms.Label label5;
+        private System.Windows.Forms.Label label7;
+        private System.Windows.Forms.Label label6;
+        private Button buttonFile2Disp;
+        private ToolStripProgressBar toolStripProgressBar1;
+        private Panel panel3;
+        private ToolStripMenuItem ToolToolStripMenuItem;
+        private ToolStripMenuItem createTestPatternToolStripMenuItem;
+        private ToolStripMenuItem slidshowByMapToolStripMenuItem;
+        private Timer timerSlidshow;
+        private ToolStripSeparator toolStripMenuItem3;
+        private ToolStripMenuItem englishToolStripMenuItem;
+        private ToolStripMenuItem saveToolStripMenuItem;
+        private ToolStripMenuItem helpToolStripMenuItem;
+        private ToolStripMenuItem aboutToolStripMenuItem;
+        private ToolStripSeparator toolStripMenuItem4;
+        private ToolStripMenuItem romEraseToolStripMenuItem;
+        private System.Windows.Forms.Label labelStartAddress;
+        private ToolStripMenuItem vCOMMapClearToolStripMenuItem;
+        private ToolStripMenuItem toolStripMenuItem5;
+        private CheckBox checkBoxMacroMem;
+        private ComboBox comboBoxCompensate;
+        private System.Windows.Forms.Label labelStartAdd;
+        private TextBox textBoxFolderStartAdd;
+        private ToolStripSeparator toolStripMenuItem6;
+        private ToolStripMenuItem copyFilesToWorkFolderToolStripMenuItem;
+        private ToolStripMenuItem saveTreeToolStripMenuItem;
+        private ContextMenuStrip contextMenuStrip1;
+        private ToolStripMenuItem addFolderToolStripMenuItem;
+        private ToolStripMenuItem addFilesToolStripMenuItem;
+        private ToolStripSeparator toolStripMenuItem1;
+        private ToolStripMenuItem deleteToolStripMenuItem1;
+        private ToolStripSeparator toolStripMenuItem7;
+        private ToolStripMenuItem addFilesToolStripMenuItem1;
+        private System.Windows.Forms.Label label9;
+        private ComboBox comboBoxBPS;
+        private GroupBox groupBox2;
+        private TextBox textBoxDebug;
+        private Panel panel2;
+        private TextBox textBoxCursorY;
+        private Button buttonClearScreen;
+        private TextBox textBoxCursorX;
+        private System.Windows.Forms.Label label8;
+        private Button buttonMoveCursor;
+        private Button buttonOpenMapFile;
+        private GroupBox groupBox3;
+        private Panel panel6;
+        private Button btnCmdSend;
+        private Button btnCmdClear;
+        private TextBoxEx txtCmd;
+        private ToolStripStatusLabel toolStripStatusLabel1;
+        private ToolStripStatusLabel toolStripStatusLabelDisplayStatus;
+        private ToolStripSeparator toolStripMenuItem8;
+        private ToolStripMenuItem touchSettingPackageDataToolStripMenuItem;
+        private ToolStripMenuItem storeToolStripMenuItem;
+        private ToolStripMenuItem changeMemoeySwitchToolStripMenuItem;
+        private ToolStripMenuItem touchSettingPackageSelectionToolStripMenuItem;
+        private ToolStripMenuItem toolStripMenuItem10;
+        private ToolStripMenuItem no2ToolStripMenuItem;
+        private ToolStripMenuItem no3ToolStripMenuItem;
+        private ToolStripMenuItem no4ToolStripMenuItem;
+        private ToolStripMenuItem no1ToolStripMenuItem;
+        private ToolStripMenuItem no2ToolStripMenuItem1;
+        private ToolStripMenuItem no3ToolStripMenuItem1;
+        private ToolStripMenuItem no4ToolStripMenuItem1;
+        private ToolStripMenuItem toolStripMenuItem9;
+        private GroupBox groupBoxReadOut;
+        private TextBox textBoxReadOut;
+        private Button buttonReadClear;
+        private Timer timerReadout;
+        private Button button1;
+        private Panel panel7;
+        private Panel panel4;
+        private Panel panel5;
+        private Splitter splitter3;
+        private Panel panel8;
+        private Splitter splitter4;
+        private Panel panel9;
+        private Panel panel10;
+        private ToolStripMenuItem packageToolStripMenuItem;
+        private ToolStripMenuItem package1ToolStripMenuItem;
+        private ToolStripMenuItem package2ToolStripMenuItem;
+        private ToolStripMenuItem package3ToolStripMenuItem;
+        private ToolStripMenuItem setPackage4ToolStripMenuItem;
+        private Button buttonAbort;
+        private TextBox textBoxResolution;
+        private System.Windows.Forms.Label LabelImageResolution;
+        private ToolStripMenuItem japaneseToolStripMenuItem;
+        private ToolStripSeparator toolStripSeparator2;
+        private ToolStripMenuItem memorySwitchesToolStripMenuItem;
+        protected internal ComboBox comboBoxModel;
+        protected internal ComboBox comboBox1;
+        private ToolStripSeparator toolStripSeparator3;
+        private ToolStripMenuItem importMapToolStripMenuItem;
+        private Splitter splitter5;
+        private Panel panel11;
+        private CheckBox checkBoxDither;
+        private Panel panel12;
+        private Splitter splitter1;
+        private Panel panelOrientation;
+        private CheckBox checkBoxR270;
+        private CheckBox checkBoxR180;
+        private CheckBox checkBoxR90;
+        private CheckBox checkBoxR00;
+
+        internal FormPack(string menuLanguage, string _model, uint _firmwareVersion)
         {
-            nameRev = "";
-            if (bb.Length != (128 + 1024)) { return false; }
+            InitializeComponent();
+            firmVersion = _firmwareVersion;
+            comboBoxModel.Text = _model;
+            StartLanguage = menuLanguage;
+            slideshowPointer = 0;
+            formshow = new Slidshow();
+            formshow.FormClosed += new FormClosedEventHandler(formshow_FormClosed);
+            previewW = pictureBoxPreview.Width;
+            previewH = pictureBoxPreview.Height;
 
-            if (bb[0] != 0x54 || bb[1] != 0x53) { return false; }
+            imageFormatDic.Add(JaltaNex.GTModule.imageFormat.Monochrome, radioButton1b);
+            imageFormatDic.Add(JaltaNex.GTModule.imageFormat.MonochromePacked, radioButton1Package);
+            imageFormatDic.Add(JaltaNex.GTModule.imageFormat.Color6bit, radioButton6b);
+            imageFormatDic.Add(JaltaNex.GTModule.imageFormat.Color6bitPacked, radioButton6pk);
+            imageFormatDic.Add(JaltaNex.GTModule.imageFormat.Color12Bit, radioButton12b);
+            imageFormatDic.Add(JaltaNex.GTModule.imageFormat.Color12bitPacked, radioButton12pkg);
+            imageFormatDic.Add(JaltaNex.GTModule.imageFormat.Color16, radioButton16b);
+            imageFormatDic.Add(JaltaNex.GTModule.imageFormat.Color16HS, radioButton16bf);
+            imageFormatDic.Add(JaltaNex.GTModule.imageFormat.Color24, radioButton24b);
+            imageFormatDic.Add(JaltaNex.GTModule.imageFormat.Color24Packed, radioButton24pkg);
+            imageFormatDic.Add(JaltaNex.GTModule.imageFormat.BMPFileFormat, radioButtonBmp);
+            imageFormatDic.Add(JaltaNex.GTModule.imageFormat.NativeFormat, radioButtonFormatNative);
+            imageFormatDic.Add(JaltaNex.GTModule.imageFormat.MonochromeDither, radioButton1b);
+            imageFormatDic.Add(JaltaNex.GTModule.imageFormat.MonochromePackedDither, radioButton1Package);
+            imageFormatDic.Add(JaltaNex.GTModule.imageFormat.Color6bitDither, radioButton6b);
+            imageFormatDic.Add(JaltaNex.GTModule.imageFormat.Color6bitPackedDither, radioButton6pk);
+            imageFormatDic.Add(JaltaNex.GTModule.imageFormat.Color12BitDither, radioButton12b);
+            imageFormatDic.Add(JaltaNex.GTModule.imageFormat.Color12bitPackedDither, radioButton12pkg);
+            imageFormatDic.Add(JaltaNex.GTModule.imageFormat.Color16Dither, radioButton16b);
+            imageFormatDic.Add(JaltaNex.GTModule.imageFormat.Color16HSDither, radioButton16bf);
 
-            byte[] bbx = new byte[1024];
-            Array.Copy(bb, 128, bbx, 0, 1024);
-
-            if (!isTPSetting(bbx, out nameRev)) { return false; }
-
-            return true;
+            GT = new JaltaNex.GTModule(_model, _firmwareVersion);
+            updateSomething();
+            Map = new System.Text.StringBuilder();
+            treeView1.ImageList = imageList1;
+            newTree();
+            previewTicketNumber = 0;
+            previewCom = null;
+            previewText = "";
+            usedMemList = new ArrayList();
+            usedMemList.Clear();
+            previewBreakRequest = false;
+            comboBoxCompensate.SelectedIndex = 2;
+            oldComboBoxCompensateSelectedIndex = 2;
+            toolCaption = "GTOMP/Memory Tool";
         }
-        private bool isTPSetting(byte[] bb, out string nameRev)
 
+        private void newTree()
         {
-            nameRev = "";
-
-            if (bb.Length != 1024) { return false; }
-            decript(ref bb);
-
-            UInt16 crc_tp=0;
-            for (int i = 0; i < 1024; i++)
+            TreeNode existingDesignFolder = null;
+            try
             {
-                crc_tp = update_crc_16(crc_tp, bb[i]);
-            }
-            if(crc_tp !=0) { return false; }
-
-            if (bb[0] != (UInt32)('T') || bb[1] != (UInt32)('P') || bb[22] != (UInt32)('A')) { return false; }
-
-            byte[] bbx = new byte[19];
-            Array.Copy(bb, 2, bbx, 0, 15);
-            Array.Copy(bb, 18, bbx, 15, 4);
-            nameRev= System.Text.Encoding.ASCII.GetString(bbx);
-            return true;
-        }
-
-        private void closeCommandCom()
-        {
-            timerReadout.Enabled = false;
-            groupBoxReadOut.Visible = false; splitter4.Visible = false;
-
-            if (previewCom != null && !previewCom.disposed && !previewCom.disposing)
-            {
-                previewCom.Dispose();
-            }
-            if (previewCom != null)
-            {
-                do
+                foreach (TreeNode n in treeView1.Nodes.Find("tnFROM2", true)[0].Nodes)
                 {
-                    //処理なし
-                } while (!previewCom.disposed);
-            }
-        }
-        private void treeViewUpdate()
-        {
-            updating = true;
-
-            Cursor.Current = Cursors.Default;
-
-            if (checkBoxOnModule.Checked)
-            {
-                closeCommandCom();
-            }
-
-            if (treeView1.SelectedNode != null)
-            {
-                switch (treeView1.SelectedNode.ImageIndex)
-                {
-                    case 1:
-                    case 5:
-                        {
-                            //フォルダの場合
-                            if (treeView1.SelectedNode.Text == "Design_Folder")
-                            {
-                                imageFormatEnable(false);
-                                textBoxFolderStartAdd.Enabled = true;
-                                labelStartAdd.Enabled = true;
-                            }
-                            else { imageFormatEnable(true); }
-                            textBoxImageInfo.Text = "";
-                            try
-                            {
-                                imageFormatDic[((Folder)treeView1.SelectedNode.Tag).imageFormat].Checked = true;
-                                updating = true; checkBoxDither.Checked = (((Folder)treeView1.SelectedNode.Tag).imageFormat & GTModule.imageFormat.Dither) == GTModule.imageFormat.Dither; updating = false;
-                                if (((Folder)treeView1.SelectedNode.Tag).startAddress >= 0)
-                                {
-                                    textBoxFolderStartAdd.Text = ((Folder)treeView1.SelectedNode.Tag).startAddress.ToString("X") + "h";
-                                }
-                                else { textBoxFolderStartAdd.Text = ""; }
-                            }
-                            catch { textBoxFolderStartAdd.Text = ""; }
-                            pictureBoxPreview.Visible = false; textBoxPreview.Visible = false;
-                            textBoxResolution.Text = ((Folder)treeView1.SelectedNode.Tag).width.ToString() + " x " + ((Folder)treeView1.SelectedNode.Tag).height.ToString();
-                            isPicBoxPreviewUpToDate = true;
-                        }
-                        break;
-                    case 2:
-                        {
-                            //picファイルの場合
-                            if (memoryImage.Length < GT.Capacity_FROM2)
-                            { memoryImage = new byte[GT.Capacity_FROM2]; }
-                            memoryAddress = 0;
-                            imageFormatEnable(false);
-                            setResolution();
-
-                            previewPictureAsync();
-                        }
-                        break;
-                    case 3:
-                        {
-                            //テキストファイルの場合
-                            textBoxImageInfo.Text = "";
-                            imageFormatEnable(false);
-                            radioButtonFormatNative.Checked = true;
-
-                            radioButtonFormatNative.Checked = false;
-                            textBoxPreview.Text = "";
-                            if (treeView1.SelectedNode.Name.Trim().ToLower().EndsWith("dat") ||
-                                treeView1.SelectedNode.Name.Trim().ToLower().EndsWith("txt") ||
-                                treeView1.SelectedNode.Name.Trim().ToLower().EndsWith("hex") ||
-                                treeView1.SelectedNode.Name.Trim().ToLower().EndsWith("c") ||
-                                treeView1.SelectedNode.Name.Trim().ToLower().EndsWith("cpp")
-                                )
-                            {
-                                StreamReader sr;
-                                string file;
-                                if (!treeView1.SelectedNode.Name.StartsWith(@"\\") && treeView1.SelectedNode.Name.StartsWith(@"\")) { file = Path.GetDirectoryName(saveFileName) + treeView1.SelectedNode.Name.Replace('\\', Path.DirectorySeparatorChar); }
-                                else { file = treeView1.SelectedNode.Name; }
-                                if (File.Exists(file))
-                                {
-                                    sr = new StreamReader(file, System.Text.Encoding.GetEncoding("Shift_JIS"));
-                                    textBoxPreview.Text = sr.ReadToEnd();
-                                    sr.Close();
-                                }
-                            }
-                            else if (treeView1.SelectedNode.Name.Trim().ToLower().EndsWith("bin"))
-                            {
-                                string file;
-                                if (!treeView1.SelectedNode.Name.StartsWith(@"\\") && treeView1.SelectedNode.Name.StartsWith(@"\")) { file = Path.GetDirectoryName(saveFileName) + treeView1.SelectedNode.Name.Replace('\\', Path.DirectorySeparatorChar); }
-                                else { file = treeView1.SelectedNode.Name; }
-                                if (File.Exists(file))
-                                {
-                                    byte[] bb = File.ReadAllBytes(file);
-                                    StringBuilder sb = new StringBuilder();
-                                    for (int i = 0; i < bb.Length; i++)
-                                    {
-                                        sb.Append(bb[i].ToString("X2")).Append("h ");
-                                        if (i % 0x10 == 0x0f)
-                                        {
-                                            sb.Append("\r\n");
-                                        }
-                                    }
-                                    textBoxPreview.Text = sb.ToString(); textBoxPreview.SelectionStart = 0;
-                                }
-                                else { MessageBox.Show(treeView1.SelectedNode.Name + " does not exist."); }
-                            }
-                            pictureBoxPreview.Visible = false;
-                            textBoxPreview.Visible = true;
-                            isPicBoxPreviewUpToDate = true;
-                        }
-                        break;
-
-                    case 4:
-                        {
-                            //imファイルの場合
-                            textBoxImageInfo.Text = "";
-                            imageFormatEnable(false);
-                            radioButtonFormatNative.Checked = true;
-
-                            radioButtonFormatNative.Checked = false;
-
-                            pictureBoxPreview.Visible = false; textBoxPreview.Visible = false;
-                            isPicBoxPreviewUpToDate = true;
-                        }
-                        break;
-
-                    default:
-                        {
-                            textBoxImageInfo.Text = "";
-                            imageFormatEnable(false);
-                            radioButtonFormatNative.Checked = true;
-
-                            radioButtonFormatNative.Checked = false;
-
-                            pictureBoxPreview.Visible = false; textBoxPreview.Visible = false;
-                            isPicBoxPreviewUpToDate = true;
-                        }
-                        break;
-
+                    //ExDesignFolder ルートを保存
+                    if (n.Text == "Design_Folder") { existingDesignFolder = (TreeNode)n.Clone(); break; }
                 }
             }
-            updating = false;
+            catch { }
+
+            treeView1.Nodes.Clear();
+            TreeNode IRAM = new TreeNode("tnImageRAM");
+            TreeNode FROM2 = new TreeNode("tnFROM2");
+            TreeNode GPRAM = new TreeNode("tnGPRAM");
+            TreeNode GPFROM = new TreeNode("tnGPFROM");
+            TreeNode MACRO = new TreeNode("tnMACRO");
+
+            //ExDesignFolder ルートを使用
+            if (existingDesignFolder != null) FROM2.Nodes.Add(existingDesignFolder);
+
+            IRAM.Name = "tnImageRAM";
+            FROM2.Name = "tnFROM2";
+            GPRAM.Name = "tnGPRAM";
+            GPFROM.Name = "tnGPFROM";
+            MACRO.Name = "tnMACRO";
+
+            IRAM.Text = "Image RAM";
+            FROM2.Text = "FROM2";
+            GPRAM.Text = "GPRAM";
+            GPFROM.Text = "GPFROM";
+            MACRO.Text = "MACRO";
+
+            //MAPファイル内の MemoryAddress格納用アドレス情報
+            IRAM.Tag = new Folder(0);
+            FROM2.Tag = new Folder(0);
+            GPRAM.Tag = new Folder(0);
+            GPFROM.Tag = new Folder(0);
+            MACRO.Tag = new Folder(0);
+
+            treeView1.Nodes.Add(IRAM);
+            treeView1.Nodes.Add(FROM2);
+            treeView1.Nodes.Add(GPRAM);
+            treeView1.Nodes.Add(GPFROM);
+            treeView1.Nodes.Add(MACRO);
+
+            IRAM.ImageIndex = 5;
+            FROM2.ImageIndex = 5;
+            GPRAM.ImageIndex = 5;
+            GPFROM.ImageIndex = 5;
+            MACRO.ImageIndex = 6;
+
+            pictureBoxPreview.Visible = false;
+            textBoxPreview.Visible = false;
+            textBoxImageInfo.Text = "";
+            treeChanged = true;
         }
 
-        private void setResolution()
+        void updateSomething()
         {
-            TreeNode parent = treeView1.SelectedNode.Parent;
-            if (parent.Text == "Design_Folder" || (parent.Level >= 2 && parent.Parent.Text == "Design_Folder"))
+            textBoxPitchX.Text = GT.pixPitchX.ToString();
+            textBoxPitchY.Text = GT.pixPitchY.ToString();
+            ColorNativeFormat.Text = "(" + GT.NativeColorFormat.ToString() + ")";
+        }
+
+        static bool IsChildNode(TreeNode parentNode, TreeNode childNode)
+        {
+            //childNodeがparentNodeの子ノードかどうかを調べる
+            if (childNode.Parent == parentNode)
             {
-                Folder pf = (Folder)treeView1.SelectedNode.Tag;
-                textBoxResolution.Text = pf.width.ToString() + " x " + pf.height.ToString();
-                imageSize.Width = pf.width;
-                imageSize.Height = pf.height;
+                return true;
+            }
+            else if (childNode.Parent == null)
+            {
+                return false;
             }
             else
             {
-                Folder pp = (Folder)parent.Tag;
-                textBoxResolution.Text = pp.width.ToString() + " x " + pp.height.ToString();
-                imageSize.Width = pp.width;
-                imageSize.Height = pp.height;
+                return IsChildNode(parentNode, childNode.Parent);
             }
         }
-
-        private void enableCommandButtons(bool enable)
+        private void treeView1_DragDrop(object sender, DragEventArgs e)
         {
-            buttonClearScreen.Enabled = enable;
-            buttonMoveCursor.Enabled = enable;
-            textBoxDebug.Enabled = enable;
-            btnCmdSend.Enabled = enable;
-            button1.Enabled = enable;
-            if (enable) { this.Cursor = Cursors.Default; }
-            else { this.Cursor = Cursors.WaitCursor; }
-        }
-
-        // 表示プレビューBreak
-        private async void breakPreviewAsync()
-        {
-            if (previewCom == null || previewCom.disposed || !previewCom.IsOpen || previewCom.disposing) { return; }
-            //メモリー表示中は中断しない
-            if (groupBoxReadOut.Visible) { return; }
-
-            lock (thisLock)
+            //TreeNodeDataFormatのデータが存在するか調べる
+            if (e.Data.GetDataPresent(typeof(TreeNode)))
             {
-                this.previewBreakRequest = true;
-            }
-            await Task.Run(() =>
-            {
-                while (previewCom != null && !previewCom.disposed && !previewCom.disposing)
+                //ドロップ先のTreeViewを取得する
+                TreeView tv = (TreeView)sender;
+                //ドラッグされたデータ（TreeViewNode）を取得
+                TreeNode dragNode = (TreeNode)e.Data.GetData(typeof(TreeNode));
+
+                if (dragNode.Level > 0)
                 {
-                    System.Threading.Thread.Sleep(10);
-                }
-                return 0;
-            });
-        }
+                    //ドロップ先のTreeNodeを取得する
+                    TreeNode targetNode = tv.GetNodeAt(tv.PointToClient(new Point(e.X, e.Y)));
 
-        // 非同期処理 プレビューを作成する
-        private async void previewPictureAsync()
-        {
-            textBoxImageInfo.Enabled = false;
-            String sCom = comboBox1.Text;
-            TreeNode nd = treeView1.SelectedNode;
-            GTModule.imageFormat format;
-            if (nd.Text == "Design_Folder" ||
-                (nd.Level >= 1 && nd.Parent.Text == "Design_Folder") ||
-                (nd.Level >= 2 && nd.Parent.Parent.Text == "Design_Folder"))
-            {
-                format = ((Folder)treeView1.SelectedNode.Tag).imageFormat;
-            }
-            else { format = ((Folder)treeView1.SelectedNode.Parent.Tag).imageFormat; }
-            if (format == GTModule.imageFormat.None) { format = GTModule.imageFormat.NativeFormat; }
+                    //ドラッグされたデータ（TreeNode）をドロップ先のノードの子ノードにコピーする
+                    //ただし、コピー先がnullでなく、自分自身でなく、
+                    //コピー先がコピー元の子ノードでもなく、親ノードでもない時
+                    if (targetNode != null && targetNode != dragNode &&
+                        !IsChildNode(dragNode, targetNode) && targetNode.Text != "Design_Folder" &&
+                        (targetNode.Level != 2 || targetNode.Parent.Text != "Design_Folder"))
+                    {
+                        treeChanged = true;
+                        //ドラッグされたデータ（ノード）をコピー
+                        TreeNode cloneNode = (TreeNode)dragNode.Clone();
 
-            imageFormatDic[format].Checked = true; checkBoxDither.Checked = (format & GTModule.imageFormat.Dither) == GTModule.imageFormat.Dither;
-            if (!isPicBoxPreviewUpToDate) { pictureBoxPreview.Image = new Bitmap(480, 272); }// 画面クリアー処理
+                        //ドロップ先がフォルダの場合は、最後の子ノードに加える
+                        //そうでない場合は、対象と同じ階層のノードに挿入する
+                        //ただし、フォルダ。イメージ、MACROフォルダのみの親フォルダと仕様する
+                        if (targetNode.ImageIndex == 1 || targetNode.ImageIndex == 5 || targetNode.ImageIndex == 6)
+                            targetNode.Nodes.Add(cloneNode);
+                        else
+                            targetNode.Parent.Nodes.Insert(targetNode.Index, cloneNode);
 
-            Bitmap bmp;
-            try
-            {
-                if (!treeView1.SelectedNode.Name.StartsWith(@"\\") && treeView1.SelectedNode.Name.StartsWith(@"\"))
-                {
-                    string srcFileName = Path.GetDirectoryName(saveFileName) + treeView1.SelectedNode.Name.Replace('\\', Path.DirectorySeparatorChar);
-                    bmp = new Bitmap(srcFileName);
-                }
-                else { bmp = new Bitmap(treeView1.SelectedNode.Name); }
-            }
-            catch
-            {
-                bmp = new Bitmap(GT.X, GT.Y);
-                Graphics graph = Graphics.FromImage(bmp);
-                if (japaneseToolStripMenuItem.Checked) { graph.DrawImage(GTOMP.Properties.Resources.FileNotFound_j, 0, 0, GT.X, GT.Y); }
-                else { graph.DrawImage(GTOMP.Properties.Resources.FileNotFound, 0, 0, GT.X, GT.Y); }
-                graph.Dispose();
-            }
-            Size OriginalSize = new Size(bmp.Width, bmp.Height);
+                        targetNode.Expand();
 
-            pictureBoxPreview.Visible = true;
-            textBoxPreview.Visible = false;
+                        //追加されたノードを選択
+                        //新たにノードが展開されると、選択状態が外れることがあるので
+                        tv.SelectedNode = cloneNode;
 
-            if (!isPicBoxPreviewUpToDate)
-            {
-                if (bmp.Width * this.previewH / this.previewW < bmp.Height)
-                {
-                    pictureBoxPreview.Height = this.previewH;
-                    pictureBoxPreview.Width = this.previewH * bmp.Width / bmp.Height;
+                        //元になったノードを削除（ドラッグアンドドロップで移動させたい時）
+                        if ((e.Effect & DragDropEffects.Move) == DragDropEffects.Move)
+                        {
+                            dragNode.Remove();
+                            treeChanged = true;
+                        }
+                    }
                 }
                 else
                 {
-                    pictureBoxPreview.Width = this.previewW;
-                    pictureBoxPreview.Height = this.previewW * bmp.Height / bmp.Width;
+                    e.Effect = DragDropEffects.None;
                 }
-
-                if (imageSize.Width > 0 && imageSize.Height > 0) { bmp = new Bitmap(bmp, imageSize); }
             }
-
-            int MyTicket;
-            lock (thisLock) { MyTicket = ++previewTicketNumber; }
-
-            if (isPicBoxPreviewUpToDate) { bmp = new Bitmap(pictureBoxPreview.Image); }
-            else { pictureBoxPreview.Image = new Bitmap(bmp, pictureBoxPreview.Image.Size); }
-            this.breakPreviewAsync();
-            lock (thisLock) { previewBreakRequest = false; }// 前のプレビューはチケットで止まる
-
-            this.Refresh();
-
-            this.Cursor = System.Windows.Forms.Cursors.WaitCursor;
-
-            try { bmp = await previewPicture3(MyTicket, bmp, format, comboBox1.Text); }
-            catch (Exception ex) { bmp = null; buttonAbort.Visible = false; previewCom?.Dispose(); MessageBox.Show(ex.Message, toolCaption, MessageBoxButtons.OK, MessageBoxIcon.Error); }
-            this.Cursor = System.Windows.Forms.Cursors.Default;
-            pictureBoxPreview.Cursor = System.Windows.Forms.Cursors.Default;
-
-            if (bmp != null && MyTicket == previewTicketNumber && !previewBreakRequest)
+            else if (e.Data.GetDataPresent(DataFormats.FileDrop))
             {
-                if (bmp.Width * this.previewH / this.previewW < bmp.Height)
+                Cursor.Current = Cursors.WaitCursor;
+                string[] FileList = (string[])e.Data.GetData(DataFormats.FileDrop);
+                Array.Sort(FileList);   //ここで アルファベット順にソート
+                TreeNode target = ((TreeView)sender).SelectedNode;
+                while (target != null
+                       && target.ImageIndex != 1
+                       && target.ImageIndex != 5
+                       && target.ImageIndex != 6 && target.Level != 0)
                 {
-                    pictureBoxPreview.Height = this.previewH;
-                    pictureBoxPreview.Width = this.previewH * bmp.Width / bmp.Height;
+                    target = target.Parent;
                 }
-                else
-                {
-                    pictureBoxPreview.Width = this.previewW;
-                    pictureBoxPreview.Height = this.previewW * bmp.Height / bmp.Width;
-                }
-                pictureBoxPreview.Image = bmp;
-
-                string temptxt = "";
-                temptxt = "Original Image Size\r\n" + OriginalSize.Width + " x " + OriginalSize.Height + "\r\n";
-                if (japaneseToolStripMenuItem.Checked) { temptxt += "　　↓\r\n"; }
-                else { temptxt += "      v\r\n      v\r\n"; }
-                if (!isPicBoxPreviewUpToDate)
-                { textBoxImageInfo.Text = (temptxt + previewText); }
+                if (target == null)
+                    target = treeView1.Nodes.Find("tnFROM2", false)[0];
+                addNode(target, FileList, false);
+                Cursor.Current = Cursors.Default;
             }
-            textBoxImageInfo.Enabled = true;
-            if (MyTicket == previewTicketNumber)
-            {
-                isPicBoxPreviewUpToDate = true;
-            }
+            e.Effect = DragDropEffects.None;
         }
 
-        private async Task<Bitmap> previewPicture3(int MyTicket, Bitmap bmp, GTModule.imageFormat format, string comboBox1_Text)
+        private void treeView1_DragEnter(object sender, DragEventArgs e)
         {
-            return await previewPicture2(MyTicket, bmp, format, comboBox1_Text);
-        }
-
-        private async Task<Bitmap> previewPicture2(int MyTicket, Bitmap bmp, GTModule.imageFormat format, string comboBox1_Text)
-        {
-            string temptxt = "";
-            int a, b;
-            if (!isPicBoxPreviewUpToDate)
+            //コントロール内にドラッグされたとき実行される
+            //ファイルのドラッグアンドドロップの場合は DataFormats.FileDrop
+            if (e.Data.GetDataPresent(DataFormats.FileDrop))
             {
-                System.Drawing.RotateFlipType rft = RotateFlipType.RotateNoneFlipNone;
-                foreach (var pt in bmp.PropertyItems)
-                {
-                    if (pt.Id == 0x112)
-                    {
-                        if (pt.Value[0] == 8) { rft = RotateFlipType.Rotate270FlipNone; }
-                        if (pt.Value[0] == 3) { rft = RotateFlipType.Rotate180FlipNone; }
-                        if (pt.Value[0] == 6) { rft = RotateFlipType.Rotate90FlipNone; }
-                    }
-                }
-                bmp.RotateFlip(rft);
-                bmpConvert(ref bmp, float.Parse(textBoxPitchY.Text) / float.Parse(textBoxPitchX.Text), comboBoxCompensate.SelectedIndex, format, out a, out b);
+                e.Effect = DragDropEffects.Move;
             }
-            await System.Threading.Tasks.Task.Delay(1); // 非同期処理
-            if (MyTicket != previewTicketNumber) { return bmp; }
-            else if (previewBreakRequest)
-            {
-                lock (this) { previewBreakRequest = false; }
-                return bmp;
-            }
-
-            if (!isPicBoxPreviewUpToDate)
-            {
-                temptxt = "Compensated Size\r\n" + bmp.Width + " x " + bmp.Height;
-                previewText = temptxt;
-            }
-            await System.Threading.Tasks.Task.Delay(1); // 非同期処理
-            if (MyTicket != previewTicketNumber) { return bmp; }
-            else if (previewBreakRequest)
-            {
-                lock (this) { previewBreakRequest = false; }
-                return bmp;
-            }
-
-
-            Bitmap bmp2 = new Bitmap(bmp);
-            if (!isPicBoxPreviewUpToDate)
-            { bmpTrimFrame(ref bmp); }
-            await System.Threading.Tasks.Task.Delay(1); // 非同期処理
-            if (MyTicket != previewTicketNumber) { return bmp; }
-            else if (previewBreakRequest)
-            {
-                lock (this) { previewBreakRequest = false; }
-                return bmp;
-            }
-
-            if (checkBoxOnModule.Checked && comportTest())
-            {
-                if (comboBox1_Text.Trim() == "") { return bmp; }
-                CommunicationPort com = new CommunicationPort(comboBox1_Text, 38400, Parity.None);
-                string strCom = com.comPortNumber(comboBox1_Text);
-                int b2;
-                if (previewCom == null || previewCom.disposed || previewCom.disposing)
-                {
-                    int baudrate;
-                    if (!int.TryParse(comboBoxBPS.Text, out baudrate)) { baudrate = 38400; }
-                    previewCom = new CommunicationPort(strCom, baudrate, Parity.None);
-                }
-                if (!previewCom.IsOpen) { previewCom.Open(); }
-                if (previewCom.IsOpen)
-                {
-                    if (checkBoxOnModule.Checked) { buttonAbort.Visible = true; this.Refresh(); }
-                    int ww = GT.X;
-                    int previewX = Math.Min(bmp2.Width, GT.X);
-                    int previewY = Math.Min(bmp2.Height, GT.Y);
-                    int stepX = (ww / 0xc8 / 8 + 1) * 8;
-                    previewCom.Write(GT.ClearScreen(out b2), 0, b2);
-                    for (int Xloc = 0; Xloc < previewX; Xloc = Xloc + stepX)
-                    {
-                        if (checkBoxOnModule.Checked)
-                        {
-                            await System.Threading.Tasks.Task.Delay(1); // 非同期処理
-                            if (MyTicket == previewTicketNumber && !previewBreakRequest)
-                            {
-                                int frameW = Math.Min(stepX, previewX - Xloc);
-                                previewCom.Write(GT.cursorSet(Xloc, 0, out b2), 0, b2);
-                                previewCom.Write(GT.RealtimeBitImageDsiplay(frameW, previewY, out b2), 0, b2);
-                                switch (GT.colorDepth)
-                                {
-                                    case 16:
-                                        {
-                                            byte[] data = new byte[frameW * previewY * 2 + 1];
-                                            data[0] = 0x91;
-                                            int dloop = 0;
-                                            for (int y = 0; y < previewY; y++)
-                                            {
-                                                for (int x = Xloc; x < Xloc + frameW; x++)
-                                                {
-                                                    data[dloop++] = (byte)((bmp2.GetPixel(x, y).B & 0xf8) >> 1 | (bmp2.GetPixel(x, y).G & 0xc0) >> 6 | ((((bmp2.GetPixel(x, y).R & 0x07) + (bmp2.GetPixel(x, y).G & 0x07) + (bmp2.GetPixel(x, y).B & 0x07)) >= 12) ? 0x80 : 0x00));
-                                                    data[dloop++] = (byte)((bmp2.GetPixel(x, y).G & 0x38) << 2 | (bmp2.GetPixel(x, y).R & 0xf8) >> 3);
-                                                }
-                                            }
-                                            previewCom.Write(data, 0, dloop);
-                                        }
-                                        break;
-
-                                    case 24:
-                                    default:
-                                        {
-                                            byte[] data = new byte[frameW * previewY * 3 + 1];
-                                            data[0] = 0x98;
-                                            int dloop = 0;
-                                            for (int y = 0; y < previewY; y++)
-                                            {
-                                                for (int x = Xloc; x < Xloc + frameW; x++)
-                                                {
-                                                    data[dloop++] = bmp2.GetPixel(x, y).B;
-                                                    data[dloop++] = bmp2.GetPixel(x, y).G;
-                                                    data[dloop++] = bmp2.GetPixel(x, y).R;
-                                                }
-                                            }
-                                            previewCom.Write(data, 0, dloop);
-                                        }
-                                        break;
-                                }
-                            }
-                        }
-                    }
-                    previewCom.Write(GT.cursorSet(0, 0, out b2), 0, b2);
-                }
-                if (MyTicket == previewTicketNumber) { previewCom.Close(); previewCom.Dispose(); }
-
-                buttonAbort.Visible = false;
-            }
-            await System.Threading.Tasks.Task.Delay(1); // 非同期処理
-            if (MyTicket != previewTicketNumber || previewBreakRequest)
-            {
-                previewText = "Abort Preview\r\n" + temptxt;
-                return bmp;
-            }
-            previewText = temptxt;
-            return bmp;
-        }
-
-        private Bitmap previewPicture2_SameSl(Bitmap bmp, GTModule.imageFormat format, string comboBox1_Text)
-        {
-            int a, b;
-            string temptxt = "";
-            System.Drawing.RotateFlipType rft = RotateFlipType.RotateNoneFlipNone;
-            foreach (var pt in bmp.PropertyItems)
-            {
-                if (pt.Id == 0x112)
-                {
-                    if (pt.Value[0] == 8) { rft = RotateFlipType.Rotate270FlipNone; }
-                    if (pt.Value[0] == 3) { rft = RotateFlipType.Rotate180FlipNone; }
-                    if (pt.Value[0] == 6) { rft = RotateFlipType.Rotate90FlipNone; }
-                }
-            }
-            bmp.RotateFlip(rft);
-
-            temptxt = temptxt + "Original Image Size\r\n" + bmp.Width + " x " + bmp.Height + "\r\n\r\n";
-
-            bmpConvertFast(ref bmp, float.Parse(textBoxPitchY.Text) / float.Parse(textBoxPitchX.Text), comboBoxCompensate.SelectedIndex, format, out a, out b);
-            if (japaneseToolStripMenuItem.Checked) { temptxt = temptxt + "　　↓\r\n"; }
-
-            temptxt = temptxt + "Compensated Size\r\n" + bmp.Width + " x " + bmp.Height;
-
-            bmpTrimFrame(ref bmp);
-
-            if (checkBoxOnModule.Checked)
-            {
-                if (comboBox1_Text.Trim() == "") { return null; }
-                CommunicationPort com = new CommunicationPort(comboBox1_Text, 38400, Parity.None);
-                string strCom = com.comPortNumber(comboBox1_Text);
-                int b2;
-                int baudrate;
-                if (!int.TryParse(comboBoxBPS.Text, out baudrate)) { baudrate = 38400; }
-                previewCom = new CommunicationPort(strCom, baudrate, Parity.None);
-                previewCom.Open();
-                if (previewCom.IsOpen)
-                {
-                    int memoryIncriment = GT.X / 50;
-                    int ww = GT.X;
-                    int previewX = Math.Min(bmp.Width, GT.X);
-                    int previewY = Math.Min(bmp.Height, GT.Y);
-                    int Examine = 0;
-                    int frameLength;
-                    while (Examine < previewX)
-                    {
-                        frameLength = Math.Min(memoryIncriment, previewX - Examine);
-                        previewCom.Write(GT.cursorSet(Examine, 0, out b2), 0, b2);
-                        previewCom.Write(GT.RealtimeBitImageDsiplay(frameLength, previewY, out b2), 0, b2);
-                        switch (GT.colorDepth)
-                        {
-                            case 16:
-                                {
-                                    byte[] data = new byte[frameLength * previewY * 2 + 1];
-                                    data[0] = 0x91;
-                                    int dloop = 0;
-                                    for (int y = 0; y < previewY; y++)
-                                    {
-                                        for (int x = Examine; x < Examine + frameLength; x++)
-                                        {
-                                            data[dloop++] = (byte)((bmp.GetPixel(x, y).B & 0xf8) >> 1 | (bmp.GetPixel(x, y).G & 0xc0) >> 6 | ((((bmp.GetPixel(x, y).R & 0x07) + (bmp.GetPixel(x, y).G & 0x07) + (bmp.GetPixel(x, y).B & 0x07)) >= 12) ? 0x80 : 0x00));
-                                            data[dloop++] = (byte)((bmp.GetPixel(x, y).G & 0x38) << 2 | (bmp.GetPixel(x, y).R & 0xf8) >> 3);
-                                        }
-                                    }
-                                    previewCom.Write(data, 0, dloop);
-                                }
-                                break;
-
-                            case 24:
-                            default:
-                                {
-                                    byte[] data = new byte[frameLength * previewY * 3 + 1];
-                                    data[0] = 0x98;
-                                    int dloop = 0;
-                                    for (int y = 0; y < previewY; y++)
-                                    {
-                                        for (int x = Examine; x < Examine + frameLength; x++)
-                                        {
-                                            data[dloop++] = bmp.GetPixel(x, y).B;
-                                            data[dloop++] = bmp.GetPixel(x, y).G;
-                                            data[dloop++] = bmp.GetPixel(x, y).R;
-                                        }
-                                    }
-                                    previewCom.Write(data, 0, dloop);
-                                }
-                                break;
-                        }
-                        Examine = Examine + memoryIncriment;
-                    }
-                }
-                previewCom.Close();
-                previewCom.Dispose();
-            }
-            previewText = temptxt;
-            return bmp;
-        }
-
-        private void bmpTrimFrame(ref Bitmap bmp)
-        {
-            if (bmp.Width > GT.X || bmp.Height > GT.Y)
-            {
-                int ww = Math.Min(bmp.Width, GT.X);
-                int hh = Math.Min(bmp.Height, GT.Y);
-                Graphics gs = Graphics.FromImage(bmp);
-                float amount = -70 / 255.0f;
-                System.Drawing.Imaging.ColorMatrix pattern = new System.Drawing.Imaging.ColorMatrix(new float[][]
-                {
-                    new float[]{1, 0, 0, 0, 0},
-                    new float[]{0, 1, 0, 0, 0},
-                    new float[]{0, 0, 1, 0, 0},
-                    new float[]{0, 0, 0, 1, 0},
-                    new float[]{amount, amount, amount, 0, 1}
-                });
-                System.Drawing.Imaging.ImageAttributes att = new System.Drawing.Imaging.ImageAttributes();
-                att.SetColorMatrix(pattern);
-                if (bmp.Width > GT.X)
-                {
-                    gs.DrawImage(bmp, new Rectangle(GT.X, 0, bmp.Width - GT.X, bmp.Height), GT.X, 0, bmp.Width - GT.X, bmp.Height, GraphicsUnit.Pixel, att);
-                }
-                if (bmp.Height > GT.Y)
-                {
-                    gs.DrawImage(bmp, new Rectangle(0, GT.Y, ww, bmp.Height - GT.Y), 0, GT.Y, ww, bmp.Height - GT.Y, GraphicsUnit.Pixel, att);
-                }
-                gs.Dispose();
-            }
-            Bitmap bmp2 = new Bitmap(Math.Max(bmp.Width, GT.X), Math.Max(bmp.Height, GT.Y));
-            if (bmp.HorizontalResolution > 0 && bmp.VerticalResolution > 0) bmp2.SetResolution(bmp.HorizontalResolution, bmp.VerticalResolution);
-            Graphics gs2 = Graphics.FromImage(bmp2);
-            gs2.FillRectangle(Brushes.Black, 0, 0, bmp2.Width - 1, bmp2.Height - 1);
-            gs2.DrawImage(bmp, 0, 0);
-            gs2.Dispose();
-            bmp = bmp2;
-        }
-
-        private void imageFormatEnable(bool logic)
-        {
-            bool b = updating; updating = true;
-            this.radioButtonFormatNative.Enabled = logic;
-            this.radioButton1b.Enabled = logic;
-            this.radioButton6b.Enabled = logic;
-            this.radioButton12b.Enabled = logic;
-            this.radioButton16b.Enabled = logic;
-            this.radioButton16bf.Enabled = logic;
-            this.radioButton24b.Enabled = logic;
-            this.radioButtonBmp.Enabled = logic;
-            this.radioButton1Package.Enabled = logic;
-            this.radioButton6pk.Enabled = logic;
-            this.radioButton12pkg.Enabled = logic;
-            this.radioButton24pkg.Enabled = logic;
-            this.ColorNativeFormat.Enabled = logic;
-            this.textBoxFolderStartAdd.Enabled = logic;
-            this.labelStartAdd.Enabled = logic;
-            this.LabelImageResolution.Enabled = logic;
-            this.textBoxResolution.Enabled = logic;
-            if (!logic) { textBoxFolderStartAdd.Text = ""; textBoxResolution.Text = ""; }
-
-            // \bmp変換オプション
-            this.checkBoxDither.Enabled = logic && (this.radioButton1b.Checked || this.radioButton6b.Checked || this.radioButton12b.Checked || this.radioButton16b.Checked || this.radioButton16bf.Checked || this.radioButton1Package.Checked || this.radioButton6pk.Checked || this.radioButton12pkg.Checked);
-            updating = b;
+            else
+                //ファイルでない時は、ドロップされないようにする
+                e.Effect = DragDropEffects.None;
         }
     }
 }

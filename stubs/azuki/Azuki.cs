@@ -1,5 +1,5 @@
 // Stand-in for the Azuki text editor control (Sgry.Azuki), which no package registry serves.
-// Written from its callers (src/CodeViewMain.cs, src/CodeViewMain.Designer.cs) with only the
+// Written from its callers (src/CodeViewer.cs, src/CodeViewer.Designer.cs) with only the
 // members they use: font/drawing settings that are only kept, the marking registry and the
 // decorations a mark is drawn with, and the Document (selection, Mark/Unmark) of an AzukiControl.
 // The editing itself is done by a RichTextBox (see AzukiControl.cs).

@@ -1,5 +1,5 @@
 // Stand-in for the Azuki text editor control (Sgry.Azuki.WinForms.AzukiControl), which no package
-// registry serves. Written from its callers (src/CodeViewMain.cs, src/CodeViewMain.Designer.cs):
+// registry serves. Written from its callers (src/CodeViewer.cs, src/CodeViewer.Designer.cs):
 // a RichTextBox whose Text, indexes and selection are those of Azuki, with every line ending as
 // "\r\n" whatever line endings the RichTextBox keeps ("\n" on .NET, either on Mono), plus the
 // Document, ColorScheme, CaretMoved and the selection calls CodeViewer uses. No keyword colouring.

@@ -1,7 +1,7 @@
 #!/usr/bin/env python3
 # Stand-in for a Quaretia GT-series display module on a serial / USB virtual COM port.
-# Written from the commands GTOMP builds (src/GTOMP_Light/GTModule.cs) and the way it reads the
-# replies (checkCommport in src/Software/Version.08.76.0900/FormPack.cs); it draws nothing.
+# Written from the commands GTOMP builds (src/JaltaNex/GTModule.cs) and the way it reads the
+# replies (checkCommport in src/FormPack.Settings.cs); it draws nothing.
 # It opens a pseudo-terminal, links a port name (default /dev/ttyUSB7) to it, answers
 # DisplayStatusSend and memorySwDataSend, keeps memory switches set in user setup mode, skips the
 # data after commands whose header gives its length, and logs one line per command it recognised

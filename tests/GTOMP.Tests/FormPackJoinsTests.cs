@@ -11,7 +11,7 @@ using static GTOMP.Tests.FormPackDriver;
 
 namespace GTOMP.Tests
 {
-    // FormPack jobs that issue 9 joins: settings and tree kept over close and start, the model the
+    // FormPack jobs joined at start and close: settings and tree kept over close and start, the model the
     // window is started with, Collect Files and the relative node paths it writes.
     public class FormPackJoinsTests
     {

@@ -14,7 +14,7 @@ using static GTOMP.Tests.FormPackDriver;
 
 namespace GTOMP.Tests
 {
-    // The main window's package and module jobs (issue 11): Export File, Write Display, File >> Disp,
+    // The main window's package and module jobs: Export File, Write Display, File >> Disp,
     // MultiWrite, the map, Slideshow, Commander, Create Test Images, touch packages, Memory Switches,
     // ROM Erase - each run through its handler on FormPack as Program.Main opens it, against the stand-in.
     public class PackageAndModuleJobsTests : IClassFixture<StandInModule>
