@@ -24,17 +24,17 @@ namespace GTOMP
             int startAddress, size, outSize;
             String sumMsg = "", fileName = "";
             long memRange;
-            float cnv4AddrCalc;
+            float pitch;
             bool debug = false;
             // test memory array if "debug" enable.
             String msg;
 
-            if (!float.TryParse(textBoxPitchX.Text, out cnv4AddrCalc))
+            if (!float.TryParse(textBoxPitchX.Text, out pitch))
             {
                 MessageBox.Show("Display setting, X pitch ERROR!","GTPacker",MessageBoxButtons.OK,MessageBoxIcon.Error);
                 return false;
             }
-            if (!float.TryParse(textBoxPitchY.Text, out cnv4AddrCalc))
+            if (!float.TryParse(textBoxPitchY.Text, out pitch))
             {
                 MessageBox.Show("Display setting, Y pitch ERROR!", "GTPacker", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
@@ -133,7 +133,7 @@ namespace GTOMP
                         rootNode = GTModule.memoryType.ImageRam;
                         usedMemList.Clear();
                         memoryImage = new byte[GT.Capacity_ImageRam];
-                        treeDataNode = (TreeNode)treeView1.Nodes.Find("tnImageRAM", false)[0];
+                        treeDataNode = treeView1.Nodes.Find("tnImageRAM", false)[0];
                         if (((Folder)treeDataNode.Tag).startAddress >= 0)
                         {
                             startAddress = ((Folder)treeDataNode.Tag).startAddress;
@@ -227,7 +227,7 @@ namespace GTOMP
                         usedMemList.Clear();
                         rootNode = GTModule.memoryType.FROM2;
                         memoryImage = new byte[GT.Capacity_FROM2];
-                        treeDataNode = (TreeNode)treeView1.Nodes.Find("tnFROM2", false)[0];
+                        treeDataNode = treeView1.Nodes.Find("tnFROM2", false)[0];
                         if (((Folder)treeDataNode.Tag).startAddress >= 0)
                         {
                             startAddress = ((Folder)treeDataNode.Tag).startAddress;
@@ -291,11 +291,11 @@ namespace GTOMP
                                     startAddress = (int)usedMemList[n + 0];
                                     size = (int)usedMemList[n+1] - startAddress+1;
 
-                                    int bs = startAddress / GT.FROM2_PageSize;
-                                    int as1 = (startAddress + size-1)/GT.FROM2_PageSize;
+                                    int firstPage = startAddress / GT.FROM2_PageSize;
+                                    int lastPage = (startAddress + size-1)/GT.FROM2_PageSize;
 
                                     int st = startAddress;
-                                    for (int k = bs; k <= as1; k++)
+                                    for (int k = firstPage; k <= lastPage; k++)
                                     {
                                         // calculate size.
                                         int len = Math.Min((k + 1) * GT.FROM2_PageSize, startAddress + size) - st;
@@ -349,7 +349,7 @@ namespace GTOMP
                         usedMemList.Clear();
                         memoryImage = new byte[GT.Capacity_GPRAM];
                         rootNode = GTModule.memoryType.GPRAM;
-                        treeDataNode = (TreeNode)treeView1.Nodes.Find("tnGPRAM", false)[0];
+                        treeDataNode = treeView1.Nodes.Find("tnGPRAM", false)[0];
                         if (((Folder)treeDataNode.Tag).startAddress >= 0)
                         {
                             startAddress = ((Folder)treeDataNode.Tag).startAddress;
@@ -445,7 +445,7 @@ namespace GTOMP
                         usedMemList.Clear();
                         memoryImage = new byte[GT.Capacity_GPROM];
                         rootNode = GTModule.memoryType.GPROM;
-                        treeDataNode = (TreeNode)treeView1.Nodes.Find("tnGPFROM", false)[0];
+                        treeDataNode = treeView1.Nodes.Find("tnGPFROM", false)[0];
                         if (((Folder)treeDataNode.Tag).startAddress >= 0)
                         {
                             startAddress = ((Folder)treeDataNode.Tag).startAddress;
@@ -497,11 +497,11 @@ namespace GTOMP
                                     startAddress = (int)usedMemList[n + 0];
                                     size = (int)usedMemList[n + 1] - startAddress + 1;
 
-                                    int bs = startAddress / GT.GPFROM_PageSize;
-                                    int as1 = (startAddress + size - 1) / GT.GPFROM_PageSize;
+                                    int firstPage = startAddress / GT.GPFROM_PageSize;
+                                    int lastPage = (startAddress + size - 1) / GT.GPFROM_PageSize;
 
                                     int st = startAddress;
-                                    for (int k = bs; k <= as1; k++)
+                                    for (int k = firstPage; k <= lastPage; k++)
                                     {
                                         // calculate size.
                                         int len = Math.Min((k + 1) * GT.GPFROM_PageSize, startAddress + size) - st;
@@ -555,7 +555,7 @@ namespace GTOMP
                         int totalsize = 0;
                         Map.Append("// Macro & Binary code\r\n");
                         sumMsg = sumMsg + "Data Area (MACRO) : \r\n";
-                        treeDataNode = (TreeNode)treeView1.Nodes.Find("tnMACRO", false)[0];
+                        treeDataNode = treeView1.Nodes.Find("tnMACRO", false)[0];
                         foreach (TreeNode n in treeDataNode.Nodes)
                         {
                             datList = new List<byte>();
