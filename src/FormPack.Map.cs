@@ -411,7 +411,7 @@ namespace GTOMP
         /// <returns></returns>
         private int packSizeSum0827( TreeNode treenode , int nest , int startAddress )
         {
-            int sizeMax = startAddress;
+            int maxAddress = startAddress;
 
             int imageSize = 0;
 
@@ -505,7 +505,7 @@ namespace GTOMP
                         Map.Append(memoryAddress.ToString("X8") + "h" + nestCode + tn.Text + "\r\n");
                         int endPtr0;
                         imageSize += (endPtr0 = packSizeSum0827(tn, nest, startAddress)) - startAddress;
-                        sizeMax = Math.Max(sizeMax, endPtr0);
+                        maxAddress = Math.Max(maxAddress, endPtr0);
 
                         // reset startAddress
                         if (resetStartAddress)
@@ -544,7 +544,7 @@ namespace GTOMP
                         //--インデックス、コード境界チェック用
                         imgSize = memoryAddress - (int)usedMemList[usedMemList.Count - 1];
                         usedMemList.Add(memoryAddress - 1);
-                        sizeMax = Math.Max(sizeMax, memoryAddress - 1);
+                        maxAddress = Math.Max(maxAddress, memoryAddress - 1);
 
                         if (package)
                         {
@@ -690,21 +690,21 @@ namespace GTOMP
 
                                 // read string pointer
                                 memoryAddress += cols * rows * 4;
-                                for (int colNo = 0; colNo < rows; colNo++)
+                                for (int rowNo = 0; rowNo < rows; rowNo++)
                                 {
                                     // print String Table enum
-                                    Map.Append((colNo * cols * 4 + startPtr1).ToString("X8")).Append("h").Append(nestCode).Append(stEd.dataGridViewList.Rows[colNo].Cells[0].Value.ToString()).Append("\r\n");
+                                    Map.Append((rowNo * cols * 4 + startPtr1).ToString("X8")).Append("h").Append(nestCode).Append(stEd.dataGridViewList.Rows[rowNo].Cells[0].Value.ToString()).Append("\r\n");
 
                                     // copt String pointer
-                                    for (int rowNo = 1; rowNo <= cols; rowNo++)
+                                    for (int colNo = 1; colNo <= cols; colNo++)
                                     {
-                                        memoryImage[((colNo * cols) + (rowNo - 1)) * 4 + startPtr1] = (byte)(memoryAddress & 0xff);
-                                        memoryImage[((colNo * cols) + (rowNo - 1)) * 4 + startPtr1 + 1] = (byte)((memoryAddress >> 8) & 0xff);
-                                        memoryImage[((colNo * cols) + (rowNo - 1)) * 4 + startPtr1 + 2] = (byte)((memoryAddress >> 16) & 0xff);
-                                        memoryImage[((colNo * cols) + (rowNo - 1)) * 4 + startPtr1 + 3] = (byte)((memoryAddress >> 24) & 0xff);
+                                        memoryImage[((rowNo * cols) + (colNo - 1)) * 4 + startPtr1] = (byte)(memoryAddress & 0xff);
+                                        memoryImage[((rowNo * cols) + (colNo - 1)) * 4 + startPtr1 + 1] = (byte)((memoryAddress >> 8) & 0xff);
+                                        memoryImage[((rowNo * cols) + (colNo - 1)) * 4 + startPtr1 + 2] = (byte)((memoryAddress >> 16) & 0xff);
+                                        memoryImage[((rowNo * cols) + (colNo - 1)) * 4 + startPtr1 + 3] = (byte)((memoryAddress >> 24) & 0xff);
 
                                         // convert string
-                                        var bufs = convCode2ascii(stEd.dataGridViewList.Rows[colNo].Cells[rowNo].Value.ToString() + "\0") ;
+                                        var bufs = convCode2ascii(stEd.dataGridViewList.Rows[rowNo].Cells[colNo].Value.ToString() + "\0") ;
                                         var mem = Encoding.UTF8.GetBytes(bufs);
 
                                         // and write string
@@ -748,7 +748,7 @@ namespace GTOMP
                         usedMemList.Add(memoryAddress+bufSize-1);
 
                         memoryAddress += bufSize;
-                        if (memoryAddress - 1 > sizeMax ) { sizeMax = memoryAddress - 1 ; }
+                        if (memoryAddress - 1 > maxAddress ) { maxAddress = memoryAddress - 1 ; }
 
                         break;
 
@@ -818,7 +818,7 @@ namespace GTOMP
                             Map.Append("\r\n");
                             imageSize += bufSize;
                             memoryAddress += bufSize;
-                            sizeMax = Math.Max(sizeMax, memoryAddress-1);
+                            maxAddress = Math.Max(maxAddress, memoryAddress-1);
 
                         }
                         else
@@ -832,9 +832,9 @@ namespace GTOMP
                         break;
                 }
 
-                sizeMax = Math.Max(sizeMax, memoryAddress - 1);
+                maxAddress = Math.Max(maxAddress, memoryAddress - 1);
             }
-            return sizeMax;
+            return maxAddress;
         }
 
         /// <summary>
@@ -929,12 +929,10 @@ namespace GTOMP
             buttons( false );
             updateToolsEnable( false );
 
-            bool bin = false;
-
             // 「dataGridview」にフォーカスのある状態で「mapファイルの作成」を実行するとレイアウト不正で [ViewMaps.ViewMapFile]呼出し失敗となる。とりあえず回避策
             Form1.treeChanged = treeChanged;
 
-            compile(bin, true , false );
+            compile(false, true , false );
 
             buttons( true );
             updateToolsEnable( true );
