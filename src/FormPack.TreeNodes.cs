@@ -47,7 +47,7 @@ namespace GTOMP
             {
                 if (File.Exists(str))
                 {
-                    TreeNode root2;
+                    TreeNode root;
                     string fullname = str;
                     string extension="";
                     try
@@ -67,15 +67,15 @@ namespace GTOMP
                             FileInfo fi = new FileInfo(fullname);
                             if (fi.Length == 1024)
                             {
-                                byte[] fonFile = File.ReadAllBytes(fullname);
+                                byte[] tpFile = File.ReadAllBytes(fullname);
                                 string tpSettings;
-                                if (isTPSetting(fonFile, out tpSettings))
+                                if (isTPSetting(tpFile, out tpSettings))
                                 {
                                     int num;
                                     bool[] taken = new bool[4];
-                                    foreach (TreeNode node2 in tree.Nodes)
+                                    foreach (TreeNode child in tree.Nodes)
                                     {
-                                        if ((node2.ImageIndex == 7) && (node2.Text.Length > 0) && int.TryParse(node2.Text.Substring(0, 1), out num) && ((num >= 1) && (num <= 4)))
+                                        if ((child.ImageIndex == 7) && (child.Text.Length > 0) && int.TryParse(child.Text.Substring(0, 1), out num) && ((num >= 1) && (num <= 4)))
                                         {
                                             taken[num - 1] = true;
                                         }
@@ -98,35 +98,35 @@ namespace GTOMP
                                         num++;
                                     }
                                     num++;
-                                    TreeNode node4 = new TreeNode(str);
-                                    node4.Name = fullname;
-                                    node4.Text = num.ToString() + ":" + Path.GetFileName(str) + "[" + tpSettings + "]";
-                                    node4.Tag = new Folder();
+                                    TreeNode newNode = new TreeNode(str);
+                                    newNode.Name = fullname;
+                                    newNode.Text = num.ToString() + ":" + Path.GetFileName(str) + "[" + tpSettings + "]";
+                                    newNode.Tag = new Folder();
                                     if ((num >= 1) & (num <= 4))
                                     {
-                                        node4.ImageIndex = 7;
+                                        newNode.ImageIndex = 7;
                                     }
                                     else
                                     {
-                                        node4.ImageIndex = 8;
+                                        newNode.ImageIndex = 8;
                                     }
-                                    tree.Nodes.Add(node4);
+                                    tree.Nodes.Add(newNode);
                                     loaded = true;
                                 }
                             }
                             else if (fi.Length == 1152)
                             {
-                                byte[] fonFile = File.ReadAllBytes(fullname);
-                                byte[] fon3File = new byte[0x400];
-                                Array.Copy(fonFile, 128, fon3File, 0, 0x400);
+                                byte[] tpFile = File.ReadAllBytes(fullname);
+                                byte[] tpData = new byte[0x400];
+                                Array.Copy(tpFile, 128, tpData, 0, 0x400);
                                 string tpSettings;
-                                if (fonFile[0] == 0x54 && fonFile[1] == 0x53 && isTPSetting(fon3File, out tpSettings))
+                                if (tpFile[0] == 0x54 && tpFile[1] == 0x53 && isTPSetting(tpData, out tpSettings))
                                 {
                                     int num;
                                     bool[] taken = new bool[4];
-                                    foreach (TreeNode node2 in tree.Nodes)
+                                    foreach (TreeNode child in tree.Nodes)
                                     {
-                                        if ((node2.ImageIndex == 7) && (node2.Text.Length > 0) && int.TryParse(node2.Text.Substring(0, 1), out num) && ((num >= 1) && (num <= 4)))
+                                        if ((child.ImageIndex == 7) && (child.Text.Length > 0) && int.TryParse(child.Text.Substring(0, 1), out num) && ((num >= 1) && (num <= 4)))
                                         {
                                             taken[num - 1] = true;
                                         }
@@ -149,55 +149,55 @@ namespace GTOMP
                                         num++;
                                     }
                                     num++;
-                                    TreeNode node4 = new TreeNode(str);
-                                    node4.Name = fullname;
-                                    node4.Text = num.ToString() + ":" + Path.GetFileName(str) + "[" + tpSettings + "]";
-                                    node4.Tag = new Folder();
+                                    TreeNode newNode = new TreeNode(str);
+                                    newNode.Name = fullname;
+                                    newNode.Text = num.ToString() + ":" + Path.GetFileName(str) + "[" + tpSettings + "]";
+                                    newNode.Tag = new Folder();
                                     if ((num >= 1) && (num <= 4))
                                     {
-                                        node4.ImageIndex = 7;
+                                        newNode.ImageIndex = 7;
                                     }
                                     else
                                     {
-                                        node4.ImageIndex = 8;
+                                        newNode.ImageIndex = 8;
                                     }
-                                    tree.Nodes.Add(node4);
+                                    tree.Nodes.Add(newNode);
                                     loaded = true;
                                 }
                             }
                         }
                         if (!loaded)
                         {
-                            TreeNode node3 = new TreeNode(str);
-                            node3.Name = fullname;
-                            node3.Text = Path.GetFileName(str);
-                            node3.Tag = new Folder();
-                            node3.ImageIndex = 3;
-                            tree.Nodes.Add(node3);
+                            TreeNode newNode = new TreeNode(str);
+                            newNode.Name = fullname;
+                            newNode.Text = Path.GetFileName(str);
+                            newNode.Tag = new Folder();
+                            newNode.ImageIndex = 3;
+                            tree.Nodes.Add(newNode);
                             continue;
                         }
                         continue;
                     }
                     if ((extension == "hex") | (extension == "mot"))
                     {
-                        TreeNode node6 = new TreeNode(str);
-                        node6.Name = fullname;
-                        node6.Text = Path.GetFileName(str);
-                        node6.Tag = new Folder();
-                        node6.ImageIndex = 3;
-                        tree.Nodes.Add(node6);
+                        TreeNode newNode = new TreeNode(str);
+                        newNode.Name = fullname;
+                        newNode.Text = Path.GetFileName(str);
+                        newNode.Tag = new Folder();
+                        newNode.ImageIndex = 3;
+                        tree.Nodes.Add(newNode);
                         continue;
                     }
                     if (extension == "txt")
                     {
                         if ((tree.ImageIndex == 5) || (tree.ImageIndex == 1))
                         {
-                            TreeNode node7 = new TreeNode(str);
-                            node7.Name = fullname;
-                            node7.Text = Path.GetFileName(str);
-                            node7.Tag = new Folder();
-                            node7.ImageIndex = 3;
-                            tree.Nodes.Add(node7);
+                            TreeNode newNode = new TreeNode(str);
+                            newNode.Name = fullname;
+                            newNode.Text = Path.GetFileName(str);
+                            newNode.Tag = new Folder();
+                            newNode.ImageIndex = 3;
+                            tree.Nodes.Add(newNode);
                         }
                         else
                         {
@@ -210,12 +210,12 @@ namespace GTOMP
                     {
                         if (tree.ImageIndex == 6)
                         {
-                            TreeNode node8 = new TreeNode(str);
-                            node8.Name = fullname;
-                            node8.Text = Path.GetFileName(str);
-                            node8.Tag = new Folder();
-                            node8.ImageIndex = 3;
-                            tree.Nodes.Add(node8);
+                            TreeNode newNode = new TreeNode(str);
+                            newNode.Name = fullname;
+                            newNode.Text = Path.GetFileName(str);
+                            newNode.Tag = new Folder();
+                            newNode.ImageIndex = 3;
+                            tree.Nodes.Add(newNode);
                         }
                         else
                         {
@@ -226,19 +226,19 @@ namespace GTOMP
                     }
                     if ((extension == "otf") || (extension == "fon")|| (extension == "ttf"))
                     {
-                        root2 = tree;
-                        while (root2.Level > 0)
+                        root = tree;
+                        while (root.Level > 0)
                         {
-                            root2 = root2.Parent;
+                            root = root.Parent;
                         }
-                        if (root2.Text == "FROM2")
+                        if (root.Text == "FROM2")
                         {
-                            TreeNode node9 = new TreeNode(str);
-                            node9.Name = fullname;
-                            node9.Text = Path.GetFileName(str);
-                            node9.Tag = new Folder();
-                            node9.ImageIndex = 4;
-                            tree.Nodes.Add(node9);
+                            TreeNode newNode = new TreeNode(str);
+                            newNode.Name = fullname;
+                            newNode.Text = Path.GetFileName(str);
+                            newNode.Tag = new Folder();
+                            newNode.ImageIndex = 4;
+                            tree.Nodes.Add(newNode);
                         }
                         else
                         {
@@ -258,12 +258,12 @@ namespace GTOMP
                             Image image = Image.FromFile(str);
                             int bitsPerPixel = Image.GetPixelFormatSize(image.PixelFormat);
                             image.Dispose();
-                            TreeNode node5 = new TreeNode(str);
-                            node5.Name = fullname;
-                            node5.Text = Path.GetFileName(str);
-                            node5.Tag = new Folder();
-                            node5.ImageIndex = 2;
-                            tree.Nodes.Add(node5);
+                            TreeNode newNode = new TreeNode(str);
+                            newNode.Name = fullname;
+                            newNode.Text = Path.GetFileName(str);
+                            newNode.Tag = new Folder();
+                            newNode.ImageIndex = 2;
+                            tree.Nodes.Add(newNode);
                             continue;
                         }
                         catch
@@ -276,20 +276,20 @@ namespace GTOMP
                 }
                 else if (Directory.Exists(str))
                 {
-                    TreeNode node11 = new TreeNode(str);
-                    node11.Name = str;
-                    node11.Text = Path.GetFileName(str);
-                    node11.Tag =new Folder();
-                    ((Folder)node11.Tag).imageFormat = ((Folder)tree.Tag).imageFormat;
-                    ((Folder)node11.Tag).startAddress = -1;
-                    node11.ImageIndex = 1;
-                    tree.Nodes.Add(node11);
+                    TreeNode newNode = new TreeNode(str);
+                    newNode.Name = str;
+                    newNode.Text = Path.GetFileName(str);
+                    newNode.Tag =new Folder();
+                    ((Folder)newNode.Tag).imageFormat = ((Folder)tree.Tag).imageFormat;
+                    ((Folder)newNode.Tag).startAddress = -1;
+                    newNode.ImageIndex = 1;
+                    tree.Nodes.Add(newNode);
                     string[] directories = Directory.GetDirectories(str);
                     Array.Sort<string>(directories);
-                    this.addNode(node11, directories, false);
+                    this.addNode(newNode, directories, false);
                     string[] files = Directory.GetFiles(str);
                     Array.Sort<string>(files);
-                    this.addNode(node11, files, false);
+                    this.addNode(newNode, files, false);
                 }
                 else
                 {
@@ -369,9 +369,9 @@ namespace GTOMP
             Regex regex2 = new Regex(@"^GT800|^GT480|^WinUsb Device");
             ManagementObjectCollection instances = new ManagementClass("Win32_PnPEntity").GetInstances();
             list.Add(QuaretiaDisplayID);
-            foreach (ManagementObject obj2 in instances)
+            foreach (ManagementObject device in instances)
             {
-                object propertyValue = obj2.GetPropertyValue("Name");
+                object propertyValue = device.GetPropertyValue("Name");
                 if (propertyValue != null)
                 {
                     string str = propertyValue.ToString();
@@ -381,8 +381,8 @@ namespace GTOMP
                     }
                     else if (regex2.IsMatch(str))
                     {
-                        string str2 = obj2.GetPropertyValue("DeviceID").ToString();
-                        list.Add(str + str2.Substring(0x15));
+                        string deviceId = device.GetPropertyValue("DeviceID").ToString();
+                        list.Add(str + deviceId.Substring(0x15));
                     }
                 }
             }
@@ -471,23 +471,20 @@ namespace GTOMP
         }
         private int get6bitColor(int argb)
         {
-            int rGB = (((argb & 0xc00000) >> 22) | ((argb & 0xc000) >> 12)) | ((argb & 0xc0) >> 2);
-            return rGB;
+            return (((argb & 0xc00000) >> 22) | ((argb & 0xc000) >> 12)) | ((argb & 0xc0) >> 2);
         }
         private int get12bitColor(int argb)
         {
-            int rGB = (((argb & 0xf00000) >> 20) | ((argb & 0xf000) >> 8)) | ((argb & 240) << 4);
-            return rGB;
+            return (((argb & 0xf00000) >> 20) | ((argb & 0xf000) >> 8)) | ((argb & 0xf0) << 4);
         }
         private int get24bitColor(int argb)
         {
-            int rGB = (((argb & 0xff0000) >> 16) | (argb & 0xff00)) | ((argb & 255) << 0x10);
-            return rGB;
+            return (((argb & 0xff0000) >> 16) | (argb & 0xff00)) | ((argb & 0xff) << 16);
         }
 
         private int getSizeOfImage(string path, JaltaNex.GTModule.imageFormat format, out int XX, out int YY, int width, int height)
         {
-            int err = 0;
+            int size = 0;
             if (!path.StartsWith(@"\\"))
             {
                 if (path.StartsWith(@"\"))
@@ -498,7 +495,7 @@ namespace GTOMP
             if (!File.Exists(path))
             {
                 MessageBox.Show("File not found :" + path, "GTPacker", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-                err = 0;
+                size = 0;
                 XX = 0;
                 YY = 0;
             }
@@ -509,7 +506,7 @@ namespace GTOMP
                     int XX2, YY2;
                     Bitmap bitmap = new Bitmap(path);
                     float pitch;
-                    RotateFlipType none = RotateFlipType.RotateNoneFlipNone;
+                    RotateFlipType rotation = RotateFlipType.RotateNoneFlipNone;
                     foreach (PropertyItem item in bitmap.PropertyItems)
                     {
                         if (item.Id == 0x112)
@@ -517,20 +514,20 @@ namespace GTOMP
                             switch (item.Value[0])
                             {
                                 case 3:
-                                    none = RotateFlipType.Rotate180FlipNone;
+                                    rotation = RotateFlipType.Rotate180FlipNone;
                                     continue;
 
                                 case 6:
-                                    none = RotateFlipType.Rotate90FlipNone;
+                                    rotation = RotateFlipType.Rotate90FlipNone;
                                     continue;
 
                                 case 8:
-                                    none = RotateFlipType.Rotate270FlipNone;
+                                    rotation = RotateFlipType.Rotate270FlipNone;
                                     continue;
                             }
                         }
                     }
-                    bitmap.RotateFlip(none);
+                    bitmap.RotateFlip(rotation);
                     if (bitmap.PixelFormat != PixelFormat.Format32bppArgb)
                     {
                         Bitmap dstImage = new Bitmap(bitmap.Width, bitmap.Height, PixelFormat.Format32bppArgb);
@@ -549,17 +546,16 @@ namespace GTOMP
                     {
                         pitch = float.Parse(this.textBoxPitchY.Text) / float.Parse(this.textBoxPitchX.Text);
                     }
-                    int za = this.comboBoxCompensate.SelectedIndex;
-                    switch (za)
+                    switch (this.comboBoxCompensate.SelectedIndex)
                     {
                         case 0:
-                            XX2 = (int)Math.Ceiling((double)(bitmap.Width * pitch));
+                            XX2 = (int)Math.Ceiling(bitmap.Width * pitch);
                             YY2 = bitmap.Height;
                             break;
 
                         case 1:
                             XX2 = bitmap.Width;
-                            YY2 = (int)Math.Ceiling((double)(bitmap.Height / pitch));
+                            YY2 = (int)Math.Ceiling(bitmap.Height / pitch);
                             break;
 
                         default:
@@ -595,20 +591,19 @@ namespace GTOMP
                     BitmapData bitmapdata = bitmap.LockBits(new System.Drawing.Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.ReadOnly, bitmap.PixelFormat);
                     byte[] source = new byte[bitmapdata.Stride * bitmap.Height];
                     Marshal.Copy(bitmapdata.Scan0, source, 0, source.Length);
-                    int stride = bitmapdata.Stride;
-                    err = colourConv(format, ref bitmap, XX, YY, stride, ref source, path);
+                    size = colourConv(format, ref bitmap, XX, YY, bitmapdata.Stride, ref source, path);
                     bitmap.UnlockBits(bitmapdata);
                     bitmap.Dispose();
                 }
                 catch
                 {
                     MessageBox.Show("Error found during :" + path, "GTPacker", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-                    err = 0;
+                    size = 0;
                     XX = 0;
                     YY = 0;
                 }
             }
-            return err;
+            return size;
         }
 
 
