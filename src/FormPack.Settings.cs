@@ -169,8 +169,8 @@ namespace GTOMP {
                 string comPort = new QuaretiaUSBCOM.CommunicationPort(comboBox1.Text, 38400, System.IO.Ports.Parity.None).comPortNumber(comboBox1.Text);
                 int length;
                 if (Int32.TryParse(comboBoxBPS.Text, out bps) == false) bps = 38400;
-                CommunicationPort previewCom = new CommunicationPort(comPort, bps, System.IO.Ports.Parity.None);
-                previewCom.Open();
+                CommunicationPort eraseCom = new CommunicationPort(comPort, bps, System.IO.Ports.Parity.None);
+                eraseCom.Open();
                 int done = 0;
                 int totalTasks = GT.FROM2_NumberOfPageForNormalUse + GT.GPFROM_NumberOfPageForNormalUse;
                 int from2Tasks = GT.FROM2_NumberOfPageForNormalUse;
@@ -178,9 +178,9 @@ namespace GTOMP {
                 byte[] OneByte = new byte[1] { 0xFF };
 
                 for (int i = 0; i < GT.FROM2_NumberOfPageForNormalUse; i++) {
-                    previewCom.Write(GT.GPMemStoreHeader(1, JaltaNex.GTModule.GPMemType.GPFrom2,
+                    eraseCom.Write(GT.GPMemStoreHeader(1, JaltaNex.GTModule.GPMemType.GPFrom2,
                                     i * GT.FROM2_PageSize, out length), 0, length);
-                    previewCom.Write(OneByte, 0, 1);
+                    eraseCom.Write(OneByte, 0, 1);
 
 
                     if (done != i * 100 / totalTasks) {
@@ -193,9 +193,9 @@ namespace GTOMP {
                 }
 
                 for (int i = 0; i < GT.GPFROM_NumberOfPageForNormalUse; i++) {
-                    previewCom.Write(GT.GPMemStoreHeader(1, JaltaNex.GTModule.GPMemType.GPFrom,
+                    eraseCom.Write(GT.GPMemStoreHeader(1, JaltaNex.GTModule.GPMemType.GPFrom,
                                     i * GT.GPFROM_PageSize, out length), 0, length);
-                    previewCom.Write(OneByte, 0, 1);
+                    eraseCom.Write(OneByte, 0, 1);
 
                     if (done != (i + from2Tasks) * 100 / totalTasks) {
                         done = (i + from2Tasks) * 100 / totalTasks;
@@ -206,8 +206,8 @@ namespace GTOMP {
                 }
                 MessageBox.Show(msgFinished, toolCaption, MessageBoxButtons.OK);
                 toolStripProgressBar1.Value = 0;
-                previewCom.Close();
-                previewCom.Dispose();
+                eraseCom.Close();
+                eraseCom.Dispose();
             }
         }
 
@@ -503,10 +503,10 @@ namespace GTOMP {
         private void checkCommport(bool prompt) {
             CommunicationPort com = new CommunicationPort(comboBox1.Text, 38400, System.IO.Ports.Parity.None);
             string comPort = com.comPortNumber(comboBox1.Text);
-            int bps; bool old = false;
+            int bps; bool newPort = false;
             if (Int32.TryParse(comboBoxBPS.Text, out bps) == false) bps = 38400;
             if (previewCom == null || previewCom.disposed || comPort != previewCom.PortName) {
-                old = true;
+                newPort = true;
                 previewCom = new CommunicationPort(comPort, bps, System.IO.Ports.Parity.None);
             }
             firmVersion = 0;
@@ -519,15 +519,15 @@ namespace GTOMP {
                 toolStripStatusLabelDisplayStatus.Text = "Display connection fail.";
                 if (prompt) MessageBox.Show("Fail to open comport.");
                 buttons(true);
-                if (previewCom != null && !previewCom.disposed) if (old) previewCom.Dispose();
+                if (previewCom != null && !previewCom.disposed) if (newPort) previewCom.Dispose();
                 return;
             }
             if (!previewCom.IsOpen) {
                 buttons(true);
-                if (old) previewCom.Dispose();
+                if (newPort) previewCom.Dispose();
                 comboBox1.Text = "";
                 toolStripStatusLabelDisplayStatus.Text = "Display connection fail.";
-                if (old) previewCom.Dispose(); return;
+                if (newPort) previewCom.Dispose(); return;
             }
 
             previewCom.ReadTimeout = 10;
@@ -593,7 +593,7 @@ namespace GTOMP {
                 toolStripStatusLabelDisplayStatus.Text = "Display connection fail.";
                 if (previewCom != null && !previewCom.disposed) previewCom.Dispose();
             }
-            if (old) { previewCom.Close(); previewCom.Dispose(); }
+            if (newPort) { previewCom.Close(); previewCom.Dispose(); }
         }
 
         private void addFilesToolStripMenuItem_Click(object sender, EventArgs e) {
