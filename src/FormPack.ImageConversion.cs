@@ -79,8 +79,7 @@ namespace GTOMP
 
             System.Runtime.InteropServices.Marshal.Copy(bmpData.Scan0, argbValues, 0, length);
 
-            int Stride = bmpData.Stride;
-            colourConv(format, ref bmp, newX, newY, Stride, ref argbValues, "");
+            colourConv(format, ref bmp, newX, newY, bmpData.Stride, ref argbValues, "");
             System.Runtime.InteropServices.Marshal.Copy(argbValues, 0, bmpData.Scan0, length);
             retval.UnlockBits(bmpData);
             bmp = retval;
@@ -169,8 +168,7 @@ namespace GTOMP
             // BitmapDataからバイト配列にデータをコピーする
             System.Runtime.InteropServices.Marshal.Copy(bmpData.Scan0, argbValues, 0, length);
 
-            int Stride = bmpData.Stride;
-            colourConv(format, ref bmp, newX, newY, Stride, ref argbValues, "");
+            colourConv(format, ref bmp, newX, newY, bmpData.Stride, ref argbValues, "");
 
             //バイト配列から BitmapData にデータをコピーする
             System.Runtime.InteropServices.Marshal.Copy(argbValues, 0, bmpData.Scan0, length);
@@ -264,8 +262,7 @@ namespace GTOMP
 
             System.Runtime.InteropServices.Marshal.Copy(bmpData.Scan0, argbValues, 0, length);
 
-            int Stride = bmpData.Stride;
-            colourConv(format, ref bmp, XX, YY, Stride, ref argbValues, "");
+            colourConv(format, ref bmp, XX, YY, bmpData.Stride, ref argbValues, "");
             System.Runtime.InteropServices.Marshal.Copy(argbValues, 0, bmpData.Scan0, length);
             retval.UnlockBits(bmpData);
             bmp = retval;
@@ -292,7 +289,7 @@ namespace GTOMP
             if ((radioButton6b.Checked) & (treeView1.SelectedNode != null))
             {
                 ((Folder)((treeView1.SelectedNode).Tag)).imageFormat =
-                    (GTModule.imageFormat)((int)GTModule.imageFormat.Color6bit + (checkBoxDither.Checked ? 512 : 0));
+                    (GTModule.imageFormat)((int)GTModule.imageFormat.Color6bit + (checkBoxDither.Checked ? (int)GTModule.imageFormat.Dither : 0));
             }
         }
         private void radioButton12b_CheckedChanged(object sender, EventArgs e)
@@ -302,7 +299,7 @@ namespace GTOMP
             if ((radioButton12b.Checked) & (treeView1.SelectedNode != null))
             {
                 ((Folder)((treeView1.SelectedNode).Tag)).imageFormat =
-                    (GTModule.imageFormat)((int)GTModule.imageFormat.Color12Bit + (checkBoxDither.Checked ? 512 : 0));
+                    (GTModule.imageFormat)((int)GTModule.imageFormat.Color12Bit + (checkBoxDither.Checked ? (int)GTModule.imageFormat.Dither : 0));
             }
         }
         private void radioButton24b_CheckedChanged(object sender, EventArgs e)
@@ -325,7 +322,7 @@ namespace GTOMP
                 checkBoxDither.Checked = false;
                 checkBoxDither.Enabled = false;
                 ((Folder)((treeView1.SelectedNode).Tag)).imageFormat =
-                    (GTModule.imageFormat)((int)GTModule.imageFormat.BMPFileFormat + (checkBoxDither.Checked ? 512 : 0));
+                    (GTModule.imageFormat)((int)GTModule.imageFormat.BMPFileFormat + (checkBoxDither.Checked ? (int)GTModule.imageFormat.Dither : 0));
             }
 
             if (!radioButtonBmp.Checked)
@@ -342,7 +339,7 @@ namespace GTOMP
             if ((radioButton6pk.Checked) & (treeView1.SelectedNode != null))
             {
                 ((Folder)((treeView1.SelectedNode).Tag)).imageFormat =
-                    (GTModule.imageFormat)((int)GTModule.imageFormat.Color6bitPacked + (checkBoxDither.Checked ? 512 : 0));
+                    (GTModule.imageFormat)((int)GTModule.imageFormat.Color6bitPacked + (checkBoxDither.Checked ? (int)GTModule.imageFormat.Dither : 0));
             }
         }
 
@@ -353,7 +350,7 @@ namespace GTOMP
             if ((radioButton12pkg.Checked) & (treeView1.SelectedNode != null))
             {
                 ((Folder)((treeView1.SelectedNode).Tag)).imageFormat =
-                    (GTModule.imageFormat)((int)GTModule.imageFormat.Color12bitPacked + (checkBoxDither.Checked ? 512 : 0));
+                    (GTModule.imageFormat)((int)GTModule.imageFormat.Color12bitPacked + (checkBoxDither.Checked ? (int)GTModule.imageFormat.Dither : 0));
             }
         }
         private void radioButton24pkg_CheckedChanged(object sender, EventArgs e)
@@ -645,25 +642,24 @@ namespace GTOMP
                     return;
                 }
 
-                int signSign = tempBuf.Substring(idxTop).IndexOf("[") + idxTop;
+                int idxPos = tempBuf.Substring(idxTop).IndexOf("[") + idxTop;
 
-                idxStart = signSign;
-                if (signSign < idxTop)
+                idxStart = idxPos;
+                if (idxPos < idxTop)
                 {
                     previewCom.Close();
                     previewCom.Dispose();
                     return;
                 }
-                signSign++;
+                idxPos++;
 
-                while (signSign < tempBuf.Length && tempBuf.Substring(signSign, 1) != "]")
+                while (idxPos < tempBuf.Length && tempBuf.Substring(idxPos, 1) != "]")
                 {
                     try
                     {
-                        int tmp = int.Parse(tempBuf.Substring(signSign, 2), System.Globalization.NumberStyles.HexNumber);
-                        bytes[0] = (Byte)tmp;
+                        bytes[0] = (Byte)int.Parse(tempBuf.Substring(idxPos, 2), System.Globalization.NumberStyles.HexNumber);
                         previewCom.Write(bytes, 0, 1);
-                        signSign += 4;
+                        idxPos += 4;
                     }
                     catch
                     {
@@ -673,7 +669,7 @@ namespace GTOMP
                 }
                 previewCom.Close();
                 previewCom.Dispose();
-                idxEnd = signSign;
+                idxEnd = idxPos;
 
                 textBoxDebug.SelectionStart = idxStart;
                 textBoxDebug.SelectionLength = idxEnd - idxStart + 1;
