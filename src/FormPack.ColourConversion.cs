@@ -14,7 +14,7 @@ namespace GTOMP
         // Grayscale-color Conversion
         int colourConv(imageFormat format, ref Bitmap bmp, int XX, int YY, int stride, ref Byte[] srcPixels, string path)
         {
-            int i, j, k, cpress, srcindex;
+            int i, j, k, bitsLeft, srcindex;
             double[] currenterror = null, nexterror = null;
             double err;
             int newpixel;
@@ -29,7 +29,7 @@ namespace GTOMP
                     {
                         for (j = 0; j < YY; j++)
                         {
-                            cpress = 8;
+                            bitsLeft = 8;
                             newpixel = 0;
                             for (i = 0; i < XX; i++)
                             {
@@ -48,15 +48,15 @@ namespace GTOMP
                                     srcPixels[srcindex + 1] = 0;
                                     srcPixels[srcindex] = 0;
                                 }
-                                if (--cpress == 0)
+                                if (--bitsLeft == 0)
                                 {
                                     memoryImage[memoryAddress++] = (Byte)newpixel;
-                                    cpress = 8;
+                                    bitsLeft = 8;
                                 }
                             }
-                            if (cpress != 8)
+                            if (bitsLeft != 8)
                             {
-                                memoryImage[memoryAddress++] = (Byte)(newpixel << cpress);
+                                memoryImage[memoryAddress++] = (Byte)(newpixel << bitsLeft);
                             }
                         }
                     }
@@ -74,7 +74,7 @@ namespace GTOMP
                     {
                         for (j = 0; j < YY; j++)
                         {
-                            cpress = 8;
+                            bitsLeft = 8;
                             newpixel = 0;
                             for (i = 1; i <= XX; i++)
                             {
@@ -100,17 +100,17 @@ namespace GTOMP
                                 nexterror[i] += err * 5.0 / 16.0;
                                 nexterror[i + 1] += err * 1.0 / 16.0;
 
-                                if (--cpress == 0)
+                                if (--bitsLeft == 0)
                                 {
                                     memoryImage[memoryAddress++] = (Byte)newpixel;
-                                    cpress = 8;
+                                    bitsLeft = 8;
                                 }
                             }
                             Array.Copy(nexterror, currenterror, nexterror.Length);
                             Array.Clear(nexterror, 0, nexterror.Length);
-                            if (cpress != 8)
+                            if (bitsLeft != 8)
                             {
-                                memoryImage[memoryAddress++] = (Byte)(newpixel << cpress);
+                                memoryImage[memoryAddress++] = (Byte)(newpixel << bitsLeft);
                             }
                         }
                     }
@@ -622,9 +622,9 @@ namespace GTOMP
                             for (i = 0; i < XX; i++)
                             {
                                 srcindex = i * 4 + stride * j;
-                                memoryImage[memoryAddress++] = (Byte)srcPixels[srcindex];
-                                memoryImage[memoryAddress++] = (Byte)srcPixels[srcindex + 1];
-                                memoryImage[memoryAddress++] = (Byte)srcPixels[srcindex + 2];
+                                memoryImage[memoryAddress++] = srcPixels[srcindex];
+                                memoryImage[memoryAddress++] = srcPixels[srcindex + 1];
+                                memoryImage[memoryAddress++] = srcPixels[srcindex + 2];
                             }
                         }
                     }
