@@ -587,7 +587,7 @@ namespace JaltaNex {
 
             return data;
         }
-        internal byte[] TouchSettingPackageDataStoreHeader(int a, out int byteCount) {
+        internal byte[] TouchSettingPackageDataStoreHeader(int package, out int byteCount) {
             byteCount = 5;
             byte[] data = new byte[byteCount];
             int i = 0;
@@ -595,11 +595,11 @@ namespace JaltaNex {
             data[i++] = 0x28;
             data[i++] = 0x65;
             data[i++] = 0x1c;
-            data[i++] = (byte)a;
+            data[i++] = (byte)package;
             return data;
 
         }
-        internal byte[] TouchSettingPackageSelection(int a, out int byteCount) {
+        internal byte[] TouchSettingPackageSelection(int package, out int byteCount) {
             byteCount = 5;
             byte[] data = new byte[byteCount];
             int i = 0;
@@ -607,7 +607,7 @@ namespace JaltaNex {
             data[i++] = 0x4b;
             data[i++] = 0x70;
             data[i++] = 0x10;
-            data[i++] = (byte)a;
+            data[i++] = (byte)package;
             return data;
 
         }
@@ -638,9 +638,9 @@ namespace JaltaNex {
             data[i++] = 0x1f;
             data[i++] = 0x77;
             if (thru) {
-                data[i++] = 0x11;
+                data[i++] = (byte)writeMixtureDisplayMode.thruWrite;
             } else {
-                data[i++] = 0x10;
+                data[i++] = (byte)writeMixtureDisplayMode.normalWrite;
             }
             return data;
         }
@@ -1001,7 +1001,7 @@ namespace JaltaNex {
             data[i++] = 0x1f;
             data[i++] = 0x50;
             data[i++] = 0x01;
-            data[i++] = (byte)touchMode;
+            data[i++] = touchMode;
             return data;
         }
 
@@ -1221,13 +1221,13 @@ namespace JaltaNex {
             data[i++] = (byte)(((height)) >> 8);
             switch (colorDepth) {
                 case 16:
-                    data[i++] = 0x90;
+                    data[i++] = (byte)imageFormat.Color16;
                     break;
                 case 24:
-                    data[i++] = 0x98;
+                    data[i++] = (byte)imageFormat.Color24;
                     break;
                 default:
-                    data[i++] = 0x98;
+                    data[i++] = (byte)imageFormat.Color24;
                     break;
             }
             return data;
