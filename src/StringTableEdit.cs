@@ -266,19 +266,19 @@ namespace GTOMP
 			editString.Append("//String Table\r\n")
 						.Append("TableName = ").Append(textBoxTableName.Text).Append("\r\n");
 
-			var lLang = new System.Collections.Generic.List<string>();
+			var itemNames = new System.Collections.Generic.List<string>();
 
 			for (int row = 0; row < dataGridViewList.Rows.Count - 1; ++row )
 			{
 				try
 				{
 					editString.Append(dataGridViewList.Rows[row].Cells[0].Value.ToString()).Append(" = \r\n");
-					lLang.Add( dataGridViewList.Rows[row].Cells[0].Value.ToString() );
+					itemNames.Add( dataGridViewList.Rows[row].Cells[0].Value.ToString() );
 				}
 				catch
 				{
 					editString.Append("EMPTY = \r\n");
-					lLang.Add("");
+					itemNames.Add("");
 				}
 
 				for (int col = 1; col < dataGridViewList.Columns.Count; ++col)
@@ -315,7 +315,7 @@ namespace GTOMP
 
 			Form1.stringTable = editString.ToString();
 			Form1.stringTableName = textBoxTableName.Text.Trim();
-			items = lLang.ToArray();
+			items = itemNames.ToArray();
 		}
 
 		private void comboBox1_SelectedIndexChanged(object sender, EventArgs e)

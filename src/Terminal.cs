@@ -47,20 +47,20 @@ namespace GTOMP
 
         private void timerRead_Tick(object sender, EventArgs e)
         {
-            List<byte> sb = new List<byte>();
+            List<byte> received = new List<byte>();
             try
             {
                 while (true)
                 {
-                    sb.Add(cp.ReadByte());
+                    received.Add(cp.ReadByte());
                 }
             }
             catch
             {
                 ;
             }
-            if (sb.Count > 0)
-                textBoxRead.AppendText(Encoding.Default.GetString(sb.ToArray()));
+            if (received.Count > 0)
+                textBoxRead.AppendText(Encoding.Default.GetString(received.ToArray()));
         }
     }
 }
