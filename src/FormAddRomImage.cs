@@ -57,7 +57,7 @@ namespace GTOMP
 			{
 				this.pictureBox1.Image.Dispose();
 			}
-			this.pictureBox1.Image = (Image)bitmap;
+			this.pictureBox1.Image = bitmap;
 			this.labelResolution.Text = bitmap.Width.ToString() + " x " + bitmap.Height.ToString();
 			if (checked(this.imgW * 100 / this.imgH) > checked(bitmap.Width * 100 / bitmap.Height))
 			{
