@@ -2412,19 +2412,19 @@ namespace GTOMP
                     {
                         if (byteArray[i] == 0x1f && byteArray[i + 1] == 0x28 && byteArray[i + 2] == 0x65 && byteArray[i + 3] == 0x12 && byteArray[i + 4] == 0x01)
                         {
-                            int codeOffset;
-                            codeOffset = byteArray[i + 6] * 256 + byteArray[i + 5];
-                            if (codeOffset > 32768)
+                            int codeLength;
+                            codeLength = byteArray[i + 6] * 256 + byteArray[i + 5];
+                            if (codeLength > 32768)
                             {
                                 MessageBox.Show ("Error: Macro is larger than 32KB.");
                                 break;
                             }
                             i += 9;
-                            if ((i + codeOffset) <= byteArray.Length)
+                            if ((i + codeLength) <= byteArray.Length)
                             {
-                                pmacroCode = new byte[codeOffset];
-                                Array.Copy(byteArray, i, pmacroCode, 0, codeOffset); 
-                                objectSize = codeOffset;
+                                pmacroCode = new byte[codeLength];
+                                Array.Copy(byteArray, i, pmacroCode, 0, codeLength); 
+                                objectSize = codeLength;
                                 break;
                             }
                             else
