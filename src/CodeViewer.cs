@@ -2849,21 +2849,21 @@ namespace GTOMP
                 str.Append("Error list\r\n");
                 int j = 1;
                 string source = azukiControl2.Text;
-                int srcr = -1;
+                int errorIndex = -1;
                 foreach (var r in asm.ErrorRange)
                 {
-                    srcr++;
-                    int RashStart=r.X;
-                    int RashEnd=r.Y;
+                    errorIndex++;
+                    int errorStart=r.X;
+                    int errorEnd=r.Y;
                     int grown = 0;  // the assembler has taken off the substitutions before the line; those in it lengthen its end
                     foreach (var off in defineOffset)
                     {
-                        if (RashStart <= off[0] - grown && off[0] - grown < RashEnd)
-                           RashEnd -= off[1];
+                        if (errorStart <= off[0] - grown && off[0] - grown < errorEnd)
+                           errorEnd -= off[1];
                         grown += off[1];
                     }
-                    azukiControl2.Document.Mark (RashStart, RashEnd,1);
-                    str.Append("No.").Append(j++).Append(":  Line ").Append((source.Substring (0,RashStart).Length - source.Substring (0,RashStart).Replace ("\n","").Length+1).ToString () ).Append(": ").Append(asm.ErrorComment[srcr]).Append("\r\n");
+                    azukiControl2.Document.Mark (errorStart, errorEnd,1);
+                    str.Append("No.").Append(j++).Append(":  Line ").Append((source.Substring (0,errorStart).Length - source.Substring (0,errorStart).Replace ("\n","").Length+1).ToString () ).Append(": ").Append(asm.ErrorComment[errorIndex]).Append("\r\n");
                 }
                 if (asm.missingLabels.Contains ("\n"))
                 {
