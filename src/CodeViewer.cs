@@ -1565,10 +1565,10 @@ namespace GTOMP
                 {
                 }
                 char[] sep = { '\n' };
-                string[] eva = message.ToString().Split(sep);
+                string[] lines = message.ToString().Split(sep);
                 message.Clear();
                 Labels.Sort();
-                foreach (string l in eva)
+                foreach (string l in lines)
                 {
                     if (l.Length >= 9 && !l.StartsWith (" "))
                     {
@@ -1717,9 +1717,9 @@ namespace GTOMP
                 }
 
                 char[] sep2 = { '\n' };
-                string[] eva2 = message.ToString().Split(sep2);
+                string[] lines2 = message.ToString().Split(sep2);
                 message.Clear();
-                foreach (string l in eva2 )
+                foreach (string l in lines2 )
                 {
                     if (!l.StartsWith(" "))
                     {
@@ -2214,9 +2214,9 @@ namespace GTOMP
             {
             }
             char[] sep = { '\n' };
-            string[] eva = message.ToString().Split(sep);
+            string[] lines = message.ToString().Split(sep);
             message.Clear();
-            foreach (string l in eva)
+            foreach (string l in lines)
             {
                 if (l.Length >= 9)
                 {
@@ -2330,9 +2330,9 @@ namespace GTOMP
             }
 
             char[] sep2 = { '\n' };
-            string[] eva2 = message.ToString().Split(sep2);
+            string[] lines2 = message.ToString().Split(sep2);
             message.Clear();
-            foreach (string l in eva2 )
+            foreach (string l in lines2 )
             {
                 try
                 {
@@ -2998,10 +2998,10 @@ namespace GTOMP
         private void button1_Click(object sender, EventArgs e)
         {
             string s = azukiControl2.Text;
-            azukiControl1.Text = eva (ref s).ToString ();
+            azukiControl1.Text = toPostfix (ref s).ToString ();
         }
 
-        private StringBuilder eva(ref string line)
+        private StringBuilder toPostfix(ref string line)
         {
             StringBuilder buffer = new StringBuilder("");
             string[] stack = new string[100];
@@ -3013,7 +3013,7 @@ namespace GTOMP
                 if (line.StartsWith("("))
                 {
                     line = line.Substring(1);
-                    buffer.Append(eva(ref line));
+                    buffer.Append(toPostfix(ref line));
                 }
                 else if (getTerm(ref line, out tm))
                 {
