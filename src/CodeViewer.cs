@@ -2498,13 +2498,10 @@ namespace GTOMP
             KeywordHighlighter keywordHighlighter = new KeywordHighlighter();
 
             AzukiKeyWords keywords = new AzukiKeyWords();
-            string[] kw1 = keywords.keywords;
-            string[] kw2 = keywords.macrocodes;
-            string[] kw3 = keywords.keywords2;
 
-            keywordHighlighter.AddKeywordSet (kw1, CharClass.Keyword, false);
-            keywordHighlighter.AddKeywordSet (kw3, CharClass.Keyword2, false);
-            keywordHighlighter.AddKeywordSet (kw2, CharClass.Macro, false);
+            keywordHighlighter.AddKeywordSet (keywords.keywords, CharClass.Keyword, false);
+            keywordHighlighter.AddKeywordSet (keywords.keywords2, CharClass.Keyword2, false);
+            keywordHighlighter.AddKeywordSet (keywords.macrocodes, CharClass.Macro, false);
 
             keywordHighlighter.AddEnclosure ("\"", "\"", CharClass.String);
             keywordHighlighter.AddLineHighlight ("#REM", CharClass.Comment);
@@ -2680,7 +2677,6 @@ namespace GTOMP
             progressBar1.Enabled = true;
             progressBar1.Visible = true;
             StringBuilder ret = new StringBuilder();
-            source.ToString();
             Dictionary<string, string> Define = new Dictionary<string, string>();
 
             string[] dlm = { "\r\n" };
@@ -3400,7 +3396,7 @@ namespace GTOMP
         {
             int index = azukiControl1.CaretIndex;
             int l1 = index % 50;
-            int l2 = (int)index / 50;
+            int l2 = index / 50;
             int addr = Math.Min (0x0f, l1 / 3) + l2 * 16;
 
             labelBinAddress.Text = "Address : " + addr.ToString("X") + "h";
