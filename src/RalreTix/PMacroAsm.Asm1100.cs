@@ -19,7 +19,7 @@ namespace RalreTix
             preprocessor();
             Clean();
             string buffer;
-            bool silent = false;
+            bool addressPrefixed = false;
 
             int reg;
             int rp;
@@ -54,7 +54,7 @@ namespace RalreTix
                 }
                 catch { defOffsetValid = false; }
                 buffer = getLine(ref Source, ref pointer);
-                if (silent |= buffer.StartsWith("0000 "))
+                if (addressPrefixed |= buffer.StartsWith("0000 "))
                     if (buffer.Length >= 4)
                         buffer = buffer.Substring(4);
                 buffer = buffer.TrimStart();
@@ -111,7 +111,7 @@ namespace RalreTix
                 catch { defOffsetValid = false; }
                 buffer = getLine(ref Source, ref pointer);
                 {
-                    if (silent |= buffer.StartsWith("0000 "))
+                    if (addressPrefixed |= buffer.StartsWith("0000 "))
                         if (buffer.Length >= 4)
                             buffer = buffer.Substring(4);
                     buffer = buffer.TrimStart();
@@ -220,7 +220,7 @@ namespace RalreTix
                     objSelEnd = address - 1;
                 adrs = address;
                 buffer = getLine(ref Source, ref pointer);
-                if (silent && buffer.Length >= 4)
+                if (addressPrefixed && buffer.Length >= 4)
                     buffer = buffer.Substring(4);
                 buffer = buffer.TrimStart();
 
@@ -355,7 +355,7 @@ namespace RalreTix
                                             if (buffer.Trim().Length == 0)
                                             {
                                                 buffer = getLine(ref Source, ref pointer);
-                                                if (silent && buffer.Length >= 4)
+                                                if (addressPrefixed && buffer.Length >= 4)
                                                     buffer = buffer.Substring(4);
                                             }
                                             buffer = buffer.Trim();
@@ -380,7 +380,7 @@ namespace RalreTix
                                             if (buffer.Length == 0)
                                             {
                                                 buffer = getLine(ref Source, ref pointer);
-                                                if (silent && buffer.Length >= 4)
+                                                if (addressPrefixed && buffer.Length >= 4)
                                                     buffer = buffer.Substring(4);
                                                 buffer = buffer.TrimStart();
                                             }
@@ -421,7 +421,7 @@ namespace RalreTix
                                         if (buffer.Trim().Length == 0)
                                         {
                                             buffer = getLine(ref Source, ref pointer);
-                                            if (silent && buffer.Length >= 4)
+                                            if (addressPrefixed && buffer.Length >= 4)
                                                 buffer = buffer.Substring(4);
                                         }
                                         buffer = buffer.TrimStart();
@@ -460,7 +460,7 @@ namespace RalreTix
                                     while (buffer.Length == 0)
                                     {
                                         buffer = getLine(ref Source, ref pointer);
-                                        if (silent && buffer.Length >= 4)
+                                        if (addressPrefixed && buffer.Length >= 4)
                                             buffer = buffer.Substring(4);
                                         buffer = buffer.TrimStart();
                                         if (buffer.StartsWith("//"))

@@ -13,7 +13,7 @@ namespace RalreTix
             preprocessor();
             Clean();
             string CodeLine;
-            bool b = false;
+            bool addressPrefixed = false;
             int i;
             int se;
             long j;
@@ -25,8 +25,8 @@ namespace RalreTix
             while (pointer < Source.Length)
             {
                 CodeLine = getLine(ref Source, ref pointer);
-                b |= CodeLine.StartsWith("0000 ");    //アドレス表示の記述があるソースかどうか判定
-                if (b && CodeLine.Length >= 4) CodeLine = CodeLine.Substring(4);
+                addressPrefixed |= CodeLine.StartsWith("0000 ");    //アドレス表示の記述があるソースかどうか判定
+                if (addressPrefixed && CodeLine.Length >= 4) CodeLine = CodeLine.Substring(4);
                 CodeLine = CodeLine.TrimStart();
                 if (CodeLine.ToLower().StartsWith("#ram") || CodeLine.ToLower().StartsWith("#cnt"))
                 {
@@ -95,7 +95,7 @@ namespace RalreTix
             while (pointer < Source.Length)
             {
                 CodeLine = getLine(ref Source, ref pointer);
-                if (b && CodeLine.Length >= 4) CodeLine = CodeLine.Substring(4);
+                if (addressPrefixed && CodeLine.Length >= 4) CodeLine = CodeLine.Substring(4);
                 CodeLine = CodeLine.TrimStart();
                 if (CodeLine.StartsWith("//") || CodeLine.StartsWith("'")) CodeLine = ""; //コメントアウトは処理しない
                 if (CodeLine.Length > 0)
@@ -205,7 +205,7 @@ namespace RalreTix
                                             if (CodeLine.Trim().Length == 0)
                                             {
                                                 CodeLine = getLine(ref Source, ref pointer);
-                                                if (b && CodeLine.Length >= 4) CodeLine = CodeLine.Substring(4);
+                                                if (addressPrefixed && CodeLine.Length >= 4) CodeLine = CodeLine.Substring(4);
                                             }
                                             CodeLine = CodeLine.TrimStart();
                                             if (CodeLine.StartsWith("//")) CodeLine = ""; //コメントアウトは処理しない
@@ -239,7 +239,7 @@ namespace RalreTix
                                             while (CodeLine.Length == 0)
                                             {
                                                 CodeLine = getLine(ref Source, ref pointer);
-                                                if (b && CodeLine.Length >= 4) CodeLine = CodeLine.Substring(4);
+                                                if (addressPrefixed && CodeLine.Length >= 4) CodeLine = CodeLine.Substring(4);
                                                 CodeLine = CodeLine.TrimStart();
                                                 if (CodeLine.StartsWith("//")) CodeLine = ""; //コメントアウトは処理しない
                                                 if (CodeLine.StartsWith("'")) CodeLine = ""; //コメントアウトは処理しない
@@ -279,7 +279,7 @@ namespace RalreTix
                                             if (CodeLine.Trim().Length == 0)
                                             {
                                                 CodeLine = getLine(ref Source, ref pointer);
-                                                if (b && CodeLine.Length >= 4) CodeLine = CodeLine.Substring(4);
+                                                if (addressPrefixed && CodeLine.Length >= 4) CodeLine = CodeLine.Substring(4);
                                             }
                                             CodeLine = CodeLine.Trim();
                                             if (CodeLine.StartsWith("}")) break;
@@ -303,7 +303,7 @@ namespace RalreTix
                                             if (CodeLine.Length == 0)
                                             {
                                                 CodeLine = getLine(ref Source, ref pointer);
-                                                if (b && CodeLine.Length >= 4) CodeLine = CodeLine.Substring(4);
+                                                if (addressPrefixed && CodeLine.Length >= 4) CodeLine = CodeLine.Substring(4);
                                                 CodeLine = CodeLine.TrimStart();
                                             }
                                             CodeLine = CodeLine.TrimStart();
