@@ -33,7 +33,7 @@ namespace RalreTix
 
             char[] delimS = new char[] { ' ', ',', '\t', '\r', ':' };
 
-            int longjmpCount = 0;
+            int memoryOffset = 0;
             Dictionary<string, string> imgTable = new Dictionary<string, string>();
             defineOffsetPointer = 0;
             defineOffsetValue = 0;
@@ -71,7 +71,7 @@ namespace RalreTix
                             buffer = buffer.Substring(line[0].Length).TrimStart();
                             if (buffer.StartsWith(":"))
                             {
-                                defTableInt.Add(longjmpCount);
+                                defTableInt.Add(memoryOffset);
                                 buffer = buffer.Substring(1).TrimStart();
                                 try { int dummy = (int)getNum(ref buffer); }
                                 catch { }
@@ -133,17 +133,17 @@ namespace RalreTix
                                 buffer = buffer.Substring(line[0].Length).TrimStart();
                                 if (patchString(buffer).StartsWith(":"))
                                 {
-                                    defTableInt.Add(longjmpCount);
+                                    defTableInt.Add(memoryOffset);
                                     buffer = buffer.Substring(1).TrimStart();
                                     try {
                                         int tt = (int)getNum(ref buffer);
-                                        longjmpCount += tt;
+                                        memoryOffset += tt;
                                     }
-                                    catch { longjmpCount += 8; }
+                                    catch { memoryOffset += 8; }
                                 }
                                 else
                                 {
-                                    defTableInt.Add(longjmpCount = (int)getNum(ref buffer));
+                                    defTableInt.Add(memoryOffset = (int)getNum(ref buffer));
                                     buffer = buffer.TrimStart();
                                     if (buffer.StartsWith(":"))
                                     {
@@ -153,12 +153,12 @@ namespace RalreTix
                                             int tt = (int)getNum(ref buffer);
                                             if (tt == 0)
                                                 tt = 8;
-                                            longjmpCount += tt;
+                                            memoryOffset += tt;
                                         }
-                                        catch { longjmpCount += 8; }
+                                        catch { memoryOffset += 8; }
                                     }
                                     else
-                                        longjmpCount += 8;
+                                        memoryOffset += 8;
                                 }
                             }
                         }
