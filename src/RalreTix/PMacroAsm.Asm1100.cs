@@ -73,7 +73,7 @@ namespace RalreTix
                             {
                                 defTableInt.Add(memoryOffset);
                                 buffer = buffer.Substring(1).TrimStart();
-                                try { int dummy = (int)getNum(ref buffer); }
+                                try { getNum(ref buffer); }
                                 catch { }
                             }
                             else
@@ -83,7 +83,7 @@ namespace RalreTix
                                 if (buffer.StartsWith(":"))
                                 {
                                     buffer = buffer.Substring(1).TrimStart();
-                                    try { int dummy = (int)getNum(ref buffer); }
+                                    try { getNum(ref buffer); }
                                     catch { }
                                 }
                             }
@@ -136,8 +136,7 @@ namespace RalreTix
                                     defTableInt.Add(memoryOffset);
                                     buffer = buffer.Substring(1).TrimStart();
                                     try {
-                                        int tt = (int)getNum(ref buffer);
-                                        memoryOffset += tt;
+                                        memoryOffset += (int)getNum(ref buffer);
                                     }
                                     catch { memoryOffset += 8; }
                                 }
@@ -507,7 +506,7 @@ namespace RalreTix
                                     break;
                                 }
                                 ObjectCode[address++] = (byte)cmp;
-                                val = (long)getNum(ref buffer);
+                                val = getNum(ref buffer);
                                 ObjectCode[address++] = (byte)(val & 0xFF);
                                 ObjectCode[address++] = (byte)(val >> 8 & 0xFF);
                                 if (regWidth != ByteLeng.W4Byte)
