@@ -20,16 +20,16 @@ namespace RalreTix
 
 		bool findClose(string line)
 		{
-			int lineLesgh;
-			lineLesgh = pointer;
-			while (lineLesgh < Source.Length || line.Trim().Length > 0)
+			int position;
+			position = pointer;
+			while (position < Source.Length || line.Trim().Length > 0)
 			{
 				line = line.Trim();
-				while ((line.Length == 0) && (lineLesgh < Source.Length))
+				while ((line.Length == 0) && (position < Source.Length))
 				{
-					line = Source.Substring(lineLesgh);
+					line = Source.Substring(position);
 					if (line.IndexOf("\n") >= 0) line = line.Substring(0, line.IndexOf("\n") + 1);
-					lineLesgh += line.Length;
+					position += line.Length;
 
 					if ((line.StartsWith("#define")) || (line.ToLower().StartsWith("#rem")) || (line.StartsWith("//")) || (line.StartsWith("'")))
 					{
@@ -325,12 +325,12 @@ namespace RalreTix
 						array_buffer.Add(0x02);
 
 						// 登録数
-						int ofst = (byte)getNum(ref line);
+						int count = (byte)getNum(ref line);
 
 						// 登録数 
-						array_buffer.Add((byte)ofst);
+						array_buffer.Add((byte)count);
 						// 最大５
-						for (int i = 0; i < ofst; i++)
+						for (int i = 0; i < count; i++)
 						{
 							// X 座標
 							n = getNum(ref line);
