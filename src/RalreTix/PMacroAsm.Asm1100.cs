@@ -29,7 +29,7 @@ namespace RalreTix
 
             long val;
 
-            string[] line;
+            string[] words;
 
             char[] delimS = new char[] { ' ', ',', '\t', '\r', ':' };
 
@@ -62,13 +62,13 @@ namespace RalreTix
                 if (buffer.ToLower().StartsWith("#cnt"))
                 {
                     buffer = buffer.Substring(4).TrimStart();
-                    line = buffer.Split(delimS, StringSplitOptions.RemoveEmptyEntries);
-                    if (line.Length >= 2)
+                    words = buffer.Split(delimS, StringSplitOptions.RemoveEmptyEntries);
+                    if (words.Length >= 2)
                     {
-                        if (line[0].Length > 0)
+                        if (words[0].Length > 0)
                         {
-                            defTableString.Add(line[0]);
-                            buffer = buffer.Substring(line[0].Length).TrimStart();
+                            defTableString.Add(words[0]);
+                            buffer = buffer.Substring(words[0].Length).TrimStart();
                             if (buffer.StartsWith(":"))
                             {
                                 defTableInt.Add(memoryOffset);
@@ -119,18 +119,18 @@ namespace RalreTix
                     if (buffer.ToLower().StartsWith("#ram"))
                     {
                         buffer = buffer.Substring(4).TrimStart();
-                        line = buffer.Split(delimS, StringSplitOptions.RemoveEmptyEntries);
-                        if (line.Length >= 2)
+                        words = buffer.Split(delimS, StringSplitOptions.RemoveEmptyEntries);
+                        if (words.Length >= 2)
                         {
-                            if (line[0].Length > 0)
+                            if (words[0].Length > 0)
                             {
-                                if (defTableString.Contains(line[0]))
+                                if (defTableString.Contains(words[0]))
                                 {
                                     ErrorRange.Add(new Point(pointer - defineOffsetValue - buffer.Length, pointer - defineOffsetValue));
                                     ErrorComment.Add("Duplicate name");
                                 }
-                                defTableString.Add(line[0]);
-                                buffer = buffer.Substring(line[0].Length).TrimStart();
+                                defTableString.Add(words[0]);
+                                buffer = buffer.Substring(words[0].Length).TrimStart();
                                 if (patchString(buffer).StartsWith(":"))
                                 {
                                     defTableInt.Add(memoryOffset);
@@ -165,13 +165,13 @@ namespace RalreTix
                     else if (buffer.ToLower().StartsWith("#from2"))
                     {
                         buffer = buffer.Substring(6).TrimStart();
-                        line = buffer.Split(delimS);
-                        if (line.Length >= 2)
+                        words = buffer.Split(delimS);
+                        if (words.Length >= 2)
                         {
-                            if (line[0].Length > 0)
+                            if (words[0].Length > 0)
                             {
-                                defTableString.Add(line[0]);
-                                buffer = buffer.Substring(line[0].Length).TrimStart();
+                                defTableString.Add(words[0]);
+                                buffer = buffer.Substring(words[0].Length).TrimStart();
                                 defTableInt.Add((int)getNum(ref buffer));
                             }
                         }
@@ -179,15 +179,15 @@ namespace RalreTix
                     else if (buffer.ToLower().StartsWith("#img"))
                     {
                         buffer = buffer.Substring(4).TrimStart();
-                        line = buffer.Split(delimS);
-                        if (line.Length >= 2)
+                        words = buffer.Split(delimS);
+                        if (words.Length >= 2)
                         {
-                            if (line[0].Length > 0)
+                            if (words[0].Length > 0)
                             {
-                                buffer = buffer.Substring(line[0].Length).TrimStart();
+                                buffer = buffer.Substring(words[0].Length).TrimStart();
                                 if (buffer.StartsWith(","))
                                     buffer = buffer.Substring(1).Trim();
-                                imgTable.Add(line[0], buffer);
+                                imgTable.Add(words[0], buffer);
                             }
                         }
                     }
@@ -273,21 +273,21 @@ namespace RalreTix
                                 if (!buffer.ToLower().StartsWith("#paint"))
                                     continue;
                                 buffer = buffer.Substring(6).TrimStart();
-                                line = buffer.Split(delimS);
-                                if (line.Length >= 1)
+                                words = buffer.Split(delimS);
+                                if (words.Length >= 1)
                                 {
-                                    if (line[0].Length > 0)
+                                    if (words[0].Length > 0)
                                     {
-                                        string imgName = line[0];
+                                        string imgName = words[0];
                                         buffer = buffer.Substring(imgName.Length).TrimStart();
                                         if (buffer.StartsWith(","))
                                             buffer = buffer.Substring(1).TrimStart();
                                         
                                         List<byte> list  = new List<byte>();
 
-                                        if (line.Length >= 1)
+                                        if (words.Length >= 1)
                                         {
-                                            if (line[0].Length > 0)
+                                            if (words[0].Length > 0)
                                             {
                                                 try
                                                 {

@@ -18,10 +18,10 @@ namespace RalreTix
             int se;
             long j;
             pointer = 0;
-            char[] c = { ' ', ',', '\t', '\r' };
-            string[] vs;
+            char[] delimS = { ' ', ',', '\t', '\r' };
+            string[] words;
             int memoryOffset = 0;
-            var tbl = new Dictionary<string, string>();
+            var imgTable = new Dictionary<string, string>();
             while (pointer < Source.Length)
             {
                 CodeLine = getLine(ref Source, ref pointer);
@@ -31,11 +31,11 @@ namespace RalreTix
                 if (CodeLine.ToLower().StartsWith("#ram") || CodeLine.ToLower().StartsWith("#cnt"))
                 {
                     CodeLine = CodeLine.Substring(4).TrimStart();
-                    vs = CodeLine.Split(c);
-                    if (vs.Length >= 2 && vs[0].Length > 0)
+                    words = CodeLine.Split(delimS);
+                    if (words.Length >= 2 && words[0].Length > 0)
                     {
-                        defTableString.Add(vs[0]);
-                        CodeLine = CodeLine.Substring(vs[0].Length).TrimStart();
+                        defTableString.Add(words[0]);
+                        CodeLine = CodeLine.Substring(words[0].Length).TrimStart();
                         if (CodeLine.StartsWith(":"))     //配列宣言
                         {
                             defTableInt.Add(memoryOffset);
@@ -70,23 +70,23 @@ namespace RalreTix
                 else if (CodeLine.ToLower().StartsWith("#from2"))
                 {
                     CodeLine = CodeLine.Substring(6).TrimStart();
-                    vs = CodeLine.Split(c);
-                    if (vs.Length >= 2 && vs[0].Length > 0)
+                    words = CodeLine.Split(delimS);
+                    if (words.Length >= 2 && words[0].Length > 0)
                     {
-                        defTableString.Add(vs[0]);
-                        CodeLine = CodeLine.Substring(vs[0].Length).TrimStart();
+                        defTableString.Add(words[0]);
+                        CodeLine = CodeLine.Substring(words[0].Length).TrimStart();
                         defTableInt.Add((int)getNum(ref CodeLine));
                     }
                 }
                 else if (CodeLine.ToLower().StartsWith("#img"))
                 {
                     CodeLine = CodeLine.Substring(4).TrimStart();
-                    vs = CodeLine.Split(c);
-                    if (vs.Length >= 2 && vs[0].Length > 0)
+                    words = CodeLine.Split(delimS);
+                    if (words.Length >= 2 && words[0].Length > 0)
                     {
-                        CodeLine = CodeLine.Substring(vs[0].Length).TrimStart();
+                        CodeLine = CodeLine.Substring(words[0].Length).TrimStart();
                         if (CodeLine.StartsWith(",")) CodeLine = CodeLine.Substring(1).Trim();
-                        tbl.Add(vs[0], CodeLine);
+                        imgTable.Add(words[0], CodeLine);
                     }
                 }
             }
@@ -134,18 +134,18 @@ namespace RalreTix
                                 if (CodeLine.ToLower().StartsWith("#paint"))
                                 {
                                     CodeLine = CodeLine.Substring(6).TrimStart();
-                                    vs = CodeLine.Split(c);
-                                    if (vs.Length >= 1 && vs[0].Length > 0)
+                                    words = CodeLine.Split(delimS);
+                                    if (words.Length >= 1 && words[0].Length > 0)
                                     {
-                                        string LM = vs[0];
-                                        CodeLine = CodeLine.Substring(LM.Length).TrimStart();
+                                        string imgName = words[0];
+                                        CodeLine = CodeLine.Substring(imgName.Length).TrimStart();
                                         if (CodeLine.StartsWith(",")) CodeLine = CodeLine.Substring(1).TrimStart();
                                         var ary = new List<byte>();
-                                        if (vs.Length >= 1 && vs[0].Length > 0)
+                                        if (words.Length >= 1 && words[0].Length > 0)
                                         {
                                             try
                                             {
-                                                string s = tbl[LM];
+                                                string s = imgTable[imgName];
                                                 while (s.Length > 0)
                                                 {
                                                     byte b1 = (byte)getNum(ref s);
@@ -162,7 +162,7 @@ namespace RalreTix
                                             }
                                             catch (KeyNotFoundException)
                                             {
-                                                ErrorRange.Add(new Point(pointer - defineOffsetValue - LM.Length - 2, pointer - defineOffsetValue));
+                                                ErrorRange.Add(new Point(pointer - defineOffsetValue - imgName.Length - 2, pointer - defineOffsetValue));
                                                 ErrorComment.Add("Unknown Image.");
                                             };
                                         }
