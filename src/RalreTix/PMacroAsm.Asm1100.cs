@@ -295,8 +295,7 @@ namespace RalreTix
 
                                                     while (data.Length > 0)
                                                     {
-                                                        byte imgData = (byte)getNum(ref data);
-                                                        list.Add(imgData);
+                                                        list.Add((byte)getNum(ref data));
                                                     }
                                                     ObjectCode[address++] = 0x50;
                                                     ObjectCode[address++] = 0x23;

@@ -579,13 +579,13 @@ namespace RalreTix
 					array_buffer.Add((byte)((bufferValue) & 0xFF));
 					if ((bufferValue < 1) || (bufferValue > 4))
 					{
-						array_buffer.Add((byte)0x01);
+						array_buffer.Add(0x01);
 						errlist.Append("LINE#").Append(getLineNumber()).Append(": User Window Definition Error : Invalid window number ").Append(bufferValue.ToString()).Append("\r\n");
 					}
 					bufferValue = ((int)getNum(ref line));
 					if (bufferValue == 0)
 					{
-						array_buffer.Add((byte)0x00);
+						array_buffer.Add(0x00);
 					}
 					else if (bufferValue == 1)
 					{
@@ -605,7 +605,7 @@ namespace RalreTix
 						array_buffer.Add((byte)((bufferValue >> 8) & 0xFF));
 					}
 					else { 
-						array_buffer.Add((byte)0x00);
+						array_buffer.Add(0x00);
 						errlist.Append("LINE#").Append(getLineNumber()).Append(": User Window Definition Error : Invalid defin/cancel ").Append(bufferValue.ToString()).Append("\r\n");
 					}
 				}

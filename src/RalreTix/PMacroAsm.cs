@@ -148,8 +148,7 @@ namespace RalreTix
                                                 string s = imgTable[imgName];
                                                 while (s.Length > 0)
                                                 {
-                                                    byte b1 = (byte)getNum(ref s);
-                                                    ary.Add(b1);
+                                                    ary.Add((byte)getNum(ref s));
                                                 }
                                                 ObjectCode[address++] = (byte)'P';
                                                 ObjectCode[address++] = (byte)'#';
