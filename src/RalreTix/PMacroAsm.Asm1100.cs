@@ -21,7 +21,7 @@ namespace RalreTix
             string buffer;
             bool addressPrefixed = false;
 
-            int reg;
+            int i;
             int rp;
             int size;
             int cmp;
@@ -373,7 +373,7 @@ namespace RalreTix
                                         ObjectCode[address++] = (byte)(size >> 8 & 0xFF);
                                         if (size <= 0)
                                             break;
-                                        for (reg = 0; reg < size; reg++)
+                                        for (i = 0; i < size; i++)
                                         {
                                             if (buffer.Length == 0)
                                             {
@@ -452,8 +452,8 @@ namespace RalreTix
                                 ObjectCode[address++] = (byte)(size >> 8 & 0xFF);
                                 if (size <= 0)
                                     break;
-                                reg = 0;
-                                while (reg < size)
+                                i = 0;
+                                while (i < size)
                                 {
                                     while (buffer.Length == 0)
                                     {
@@ -477,7 +477,7 @@ namespace RalreTix
                                         break;
                                     foreach (byte num in nums)
                                         ObjectCode[address++] = num;
-                                    reg += nums.Length;
+                                    i += nums.Length;
                                 }
                                 break;
                             case "let#":
@@ -1533,12 +1533,12 @@ namespace RalreTix
                 }
             }
             missingLabels = "";
-            for (reg = 0; reg < labelByName.Count; reg++)
+            for (i = 0; i < labelByName.Count; i++)
             {
-                rp = labelByAdrs[reg];
-                try { size = label[labelByName[reg]]; }
-                catch { size = 0; missingLabels += "\r\n" + labelByName[reg]; }
-                size = size - (rp + 2) + labelOffset[reg];
+                rp = labelByAdrs[i];
+                try { size = label[labelByName[i]]; }
+                catch { size = 0; missingLabels += "\r\n" + labelByName[i]; }
+                size = size - (rp + 2) + labelOffset[i];
                 ObjectCode[rp] = (byte)(size & 0xFF);
                 ObjectCode[rp + 1] = (byte)(size >> 8 & 0xFF);
             }
@@ -1547,8 +1547,8 @@ namespace RalreTix
 
             StringBuilder adrString = new StringBuilder();
             adrString.Append("// Assembler Address Map  GTOMP1.1.0.5-\r\n");
-            for (reg = 0; reg < defTableInt.Count; reg++)
-                adrString.Append("// ").Append(defTableInt[reg].ToString("X4")).Append("h, ").Append(defTableInt[reg].ToString("D8")).Append(": ").Append(defTableString[reg]).Append("\r\n");
+            for (i = 0; i < defTableInt.Count; i++)
+                adrString.Append("// ").Append(defTableInt[i].ToString("X4")).Append("h, ").Append(defTableInt[i].ToString("D8")).Append(": ").Append(defTableString[i]).Append("\r\n");
             adrString.Append("// End of Address Table\r\n");
 
             buffer = Assembly.GetEntryAssembly().Location;
