@@ -1543,7 +1543,7 @@ namespace RalreTix
                 ObjectCode[rp + 1] = (byte)(size >> 8 & 0xFF);
             }
 
-            // make address_map.txt
+            // make addressMap.txt
 
             StringBuilder adrString = new StringBuilder();
             adrString.Append("// Assembler Address Map  GTOMP1.1.0.5-\r\n");
