@@ -658,7 +658,7 @@ namespace RalreTix
                                 if (CodeLine.ToLower().StartsWith("#motion"))
                                 {
                                     CodeLine = CodeLine.Substring(7).TrimStart();
-                                    int labelLength = CodeLine.Length;
+                                    int errLeng = CodeLine.Length;
                                     string variable = getWord(ref CodeLine);
                                     string motionType = getWord(ref CodeLine);
                                     int motionLabel = 0;
@@ -1378,7 +1378,7 @@ namespace RalreTix
                                             address += 2;
                                             break;
                                         default:
-                                            ErrorRange.Add(new Point(pointer - defineOffsetValue - labelLength, pointer - defineOffsetValue));
+                                            ErrorRange.Add(new Point(pointer - defineOffsetValue - errLeng, pointer - defineOffsetValue));
                                             ErrorComment.Add("Unknown Code.");
                                             break;
                                     }
