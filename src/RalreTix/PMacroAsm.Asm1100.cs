@@ -346,7 +346,7 @@ namespace RalreTix
                                             break;
                                         }
 
-                                        List<byte> val2 = new List<byte>();
+                                        List<byte> byteArray = new List<byte>();
 
                                         while (pointer < sourceBackup.Length || buffer.Trim().Length > 0)
                                         {
@@ -359,11 +359,11 @@ namespace RalreTix
                                             buffer = buffer.Trim();
                                             if (buffer.StartsWith("}"))
                                                 break;
-                                            val2.Add((byte)getReg(ref buffer));
+                                            byteArray.Add((byte)getReg(ref buffer));
                                         }
-                                        ObjectCode[address++] = (byte)(val2.Count() & 0xFF);
-                                        ObjectCode[address++] = (byte)(val2.Count() >> 8 & 0xFF);
-                                        foreach (byte data in val2)
+                                        ObjectCode[address++] = (byte)(byteArray.Count() & 0xFF);
+                                        ObjectCode[address++] = (byte)(byteArray.Count() >> 8 & 0xFF);
+                                        foreach (byte data in byteArray)
                                             ObjectCode[address++] = data;
                                         break;
                                     }
@@ -412,7 +412,7 @@ namespace RalreTix
                                         break;
                                     }
 
-                                    List<byte> val2 = new List<byte>();
+                                    List<byte> byteArray = new List<byte>();
 
                                     while (pointer < sourceBackup.Length || buffer.Trim().Length > 0)
                                     {
@@ -438,11 +438,11 @@ namespace RalreTix
                                             buffer = buffer.Substring(1).TrimStart();
                                             break;
                                         }
-                                        val2.AddRange(getNums(ref buffer));
+                                        byteArray.AddRange(getNums(ref buffer));
                                     }
-                                    ObjectCode[address++] = (byte)(val2.Count() & 0xFF);
-                                    ObjectCode[address++] = (byte)(val2.Count() >> 8 & 0xFF);
-                                    foreach (byte data in val2)
+                                    ObjectCode[address++] = (byte)(byteArray.Count() & 0xFF);
+                                    ObjectCode[address++] = (byte)(byteArray.Count() >> 8 & 0xFF);
+                                    foreach (byte data in byteArray)
                                         ObjectCode[address++] = data;
 
                                     break;
