@@ -19,9 +19,9 @@ namespace RalreTix
             preprocessor();
             Clean();
             string buffer;
-            bool silent = false;
+            bool addressPrefixed = false;
 
-            int reg;
+            int i;
             int rp;
             int size;
             int cmp;
@@ -29,11 +29,11 @@ namespace RalreTix
 
             long val;
 
-            string[] line;
+            string[] words;
 
             char[] delimS = new char[] { ' ', ',', '\t', '\r', ':' };
 
-            int longjmpCount = 0;
+            int memoryOffset = 0;
             Dictionary<string, string> imgTable = new Dictionary<string, string>();
             defineOffsetPointer = 0;
             defineOffsetValue = 0;
@@ -54,7 +54,7 @@ namespace RalreTix
                 }
                 catch { defOffsetValid = false; }
                 buffer = getLine(ref Source, ref pointer);
-                if (silent |= buffer.StartsWith("0000 "))
+                if (addressPrefixed |= buffer.StartsWith("0000 "))
                     if (buffer.Length >= 4)
                         buffer = buffer.Substring(4);
                 buffer = buffer.TrimStart();
@@ -62,18 +62,18 @@ namespace RalreTix
                 if (buffer.ToLower().StartsWith("#cnt"))
                 {
                     buffer = buffer.Substring(4).TrimStart();
-                    line = buffer.Split(delimS, StringSplitOptions.RemoveEmptyEntries);
-                    if (line.Length >= 2)
+                    words = buffer.Split(delimS, StringSplitOptions.RemoveEmptyEntries);
+                    if (words.Length >= 2)
                     {
-                        if (line[0].Length > 0)
+                        if (words[0].Length > 0)
                         {
-                            defTableString.Add(line[0]);
-                            buffer = buffer.Substring(line[0].Length).TrimStart();
+                            defTableString.Add(words[0]);
+                            buffer = buffer.Substring(words[0].Length).TrimStart();
                             if (buffer.StartsWith(":"))
                             {
-                                defTableInt.Add(longjmpCount);
+                                defTableInt.Add(memoryOffset);
                                 buffer = buffer.Substring(1).TrimStart();
-                                try { int dummy = (int)getNum(ref buffer); }
+                                try { getNum(ref buffer); }
                                 catch { }
                             }
                             else
@@ -83,7 +83,7 @@ namespace RalreTix
                                 if (buffer.StartsWith(":"))
                                 {
                                     buffer = buffer.Substring(1).TrimStart();
-                                    try { int dummy = (int)getNum(ref buffer); }
+                                    try { getNum(ref buffer); }
                                     catch { }
                                 }
                             }
@@ -111,7 +111,7 @@ namespace RalreTix
                 catch { defOffsetValid = false; }
                 buffer = getLine(ref Source, ref pointer);
                 {
-                    if (silent |= buffer.StartsWith("0000 "))
+                    if (addressPrefixed |= buffer.StartsWith("0000 "))
                         if (buffer.Length >= 4)
                             buffer = buffer.Substring(4);
                     buffer = buffer.TrimStart();
@@ -119,31 +119,30 @@ namespace RalreTix
                     if (buffer.ToLower().StartsWith("#ram"))
                     {
                         buffer = buffer.Substring(4).TrimStart();
-                        line = buffer.Split(delimS, StringSplitOptions.RemoveEmptyEntries);
-                        if (line.Length >= 2)
+                        words = buffer.Split(delimS, StringSplitOptions.RemoveEmptyEntries);
+                        if (words.Length >= 2)
                         {
-                            if (line[0].Length > 0)
+                            if (words[0].Length > 0)
                             {
-                                if (defTableString.Contains(line[0]))
+                                if (defTableString.Contains(words[0]))
                                 {
                                     ErrorRange.Add(new Point(pointer - defineOffsetValue - buffer.Length, pointer - defineOffsetValue));
                                     ErrorComment.Add("Duplicate name");
                                 }
-                                defTableString.Add(line[0]);
-                                buffer = buffer.Substring(line[0].Length).TrimStart();
+                                defTableString.Add(words[0]);
+                                buffer = buffer.Substring(words[0].Length).TrimStart();
                                 if (patchString(buffer).StartsWith(":"))
                                 {
-                                    defTableInt.Add(longjmpCount);
+                                    defTableInt.Add(memoryOffset);
                                     buffer = buffer.Substring(1).TrimStart();
                                     try {
-                                        int tt = (int)getNum(ref buffer);
-                                        longjmpCount += tt;
+                                        memoryOffset += (int)getNum(ref buffer);
                                     }
-                                    catch { longjmpCount += 8; }
+                                    catch { memoryOffset += 8; }
                                 }
                                 else
                                 {
-                                    defTableInt.Add(longjmpCount = (int)getNum(ref buffer));
+                                    defTableInt.Add(memoryOffset = (int)getNum(ref buffer));
                                     buffer = buffer.TrimStart();
                                     if (buffer.StartsWith(":"))
                                     {
@@ -153,12 +152,12 @@ namespace RalreTix
                                             int tt = (int)getNum(ref buffer);
                                             if (tt == 0)
                                                 tt = 8;
-                                            longjmpCount += tt;
+                                            memoryOffset += tt;
                                         }
-                                        catch { longjmpCount += 8; }
+                                        catch { memoryOffset += 8; }
                                     }
                                     else
-                                        longjmpCount += 8;
+                                        memoryOffset += 8;
                                 }
                             }
                         }
@@ -166,13 +165,13 @@ namespace RalreTix
                     else if (buffer.ToLower().StartsWith("#from2"))
                     {
                         buffer = buffer.Substring(6).TrimStart();
-                        line = buffer.Split(delimS);
-                        if (line.Length >= 2)
+                        words = buffer.Split(delimS);
+                        if (words.Length >= 2)
                         {
-                            if (line[0].Length > 0)
+                            if (words[0].Length > 0)
                             {
-                                defTableString.Add(line[0]);
-                                buffer = buffer.Substring(line[0].Length).TrimStart();
+                                defTableString.Add(words[0]);
+                                buffer = buffer.Substring(words[0].Length).TrimStart();
                                 defTableInt.Add((int)getNum(ref buffer));
                             }
                         }
@@ -180,15 +179,15 @@ namespace RalreTix
                     else if (buffer.ToLower().StartsWith("#img"))
                     {
                         buffer = buffer.Substring(4).TrimStart();
-                        line = buffer.Split(delimS);
-                        if (line.Length >= 2)
+                        words = buffer.Split(delimS);
+                        if (words.Length >= 2)
                         {
-                            if (line[0].Length > 0)
+                            if (words[0].Length > 0)
                             {
-                                buffer = buffer.Substring(line[0].Length).TrimStart();
+                                buffer = buffer.Substring(words[0].Length).TrimStart();
                                 if (buffer.StartsWith(","))
                                     buffer = buffer.Substring(1).Trim();
-                                imgTable.Add(line[0], buffer);
+                                imgTable.Add(words[0], buffer);
                             }
                         }
                     }
@@ -220,7 +219,7 @@ namespace RalreTix
                     objSelEnd = address - 1;
                 adrs = address;
                 buffer = getLine(ref Source, ref pointer);
-                if (silent && buffer.Length >= 4)
+                if (addressPrefixed && buffer.Length >= 4)
                     buffer = buffer.Substring(4);
                 buffer = buffer.TrimStart();
 
@@ -274,21 +273,21 @@ namespace RalreTix
                                 if (!buffer.ToLower().StartsWith("#paint"))
                                     continue;
                                 buffer = buffer.Substring(6).TrimStart();
-                                line = buffer.Split(delimS);
-                                if (line.Length >= 1)
+                                words = buffer.Split(delimS);
+                                if (words.Length >= 1)
                                 {
-                                    if (line[0].Length > 0)
+                                    if (words[0].Length > 0)
                                     {
-                                        string imgName = line[0];
+                                        string imgName = words[0];
                                         buffer = buffer.Substring(imgName.Length).TrimStart();
                                         if (buffer.StartsWith(","))
                                             buffer = buffer.Substring(1).TrimStart();
                                         
                                         List<byte> list  = new List<byte>();
 
-                                        if (line.Length >= 1)
+                                        if (words.Length >= 1)
                                         {
-                                            if (line[0].Length > 0)
+                                            if (words[0].Length > 0)
                                             {
                                                 try
                                                 {
@@ -296,8 +295,7 @@ namespace RalreTix
 
                                                     while (data.Length > 0)
                                                     {
-                                                        byte imgData = (byte)getNum(ref data);
-                                                        list.Add(imgData);
+                                                        list.Add((byte)getNum(ref data));
                                                     }
                                                     ObjectCode[address++] = 0x50;
                                                     ObjectCode[address++] = 0x23;
@@ -348,24 +346,24 @@ namespace RalreTix
                                             break;
                                         }
 
-                                        List<byte> val2 = new List<byte>();
+                                        List<byte> byteArray = new List<byte>();
 
                                         while (pointer < sourceBackup.Length || buffer.Trim().Length > 0)
                                         {
                                             if (buffer.Trim().Length == 0)
                                             {
                                                 buffer = getLine(ref Source, ref pointer);
-                                                if (silent && buffer.Length >= 4)
+                                                if (addressPrefixed && buffer.Length >= 4)
                                                     buffer = buffer.Substring(4);
                                             }
                                             buffer = buffer.Trim();
                                             if (buffer.StartsWith("}"))
                                                 break;
-                                            val2.Add((byte)getReg(ref buffer));
+                                            byteArray.Add((byte)getReg(ref buffer));
                                         }
-                                        ObjectCode[address++] = (byte)(val2.Count() & 0xFF);
-                                        ObjectCode[address++] = (byte)(val2.Count() >> 8 & 0xFF);
-                                        foreach (byte data in val2)
+                                        ObjectCode[address++] = (byte)(byteArray.Count() & 0xFF);
+                                        ObjectCode[address++] = (byte)(byteArray.Count() >> 8 & 0xFF);
+                                        foreach (byte data in byteArray)
                                             ObjectCode[address++] = data;
                                         break;
                                     }
@@ -375,12 +373,12 @@ namespace RalreTix
                                         ObjectCode[address++] = (byte)(size >> 8 & 0xFF);
                                         if (size <= 0)
                                             break;
-                                        for (reg = 0; reg < size; reg++)
+                                        for (i = 0; i < size; i++)
                                         {
                                             if (buffer.Length == 0)
                                             {
                                                 buffer = getLine(ref Source, ref pointer);
-                                                if (silent && buffer.Length >= 4)
+                                                if (addressPrefixed && buffer.Length >= 4)
                                                     buffer = buffer.Substring(4);
                                                 buffer = buffer.TrimStart();
                                             }
@@ -414,14 +412,14 @@ namespace RalreTix
                                         break;
                                     }
 
-                                    List<byte> val2 = new List<byte>();
+                                    List<byte> byteArray = new List<byte>();
 
                                     while (pointer < sourceBackup.Length || buffer.Trim().Length > 0)
                                     {
                                         if (buffer.Trim().Length == 0)
                                         {
                                             buffer = getLine(ref Source, ref pointer);
-                                            if (silent && buffer.Length >= 4)
+                                            if (addressPrefixed && buffer.Length >= 4)
                                                 buffer = buffer.Substring(4);
                                         }
                                         buffer = buffer.TrimStart();
@@ -440,11 +438,11 @@ namespace RalreTix
                                             buffer = buffer.Substring(1).TrimStart();
                                             break;
                                         }
-                                        val2.AddRange(getNums(ref buffer));
+                                        byteArray.AddRange(getNums(ref buffer));
                                     }
-                                    ObjectCode[address++] = (byte)(val2.Count() & 0xFF);
-                                    ObjectCode[address++] = (byte)(val2.Count() >> 8 & 0xFF);
-                                    foreach (byte data in val2)
+                                    ObjectCode[address++] = (byte)(byteArray.Count() & 0xFF);
+                                    ObjectCode[address++] = (byte)(byteArray.Count() >> 8 & 0xFF);
+                                    foreach (byte data in byteArray)
                                         ObjectCode[address++] = data;
 
                                     break;
@@ -454,13 +452,13 @@ namespace RalreTix
                                 ObjectCode[address++] = (byte)(size >> 8 & 0xFF);
                                 if (size <= 0)
                                     break;
-                                reg = 0;
-                                while (reg < size)
+                                i = 0;
+                                while (i < size)
                                 {
                                     while (buffer.Length == 0)
                                     {
                                         buffer = getLine(ref Source, ref pointer);
-                                        if (silent && buffer.Length >= 4)
+                                        if (addressPrefixed && buffer.Length >= 4)
                                             buffer = buffer.Substring(4);
                                         buffer = buffer.TrimStart();
                                         if (buffer.StartsWith("//"))
@@ -479,7 +477,7 @@ namespace RalreTix
                                         break;
                                     foreach (byte num in nums)
                                         ObjectCode[address++] = num;
-                                    reg += nums.Length;
+                                    i += nums.Length;
                                 }
                                 break;
                             case "let#":
@@ -507,7 +505,7 @@ namespace RalreTix
                                     break;
                                 }
                                 ObjectCode[address++] = (byte)cmp;
-                                val = (long)getNum(ref buffer);
+                                val = getNum(ref buffer);
                                 ObjectCode[address++] = (byte)(val & 0xFF);
                                 ObjectCode[address++] = (byte)(val >> 8 & 0xFF);
                                 if (regWidth != ByteLeng.W4Byte)
@@ -1535,22 +1533,22 @@ namespace RalreTix
                 }
             }
             missingLabels = "";
-            for (reg = 0; reg < labelByName.Count; reg++)
+            for (i = 0; i < labelByName.Count; i++)
             {
-                rp = labelByAdrs[reg];
-                try { size = label[labelByName[reg]]; }
-                catch { size = 0; missingLabels += "\r\n" + labelByName[reg]; }
-                size = size - (rp + 2) + labelOffset[reg];
+                rp = labelByAdrs[i];
+                try { size = label[labelByName[i]]; }
+                catch { size = 0; missingLabels += "\r\n" + labelByName[i]; }
+                size = size - (rp + 2) + labelOffset[i];
                 ObjectCode[rp] = (byte)(size & 0xFF);
                 ObjectCode[rp + 1] = (byte)(size >> 8 & 0xFF);
             }
 
-            // make address_map.txt
+            // make addressMap.txt
 
             StringBuilder adrString = new StringBuilder();
             adrString.Append("// Assembler Address Map  GTOMP1.1.0.5-\r\n");
-            for (reg = 0; reg < defTableInt.Count; reg++)
-                adrString.Append("// ").Append(defTableInt[reg].ToString("X4")).Append("h, ").Append(defTableInt[reg].ToString("D8")).Append(": ").Append(defTableString[reg]).Append("\r\n");
+            for (i = 0; i < defTableInt.Count; i++)
+                adrString.Append("// ").Append(defTableInt[i].ToString("X4")).Append("h, ").Append(defTableInt[i].ToString("D8")).Append(": ").Append(defTableString[i]).Append("\r\n");
             adrString.Append("// End of Address Table\r\n");
 
             buffer = Assembly.GetEntryAssembly().Location;
