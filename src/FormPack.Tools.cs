@@ -76,7 +76,7 @@ namespace GTOMP
             }
         }
 
-        private void storeToolStripMenuItem_Click(int num)
+        private void storeTouchPackage(int num)
         {
 
             closeCommandCom();
@@ -88,14 +88,14 @@ namespace GTOMP
                 return;
             }
 
-            int timeout_ms;
-            if (!int.TryParse(this.comboBoxBPS.Text, out timeout_ms))
+            int baudRate;
+            if (!int.TryParse(this.comboBoxBPS.Text, out baudRate))
             {
-                timeout_ms = 38400;
+                baudRate = 38400;
             }
 
             QuaretiaUSBCOM.CommunicationPort gtCom 
-                = new QuaretiaUSBCOM.CommunicationPort(this.comboBox1.Text, timeout_ms, System.IO.Ports.Parity.None);           
+                = new QuaretiaUSBCOM.CommunicationPort(this.comboBox1.Text, baudRate, System.IO.Ports.Parity.None);           
             checkCommport(true);
 
             if (firmVersion < 0x312E3230)
@@ -149,17 +149,17 @@ namespace GTOMP
                             if ((di = dt.IndexOf("Type=")) > 0)
                             {
                                 dt = dt.Substring(di + 5).Substring(0, 15);
-                                bool isCompatible = false;
+                                bool isIncompatible = false;
                                 for (int j = 0; j < 15; j++)
                                 {
                                     if (displayType[j] != '*' && displayType[j] != dt[j])
                                     {
-                                        isCompatible = true;
+                                        isIncompatible = true;
                                         break;
                                     }
                                 }
 
-                                if (isCompatible)
+                                if (isIncompatible)
                                 {
                                     System.Windows.Forms.MessageBox.Show("Display Type is Not Compatible.");
                                     goto safeExit;
@@ -383,22 +383,22 @@ namespace GTOMP
 
         private void toolStripMenuItem10_Click(object sender, System.EventArgs e)
         {
-            this.storeToolStripMenuItem_Click(1);
+            this.storeTouchPackage(1);
         }
 
         private void no2ToolStripMenuItem_Click(object sender, System.EventArgs e)
         {
-            this.storeToolStripMenuItem_Click(2);
+            this.storeTouchPackage(2);
         }
 
         private void no3ToolStripMenuItem_Click(object sender, System.EventArgs e)
         {
-            this.storeToolStripMenuItem_Click(3);
+            this.storeTouchPackage(3);
         }
 
         private void no4ToolStripMenuItem_Click(object sender, System.EventArgs e)
         {
-            this.storeToolStripMenuItem_Click(4);
+            this.storeTouchPackage(4);
         }
 
         private void no1ToolStripMenuItem_Click(object sender, System.EventArgs e)
@@ -437,14 +437,14 @@ namespace GTOMP
                 return;
             }
 
-            int timeout_ms;
-            if (!int.TryParse(this.comboBoxBPS.Text, out timeout_ms))
+            int baudRate;
+            if (!int.TryParse(this.comboBoxBPS.Text, out baudRate))
             {
-                timeout_ms = 38400;
+                baudRate = 38400;
             }
 
             QuaretiaUSBCOM.CommunicationPort gtCom
-                    = new QuaretiaUSBCOM.CommunicationPort(this.comboBox1.Text, timeout_ms, System.IO.Ports.Parity.None);
+                    = new QuaretiaUSBCOM.CommunicationPort(this.comboBox1.Text, baudRate, System.IO.Ports.Parity.None);
             checkCommport(true);
 
             if (firmVersion < 0x312E3230)
@@ -700,16 +700,16 @@ namespace GTOMP
                 return;
             }
 
-            int timeout_ms;
-            if (!int.TryParse(this.comboBoxBPS.Text, out timeout_ms))
+            int baudRate;
+            if (!int.TryParse(this.comboBoxBPS.Text, out baudRate))
             {
-                timeout_ms = 38400;
+                baudRate = 38400;
             }
 
             checkCommport(true);
             QuaretiaUSBCOM.CommunicationPort gtCom
                     = new QuaretiaUSBCOM.CommunicationPort(this.comboBox1.Text, 
-                         timeout_ms, System.IO.Ports.Parity.None);
+                         baudRate, System.IO.Ports.Parity.None);
 
             if (firmVersion < 0x312E3230)
             {
@@ -975,25 +975,25 @@ namespace GTOMP
         private void memorySwitchesToolStripMenuItem_Click(object sender, System.EventArgs e)
         {
 
-            int timeout_ms;
-            if (!int.TryParse(comboBoxBPS.Text, out timeout_ms))
+            int baudRate;
+            if (!int.TryParse(comboBoxBPS.Text, out baudRate))
             {
-                timeout_ms = 38400;
+                baudRate = 38400;
             }
 
             if (Form1.memorySwitchDialog == null)
             {
-                Form1.memorySwitchDialog = new memSw(this.japaneseToolStripMenuItem.Checked, this.comboBoxModel.Text.Trim(), this.comboBox1.Text, timeout_ms, true, this.firmVersion);
+                Form1.memorySwitchDialog = new memSw(this.japaneseToolStripMenuItem.Checked, this.comboBoxModel.Text.Trim(), this.comboBox1.Text, baudRate, true, this.firmVersion);
             }
 
             while (Form1.memorySwitchDialog.ShowDialog(this.japaneseToolStripMenuItem.Checked) == System.Windows.Forms.DialogResult.Retry)
             {
-                string newTree = Form1.memorySwitchDialog.saveFileName;
+                string memSwFile = Form1.memorySwitchDialog.saveFileName;
 
-                if (System.IO.File.Exists(newTree))
+                if (System.IO.File.Exists(memSwFile))
                 {
-                    System.Windows.Forms.TreeNode undone = this.treeView1.Nodes.Find("tnMACRO", false)[0];
-                    addNode(undone, new string[] { newTree }, false);
+                    System.Windows.Forms.TreeNode macroFolder = this.treeView1.Nodes.Find("tnMACRO", false)[0];
+                    addNode(macroFolder, new string[] { memSwFile }, false);
                 }
                 else
                 {

@@ -160,8 +160,8 @@ namespace GTOMP {
         /* Write to Displayに変更 */
         toolStripStatusLabel1.Text = "Writing to Display     ";/* 送信中 */
         var autoPort = new CommunicationPort(comboBox1.Text, 38400, Parity.None);
-        var port = int.TryParse(comboBoxBPS.Text, out var baudRate) ? baudRate : 38400;
-        var com = new CommunicationPort(autoPort.comPortNumber(comboBox1.Text), port, Parity.None);
+        var bps = int.TryParse(comboBoxBPS.Text, out var baudRate) ? baudRate : 38400;
+        var com = new CommunicationPort(autoPort.comPortNumber(comboBox1.Text), bps, Parity.None);
         try {
           com.Open();
         } catch {
@@ -371,10 +371,10 @@ namespace GTOMP {
       TreeNode node = null, parentNode = null;
       var version = "0000";
       int vernum = 0;
-      TreeNode FROM2strt = null;
+      TreeNode existingDesignFolder = null;
       foreach (TreeNode item in treeView1.Nodes.Find("tnFROM2", true)[0].Nodes) {
         if (item.Text == "Design_Folder") {
-          FROM2strt = (TreeNode)item.Clone();
+          existingDesignFolder = (TreeNode)item.Clone();
           break;
         }
       }
@@ -483,8 +483,8 @@ namespace GTOMP {
         }
       }
 
-      if (FROM2strt != null)
-        treeView1.Nodes.Find("tnFROM2", false)[0].Nodes.Insert(0, FROM2strt);
+      if (existingDesignFolder != null)
+        treeView1.Nodes.Find("tnFROM2", false)[0].Nodes.Insert(0, existingDesignFolder);
     }
 
     private void openToolStripMenuItem_Click(object sender, EventArgs e) {
