@@ -44,7 +44,7 @@ namespace GTOMP
             }
             if(crc_tp !=0) { return false; }
 
-            if (bb[0] != (UInt32)('T') || bb[1] != (UInt32)('P') || bb[22] != (UInt32)('A')) { return false; }
+            if (bb[0] != 'T' || bb[1] != 'P' || bb[22] != 'A') { return false; }
 
             byte[] bbx = new byte[19];
             Array.Copy(bb, 2, bbx, 0, 15);
@@ -438,10 +438,9 @@ namespace GTOMP
                 if (previewCom.IsOpen)
                 {
                     if (checkBoxOnModule.Checked) { buttonAbort.Visible = true; this.Refresh(); }
-                    int ww = GT.X;
                     int previewX = Math.Min(bmp2.Width, GT.X);
                     int previewY = Math.Min(bmp2.Height, GT.Y);
-                    int stepX = (ww / 0xc8 / 8 + 1) * 8;
+                    int stepX = (GT.X / 0xc8 / 8 + 1) * 8;
                     previewCom.Write(GT.ClearScreen(out b2), 0, b2);
                     for (int Xloc = 0; Xloc < previewX; Xloc = Xloc + stepX)
                     {
@@ -548,7 +547,6 @@ namespace GTOMP
                 if (previewCom.IsOpen)
                 {
                     int memoryIncriment = GT.X / 50;
-                    int ww = GT.X;
                     int previewX = Math.Min(bmp.Width, GT.X);
                     int previewY = Math.Min(bmp.Height, GT.Y);
                     int Examine = 0;

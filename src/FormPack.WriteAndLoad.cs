@@ -342,7 +342,7 @@ namespace GTOMP {
       checkBoxDither.Enabled = true;
       if (radioButton16b.Checked) {
         if (treeView1.SelectedNode != null)
-          ((Folder)treeView1.SelectedNode.Tag).imageFormat = (GTModule.imageFormat)(0x90 | (checkBoxDither.Checked ? 0x200 : 0));
+          ((Folder)treeView1.SelectedNode.Tag).imageFormat = GTModule.imageFormat.Color16 | (checkBoxDither.Checked ? GTModule.imageFormat.Dither : GTModule.imageFormat.None);
       }
     }
 
@@ -353,7 +353,7 @@ namespace GTOMP {
       panelOrientation.Enabled = radioButton16bf.Checked;
       if (radioButton16bf.Checked) {
         if (treeView1.SelectedNode != null)
-          ((Folder)treeView1.SelectedNode.Tag).imageFormat = (GTModule.imageFormat)(0x91 | (checkBoxDither.Checked ? 0x200 : 0));
+          ((Folder)treeView1.SelectedNode.Tag).imageFormat = GTModule.imageFormat.Color16HS | (checkBoxDither.Checked ? GTModule.imageFormat.Dither : GTModule.imageFormat.None);
       }
     }
 
