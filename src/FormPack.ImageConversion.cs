@@ -386,7 +386,7 @@ namespace GTOMP
         private void comboBoxModel_SelectedIndexChanged(object sender, EventArgs e)
         {
             this.GT = new GTModule(this.comboBoxModel.Text, this.firmVersion);
-            updateSomething();
+            showModelSpecValues();
         }
 
         private void buttonAspectAdj_Click(object sender, EventArgs e)

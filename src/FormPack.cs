@@ -262,7 +262,7 @@ namespace GTOMP
             imageFormatDic.Add(JaltaNex.GTModule.imageFormat.Color16HSDither, radioButton16bf);
 
             GT = new JaltaNex.GTModule(_model, _firmwareVersion);
-            updateSomething();
+            showModelSpecValues();
             Map = new System.Text.StringBuilder();
             treeView1.ImageList = imageList1;
             newTree();
@@ -337,7 +337,7 @@ namespace GTOMP
             treeChanged = true;
         }
 
-        void updateSomething()
+        void showModelSpecValues()
         {
             textBoxPitchX.Text = GT.pixPitchX.ToString();
             textBoxPitchY.Text = GT.pixPitchY.ToString();
