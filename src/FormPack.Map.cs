@@ -926,7 +926,7 @@ namespace GTOMP
         /// <param name="e"></param>
         private void buttonMap_Click( object sender , System.EventArgs e )
         {
-            buttons( false );
+            enableConversionButtons( false );
             updateToolsEnable( false );
 
             bool bin = false;
@@ -936,7 +936,7 @@ namespace GTOMP
 
             compile(bin, true , false );
 
-            buttons( true );
+            enableConversionButtons( true );
             updateToolsEnable( true );
         }
 

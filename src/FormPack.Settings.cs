@@ -518,12 +518,12 @@ namespace GTOMP {
             } catch {
                 toolStripStatusLabelDisplayStatus.Text = "Display connection fail.";
                 if (prompt) MessageBox.Show("Fail to open comport.");
-                buttons(true);
+                enableConversionButtons(true);
                 if (previewCom != null && !previewCom.disposed) if (old) previewCom.Dispose();
                 return;
             }
             if (!previewCom.IsOpen) {
-                buttons(true);
+                enableConversionButtons(true);
                 if (old) previewCom.Dispose();
                 comboBox1.Text = "";
                 toolStripStatusLabelDisplayStatus.Text = "Display connection fail.";

@@ -123,10 +123,10 @@ namespace GTOMP {
       closeCommandCom();
 
       var tempSaveFileName = saveFileName;
-      buttons(false);
+      enableConversionButtons(false);
       if (!comportTest()) {
         MessageBox.Show("Please select port.", toolCaption, MessageBoxButtons.OK);/* COMポートを選択してください。*/
-        buttons(true);
+        enableConversionButtons(true);
         return;
       }
       Form1.treeChanged = treeChanged;
@@ -140,7 +140,7 @@ namespace GTOMP {
             MessageBoxIcon.Error);/* 変換失敗。*/
         saveFileName = tempSaveFileName;
         updateToolsEnable(true);
-        buttons(true);
+        enableConversionButtons(true);
         return;
       }
 
@@ -169,7 +169,7 @@ namespace GTOMP {
           toolStripStatusLabel1.Text = "                    ";
           saveFileName = tempSaveFileName;
           updateToolsEnable(true);
-          buttons(true);
+          enableConversionButtons(true);
           return;
         }
         Cursor.Current = Cursors.WaitCursor;
@@ -209,7 +209,7 @@ namespace GTOMP {
         updateToolsEnable(true);
       }
 
-      buttons(true);
+      enableConversionButtons(true);
       updateToolsEnable(true);
       Cursor.Current = Cursors.Default;
       if (written)
@@ -218,7 +218,7 @@ namespace GTOMP {
       saveFileName = tempSaveFileName;
     }
 
-    private void buttons(bool enable) {
+    private void enableConversionButtons(bool enable) {
       buttonMap.Enabled = enable;
 
       buttonWriteDisplay.Enabled = enable;
