@@ -130,7 +130,7 @@ namespace GTOMP
                 {
                     if (checkBoxImageRam.Checked)
                     {
-                        rootNode = GTModule.memoryType.ImageRam;
+                        rootMemory = GTModule.memoryType.ImageRam;
                         usedMemList.Clear();
                         memoryImage = new byte[GT.Capacity_ImageRam];
                         treeDataNode = (TreeNode)treeView1.Nodes.Find("tnImageRAM", false)[0];
@@ -225,7 +225,7 @@ namespace GTOMP
                     if (checkBoxFROM2.Checked | forceFROM2)
                     {
                         usedMemList.Clear();
-                        rootNode = GTModule.memoryType.FROM2;
+                        rootMemory = GTModule.memoryType.FROM2;
                         memoryImage = new byte[GT.Capacity_FROM2];
                         treeDataNode = (TreeNode)treeView1.Nodes.Find("tnFROM2", false)[0];
                         if (((Folder)treeDataNode.Tag).startAddress >= 0)
@@ -348,7 +348,7 @@ namespace GTOMP
                     {
                         usedMemList.Clear();
                         memoryImage = new byte[GT.Capacity_GPRAM];
-                        rootNode = GTModule.memoryType.GPRAM;
+                        rootMemory = GTModule.memoryType.GPRAM;
                         treeDataNode = (TreeNode)treeView1.Nodes.Find("tnGPRAM", false)[0];
                         if (((Folder)treeDataNode.Tag).startAddress >= 0)
                         {
@@ -444,7 +444,7 @@ namespace GTOMP
                     {
                         usedMemList.Clear();
                         memoryImage = new byte[GT.Capacity_GPROM];
-                        rootNode = GTModule.memoryType.GPROM;
+                        rootMemory = GTModule.memoryType.GPROM;
                         treeDataNode = (TreeNode)treeView1.Nodes.Find("tnGPFROM", false)[0];
                         if (((Folder)treeDataNode.Tag).startAddress >= 0)
                         {

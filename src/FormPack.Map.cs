@@ -256,7 +256,7 @@ namespace GTOMP
 
                                 byte[] code;
                                 int size;
-                                switch (rootNode)
+                                switch (rootMemory)
                                 {
                                     case GTModule.memoryType.ImageRam:
                                         code = GT.packagedDownloadedBitImageDisplay(GTModule.memory.RAM, memoryAddress - sizeMax - imgSize, imageNo, GTModule.imageFormat.NativeFormat, out size);
@@ -298,7 +298,7 @@ namespace GTOMP
 
                             byte[] code;
                             int size;
-                            switch( rootNode )
+                            switch( rootMemory )
                             {
                                 case GTModule.memoryType.ImageRam:
 
@@ -343,7 +343,7 @@ namespace GTOMP
 
                     //font
                     case 4:
-                        if (rootNode == GTModule.memoryType.FROM2)
+                        if (rootMemory == GTModule.memoryType.FROM2)
                         {
                             bufSize = getSizeOfFont(tn.Name, format);
                             memoryAddress += bufSize;
@@ -582,7 +582,7 @@ namespace GTOMP
 
                                 byte[] code;
                                 int size;
-                                switch (rootNode)
+                                switch (rootMemory)
                                 {
                                     case GTModule.memoryType.ImageRam:
                                         code = GT.packagedDownloadedBitImageDisplay(GTModule.memory.RAM, memoryAddress - imageSize - imgSize, imageNo, ((Folder)treenode.Tag).imageFormat, out size);
@@ -624,7 +624,7 @@ namespace GTOMP
 
                             byte[] code;
                             int size;
-                            switch( rootNode )
+                            switch( rootMemory )
                             {
                                 case GTModule.memoryType.ImageRam:
 
@@ -755,7 +755,7 @@ namespace GTOMP
                     //font
                     case 4:
 
-                        if (rootNode == GTModule.memoryType.FROM2)
+                        if (rootMemory == GTModule.memoryType.FROM2)
                         {
                             // add code start index
                             usedMemList.Add(memoryAddress);

@@ -34,7 +34,7 @@ namespace GTOMP
         int memoryAddress;
         int numberOfNodes;
         int countNode;
-        JaltaNex.GTModule.memoryType rootNode;
+        JaltaNex.GTModule.memoryType rootMemory;
 
         internal JaltaNex.GTModule GT;
         internal const string QuaretiaDisplayID = "Quaretia Display";

@@ -195,7 +195,7 @@ namespace GTOMP.Tests
                     TreeNode folder = AddFolder(f, "tnFROM2", "radioButton16b", doc, font, Png(dir, "b.png", 3, 2));
                     Set(f, "memoryImage", new byte[0x1000]);
                     Set(f, "memoryAddress", 0);
-                    Set(f, "rootNode", GTModule.memoryType.FROM2);
+                    Set(f, "rootMemory", GTModule.memoryType.FROM2);
                     Set(f, "Map", new System.Text.StringBuilder());
                     Set(f, "numberOfNodes", 4);
                     Set(f, "countNode", 0);
