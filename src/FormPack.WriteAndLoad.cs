@@ -123,10 +123,10 @@ namespace GTOMP {
       closeCommandCom();
 
       var tempSaveFileName = saveFileName;
-      buttons(false);
+      enableConversionButtons(false);
       if (!comportTest()) {
         MessageBox.Show("Please select port.", toolCaption, MessageBoxButtons.OK);/* COMポートを選択してください。*/
-        buttons(true);
+        enableConversionButtons(true);
         return;
       }
       Form1.treeChanged = treeChanged;
@@ -140,7 +140,7 @@ namespace GTOMP {
             MessageBoxIcon.Error);/* 変換失敗。*/
         saveFileName = tempSaveFileName;
         updateToolsEnable(true);
-        buttons(true);
+        enableConversionButtons(true);
         return;
       }
 
@@ -160,8 +160,8 @@ namespace GTOMP {
         /* Write to Displayに変更 */
         toolStripStatusLabel1.Text = "Writing to Display     ";/* 送信中 */
         var autoPort = new CommunicationPort(comboBox1.Text, 38400, Parity.None);
-        var port = int.TryParse(comboBoxBPS.Text, out var baudRate) ? baudRate : 38400;
-        var com = new CommunicationPort(autoPort.comPortNumber(comboBox1.Text), port, Parity.None);
+        var bps = int.TryParse(comboBoxBPS.Text, out var baudRate) ? baudRate : 38400;
+        var com = new CommunicationPort(autoPort.comPortNumber(comboBox1.Text), bps, Parity.None);
         try {
           com.Open();
         } catch {
@@ -169,7 +169,7 @@ namespace GTOMP {
           toolStripStatusLabel1.Text = "                    ";
           saveFileName = tempSaveFileName;
           updateToolsEnable(true);
-          buttons(true);
+          enableConversionButtons(true);
           return;
         }
         Cursor.Current = Cursors.WaitCursor;
@@ -209,7 +209,7 @@ namespace GTOMP {
         updateToolsEnable(true);
       }
 
-      buttons(true);
+      enableConversionButtons(true);
       updateToolsEnable(true);
       Cursor.Current = Cursors.Default;
       if (written)
@@ -218,7 +218,7 @@ namespace GTOMP {
       saveFileName = tempSaveFileName;
     }
 
-    private void buttons(bool enable) {
+    private void enableConversionButtons(bool enable) {
       buttonMap.Enabled = enable;
 
       buttonWriteDisplay.Enabled = enable;
@@ -342,7 +342,7 @@ namespace GTOMP {
       checkBoxDither.Enabled = true;
       if (radioButton16b.Checked) {
         if (treeView1.SelectedNode != null)
-          ((Folder)treeView1.SelectedNode.Tag).imageFormat = (GTModule.imageFormat)(0x90 | (checkBoxDither.Checked ? 0x200 : 0));
+          ((Folder)treeView1.SelectedNode.Tag).imageFormat = GTModule.imageFormat.Color16 | (checkBoxDither.Checked ? GTModule.imageFormat.Dither : GTModule.imageFormat.None);
       }
     }
 
@@ -353,7 +353,7 @@ namespace GTOMP {
       panelOrientation.Enabled = radioButton16bf.Checked;
       if (radioButton16bf.Checked) {
         if (treeView1.SelectedNode != null)
-          ((Folder)treeView1.SelectedNode.Tag).imageFormat = (GTModule.imageFormat)(0x91 | (checkBoxDither.Checked ? 0x200 : 0));
+          ((Folder)treeView1.SelectedNode.Tag).imageFormat = GTModule.imageFormat.Color16HS | (checkBoxDither.Checked ? GTModule.imageFormat.Dither : GTModule.imageFormat.None);
       }
     }
 
@@ -371,10 +371,10 @@ namespace GTOMP {
       TreeNode node = null, parentNode = null;
       var version = "0000";
       int vernum = 0;
-      TreeNode FROM2strt = null;
+      TreeNode existingDesignFolder = null;
       foreach (TreeNode item in treeView1.Nodes.Find("tnFROM2", true)[0].Nodes) {
         if (item.Text == "Design_Folder") {
-          FROM2strt = (TreeNode)item.Clone();
+          existingDesignFolder = (TreeNode)item.Clone();
           break;
         }
       }
@@ -483,8 +483,8 @@ namespace GTOMP {
         }
       }
 
-      if (FROM2strt != null)
-        treeView1.Nodes.Find("tnFROM2", false)[0].Nodes.Insert(0, FROM2strt);
+      if (existingDesignFolder != null)
+        treeView1.Nodes.Find("tnFROM2", false)[0].Nodes.Insert(0, existingDesignFolder);
     }
 
     private void openToolStripMenuItem_Click(object sender, EventArgs e) {
