@@ -55,7 +55,7 @@ namespace GTOMP.Tests
                     Assert.Equal(new[] { "GT module is not responding.\r\nPlease try again." }, Answer(() => port.SelectedItem = silent, "OK"));
                     Assert.Equal("Display connection fail.", status.Text);
                 }
-                finally { socat.Kill(); }
+                finally { socat.Kill(); File.Delete(silent); }   // killed, socat leaves its link behind
             }
         }
 
