@@ -1565,10 +1565,10 @@ namespace GTOMP
                 {
                 }
                 char[] sep = { '\n' };
-                string[] eva = message.ToString().Split(sep);
+                string[] lines = message.ToString().Split(sep);
                 message.Clear();
                 Labels.Sort();
-                foreach (string l in eva)
+                foreach (string l in lines)
                 {
                     if (l.Length >= 9 && !l.StartsWith (" "))
                     {
@@ -1717,9 +1717,9 @@ namespace GTOMP
                 }
 
                 char[] sep2 = { '\n' };
-                string[] eva2 = message.ToString().Split(sep2);
+                string[] lines2 = message.ToString().Split(sep2);
                 message.Clear();
-                foreach (string l in eva2 )
+                foreach (string l in lines2 )
                 {
                     if (!l.StartsWith(" "))
                     {
@@ -2214,9 +2214,9 @@ namespace GTOMP
             {
             }
             char[] sep = { '\n' };
-            string[] eva = message.ToString().Split(sep);
+            string[] lines = message.ToString().Split(sep);
             message.Clear();
-            foreach (string l in eva)
+            foreach (string l in lines)
             {
                 if (l.Length >= 9)
                 {
@@ -2330,9 +2330,9 @@ namespace GTOMP
             }
 
             char[] sep2 = { '\n' };
-            string[] eva2 = message.ToString().Split(sep2);
+            string[] lines2 = message.ToString().Split(sep2);
             message.Clear();
-            foreach (string l in eva2 )
+            foreach (string l in lines2 )
             {
                 try
                 {
@@ -2412,19 +2412,19 @@ namespace GTOMP
                     {
                         if (byteArray[i] == 0x1f && byteArray[i + 1] == 0x28 && byteArray[i + 2] == 0x65 && byteArray[i + 3] == 0x12 && byteArray[i + 4] == 0x01)
                         {
-                            int codeOffset;
-                            codeOffset = byteArray[i + 6] * 256 + byteArray[i + 5];
-                            if (codeOffset > 32768)
+                            int codeLength;
+                            codeLength = byteArray[i + 6] * 256 + byteArray[i + 5];
+                            if (codeLength > 32768)
                             {
                                 MessageBox.Show ("Error: Macro is larger than 32KB.");
                                 break;
                             }
                             i += 9;
-                            if ((i + codeOffset) <= byteArray.Length)
+                            if ((i + codeLength) <= byteArray.Length)
                             {
-                                pmacroCode = new byte[codeOffset];
-                                Array.Copy(byteArray, i, pmacroCode, 0, codeOffset); 
-                                objectSize = codeOffset;
+                                pmacroCode = new byte[codeLength];
+                                Array.Copy(byteArray, i, pmacroCode, 0, codeLength); 
+                                objectSize = codeLength;
                                 break;
                             }
                             else
@@ -2498,13 +2498,10 @@ namespace GTOMP
             KeywordHighlighter keywordHighlighter = new KeywordHighlighter();
 
             AzukiKeyWords keywords = new AzukiKeyWords();
-            string[] kw1 = keywords.keywords;
-            string[] kw2 = keywords.macrocodes;
-            string[] kw3 = keywords.keywords2;
 
-            keywordHighlighter.AddKeywordSet (kw1, CharClass.Keyword, false);
-            keywordHighlighter.AddKeywordSet (kw3, CharClass.Keyword2, false);
-            keywordHighlighter.AddKeywordSet (kw2, CharClass.Macro, false);
+            keywordHighlighter.AddKeywordSet (keywords.keywords, CharClass.Keyword, false);
+            keywordHighlighter.AddKeywordSet (keywords.keywords2, CharClass.Keyword2, false);
+            keywordHighlighter.AddKeywordSet (keywords.macrocodes, CharClass.Macro, false);
 
             keywordHighlighter.AddEnclosure ("\"", "\"", CharClass.String);
             keywordHighlighter.AddLineHighlight ("#REM", CharClass.Comment);
@@ -2680,7 +2677,6 @@ namespace GTOMP
             progressBar1.Enabled = true;
             progressBar1.Visible = true;
             StringBuilder ret = new StringBuilder();
-            source.ToString();
             Dictionary<string, string> Define = new Dictionary<string, string>();
 
             string[] dlm = { "\r\n" };
@@ -2849,21 +2845,21 @@ namespace GTOMP
                 str.Append("Error list\r\n");
                 int j = 1;
                 string source = azukiControl2.Text;
-                int srcr = -1;
+                int errorIndex = -1;
                 foreach (var r in asm.ErrorRange)
                 {
-                    srcr++;
-                    int RashStart=r.X;
-                    int RashEnd=r.Y;
+                    errorIndex++;
+                    int errorStart=r.X;
+                    int errorEnd=r.Y;
                     int grown = 0;  // the assembler has taken off the substitutions before the line; those in it lengthen its end
                     foreach (var off in defineOffset)
                     {
-                        if (RashStart <= off[0] - grown && off[0] - grown < RashEnd)
-                           RashEnd -= off[1];
+                        if (errorStart <= off[0] - grown && off[0] - grown < errorEnd)
+                           errorEnd -= off[1];
                         grown += off[1];
                     }
-                    azukiControl2.Document.Mark (RashStart, RashEnd,1);
-                    str.Append("No.").Append(j++).Append(":  Line ").Append((source.Substring (0,RashStart).Length - source.Substring (0,RashStart).Replace ("\n","").Length+1).ToString () ).Append(": ").Append(asm.ErrorComment[srcr]).Append("\r\n");
+                    azukiControl2.Document.Mark (errorStart, errorEnd,1);
+                    str.Append("No.").Append(j++).Append(":  Line ").Append((source.Substring (0,errorStart).Length - source.Substring (0,errorStart).Replace ("\n","").Length+1).ToString () ).Append(": ").Append(asm.ErrorComment[errorIndex]).Append("\r\n");
                 }
                 if (asm.missingLabels.Contains ("\n"))
                 {
@@ -2998,10 +2994,10 @@ namespace GTOMP
         private void button1_Click(object sender, EventArgs e)
         {
             string s = azukiControl2.Text;
-            azukiControl1.Text = eva (ref s).ToString ();
+            azukiControl1.Text = toPostfix (ref s).ToString ();
         }
 
-        private StringBuilder eva(ref string line)
+        private StringBuilder toPostfix(ref string line)
         {
             StringBuilder buffer = new StringBuilder("");
             string[] stack = new string[100];
@@ -3013,7 +3009,7 @@ namespace GTOMP
                 if (line.StartsWith("("))
                 {
                     line = line.Substring(1);
-                    buffer.Append(eva(ref line));
+                    buffer.Append(toPostfix(ref line));
                 }
                 else if (getTerm(ref line, out tm))
                 {
@@ -3400,7 +3396,7 @@ namespace GTOMP
         {
             int index = azukiControl1.CaretIndex;
             int l1 = index % 50;
-            int l2 = (int)index / 50;
+            int l2 = index / 50;
             int addr = Math.Min (0x0f, l1 / 3) + l2 * 16;
 
             labelBinAddress.Text = "Address : " + addr.ToString("X") + "h";

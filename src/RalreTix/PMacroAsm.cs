@@ -13,29 +13,29 @@ namespace RalreTix
             preprocessor();
             Clean();
             string CodeLine;
-            bool b = false;
+            bool addressPrefixed = false;
             int i;
             int se;
             long j;
             pointer = 0;
-            char[] c = { ' ', ',', '\t', '\r' };
-            string[] vs;
+            char[] delimS = { ' ', ',', '\t', '\r' };
+            string[] words;
             int memoryOffset = 0;
-            var tbl = new Dictionary<string, string>();
+            var imgTable = new Dictionary<string, string>();
             while (pointer < Source.Length)
             {
                 CodeLine = getLine(ref Source, ref pointer);
-                b |= CodeLine.StartsWith("0000 ");    //アドレス表示の記述があるソースかどうか判定
-                if (b && CodeLine.Length >= 4) CodeLine = CodeLine.Substring(4);
+                addressPrefixed |= CodeLine.StartsWith("0000 ");    //アドレス表示の記述があるソースかどうか判定
+                if (addressPrefixed && CodeLine.Length >= 4) CodeLine = CodeLine.Substring(4);
                 CodeLine = CodeLine.TrimStart();
                 if (CodeLine.ToLower().StartsWith("#ram") || CodeLine.ToLower().StartsWith("#cnt"))
                 {
                     CodeLine = CodeLine.Substring(4).TrimStart();
-                    vs = CodeLine.Split(c);
-                    if (vs.Length >= 2 && vs[0].Length > 0)
+                    words = CodeLine.Split(delimS);
+                    if (words.Length >= 2 && words[0].Length > 0)
                     {
-                        defTableString.Add(vs[0]);
-                        CodeLine = CodeLine.Substring(vs[0].Length).TrimStart();
+                        defTableString.Add(words[0]);
+                        CodeLine = CodeLine.Substring(words[0].Length).TrimStart();
                         if (CodeLine.StartsWith(":"))     //配列宣言
                         {
                             defTableInt.Add(memoryOffset);
@@ -70,23 +70,23 @@ namespace RalreTix
                 else if (CodeLine.ToLower().StartsWith("#from2"))
                 {
                     CodeLine = CodeLine.Substring(6).TrimStart();
-                    vs = CodeLine.Split(c);
-                    if (vs.Length >= 2 && vs[0].Length > 0)
+                    words = CodeLine.Split(delimS);
+                    if (words.Length >= 2 && words[0].Length > 0)
                     {
-                        defTableString.Add(vs[0]);
-                        CodeLine = CodeLine.Substring(vs[0].Length).TrimStart();
+                        defTableString.Add(words[0]);
+                        CodeLine = CodeLine.Substring(words[0].Length).TrimStart();
                         defTableInt.Add((int)getNum(ref CodeLine));
                     }
                 }
                 else if (CodeLine.ToLower().StartsWith("#img"))
                 {
                     CodeLine = CodeLine.Substring(4).TrimStart();
-                    vs = CodeLine.Split(c);
-                    if (vs.Length >= 2 && vs[0].Length > 0)
+                    words = CodeLine.Split(delimS);
+                    if (words.Length >= 2 && words[0].Length > 0)
                     {
-                        CodeLine = CodeLine.Substring(vs[0].Length).TrimStart();
+                        CodeLine = CodeLine.Substring(words[0].Length).TrimStart();
                         if (CodeLine.StartsWith(",")) CodeLine = CodeLine.Substring(1).Trim();
-                        tbl.Add(vs[0], CodeLine);
+                        imgTable.Add(words[0], CodeLine);
                     }
                 }
             }
@@ -95,7 +95,7 @@ namespace RalreTix
             while (pointer < Source.Length)
             {
                 CodeLine = getLine(ref Source, ref pointer);
-                if (b && CodeLine.Length >= 4) CodeLine = CodeLine.Substring(4);
+                if (addressPrefixed && CodeLine.Length >= 4) CodeLine = CodeLine.Substring(4);
                 CodeLine = CodeLine.TrimStart();
                 if (CodeLine.StartsWith("//") || CodeLine.StartsWith("'")) CodeLine = ""; //コメントアウトは処理しない
                 if (CodeLine.Length > 0)
@@ -134,22 +134,21 @@ namespace RalreTix
                                 if (CodeLine.ToLower().StartsWith("#paint"))
                                 {
                                     CodeLine = CodeLine.Substring(6).TrimStart();
-                                    vs = CodeLine.Split(c);
-                                    if (vs.Length >= 1 && vs[0].Length > 0)
+                                    words = CodeLine.Split(delimS);
+                                    if (words.Length >= 1 && words[0].Length > 0)
                                     {
-                                        string LM = vs[0];
-                                        CodeLine = CodeLine.Substring(LM.Length).TrimStart();
+                                        string imgName = words[0];
+                                        CodeLine = CodeLine.Substring(imgName.Length).TrimStart();
                                         if (CodeLine.StartsWith(",")) CodeLine = CodeLine.Substring(1).TrimStart();
                                         var ary = new List<byte>();
-                                        if (vs.Length >= 1 && vs[0].Length > 0)
+                                        if (words.Length >= 1 && words[0].Length > 0)
                                         {
                                             try
                                             {
-                                                string s = tbl[LM];
+                                                string s = imgTable[imgName];
                                                 while (s.Length > 0)
                                                 {
-                                                    byte b1 = (byte)getNum(ref s);
-                                                    ary.Add(b1);
+                                                    ary.Add((byte)getNum(ref s));
                                                 }
                                                 ObjectCode[address++] = (byte)'P';
                                                 ObjectCode[address++] = (byte)'#';
@@ -162,7 +161,7 @@ namespace RalreTix
                                             }
                                             catch (KeyNotFoundException)
                                             {
-                                                ErrorRange.Add(new Point(pointer - defineOffsetValue - LM.Length - 2, pointer - defineOffsetValue));
+                                                ErrorRange.Add(new Point(pointer - defineOffsetValue - imgName.Length - 2, pointer - defineOffsetValue));
                                                 ErrorComment.Add("Unknown Image.");
                                             };
                                         }
@@ -205,7 +204,7 @@ namespace RalreTix
                                             if (CodeLine.Trim().Length == 0)
                                             {
                                                 CodeLine = getLine(ref Source, ref pointer);
-                                                if (b && CodeLine.Length >= 4) CodeLine = CodeLine.Substring(4);
+                                                if (addressPrefixed && CodeLine.Length >= 4) CodeLine = CodeLine.Substring(4);
                                             }
                                             CodeLine = CodeLine.TrimStart();
                                             if (CodeLine.StartsWith("//")) CodeLine = ""; //コメントアウトは処理しない
@@ -239,7 +238,7 @@ namespace RalreTix
                                             while (CodeLine.Length == 0)
                                             {
                                                 CodeLine = getLine(ref Source, ref pointer);
-                                                if (b && CodeLine.Length >= 4) CodeLine = CodeLine.Substring(4);
+                                                if (addressPrefixed && CodeLine.Length >= 4) CodeLine = CodeLine.Substring(4);
                                                 CodeLine = CodeLine.TrimStart();
                                                 if (CodeLine.StartsWith("//")) CodeLine = ""; //コメントアウトは処理しない
                                                 if (CodeLine.StartsWith("'")) CodeLine = ""; //コメントアウトは処理しない
@@ -279,7 +278,7 @@ namespace RalreTix
                                             if (CodeLine.Trim().Length == 0)
                                             {
                                                 CodeLine = getLine(ref Source, ref pointer);
-                                                if (b && CodeLine.Length >= 4) CodeLine = CodeLine.Substring(4);
+                                                if (addressPrefixed && CodeLine.Length >= 4) CodeLine = CodeLine.Substring(4);
                                             }
                                             CodeLine = CodeLine.Trim();
                                             if (CodeLine.StartsWith("}")) break;
@@ -303,7 +302,7 @@ namespace RalreTix
                                             if (CodeLine.Length == 0)
                                             {
                                                 CodeLine = getLine(ref Source, ref pointer);
-                                                if (b && CodeLine.Length >= 4) CodeLine = CodeLine.Substring(4);
+                                                if (addressPrefixed && CodeLine.Length >= 4) CodeLine = CodeLine.Substring(4);
                                                 CodeLine = CodeLine.TrimStart();
                                             }
                                             CodeLine = CodeLine.TrimStart();
@@ -659,7 +658,7 @@ namespace RalreTix
                                 if (CodeLine.ToLower().StartsWith("#motion"))
                                 {
                                     CodeLine = CodeLine.Substring(7).TrimStart();
-                                    int labelLength = CodeLine.Length;
+                                    int errLeng = CodeLine.Length;
                                     string variable = getWord(ref CodeLine);
                                     string motionType = getWord(ref CodeLine);
                                     int motionLabel = 0;
@@ -1379,7 +1378,7 @@ namespace RalreTix
                                             address += 2;
                                             break;
                                         default:
-                                            ErrorRange.Add(new Point(pointer - defineOffsetValue - labelLength, pointer - defineOffsetValue));
+                                            ErrorRange.Add(new Point(pointer - defineOffsetValue - errLeng, pointer - defineOffsetValue));
                                             ErrorComment.Add("Unknown Code.");
                                             break;
                                     }
