@@ -46,7 +46,7 @@ namespace RalreTix
             {
                 try
                 {
-                    if (defOffsetValid && pointer > defineOffset[defineOffsetPointer][0])
+                    while (defOffsetValid && pointer > defineOffset[defineOffsetPointer][0])
                     {
                         defineOffsetValue += defineOffset[defineOffsetPointer][1];
                         defineOffsetPointer++;
@@ -102,7 +102,7 @@ namespace RalreTix
             {
                 try
                 {
-                    if (defOffsetValid && pointer > defineOffset[defineOffsetPointer][0])
+                    while (defOffsetValid && pointer > defineOffset[defineOffsetPointer][0])
                     {
                         defineOffsetValue += defineOffset[defineOffsetPointer][1];
                         defineOffsetPointer++;
@@ -206,7 +206,7 @@ namespace RalreTix
             {
                 try
                 {
-                    if (defOffsetValid && pointer > defineOffset[defineOffsetPointer][0])
+                    while (defOffsetValid && pointer > defineOffset[defineOffsetPointer][0])
                     {
                         defineOffsetValue += defineOffset[defineOffsetPointer][1];
                         defineOffsetPointer++;

@@ -65,6 +65,11 @@ namespace GTOMP.Tests
                 cv.azukiControl2.Text = "#define L " + label + "\r\n" + label + ":\r\n    jump L\r\n    jmp L\r\n";
                 Click(cv, "buttonASM_Click");
                 Assert.Contains("Line 4: Unknown Code.", error.Text);
+
+                // two substitutions on one line before the error
+                cv.azukiControl2.Text = "#define LONGCOUNTNAME 5\r\n#define L verylonglabelname_abcdefghij\r\nverylonglabelname_abcdefghij:\r\nlet# A = LONGCOUNTNAME\r\ncjmp# A < LONGCOUNTNAME L\r\nxyzzy\r\njump L";
+                Click(cv, "buttonASM_Click");
+                Assert.Contains("Line 6: Unknown Code.", error.Text);
             }
         }
 
